@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base CMScreen behaviour with no overrides.
+/// </summary>
+public class CMBattlesLandingScreen : CMScreen {
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CMMSWFindPlayerUsernameOrEmailInvitedResponse : MonoBehaviour {
+	private string emailAdress;
+	[SerializeField] private Text text = null;
+	[SerializeField] private UITextElement uiTextElement = null;
+
+	private void Awake() {
+		// Whenever the text element updates its text, the email placeholder is filled again.
+		uiTextElement.OnUpdateText += FillIn;
+	}
+
+	private void FillIn() {
+		// Nothing is replaced until an email has been set.
+		if ((text.text.Contains("[*[emailaddress]*]")) && (!string.IsNullOrEmpty(emailAdress))) {
+			text.text = text.text.Replace("[*[emailaddress]*]", emailAdress);
+		}
+	}
+
+	public void Show(string email) {
+		gameObject.SetActive(true);
+		emailAdress = email;
+		FillIn();
+	}
+
+	public void Hide() {
+		gameObject.SetActive(false);
+	}
+}

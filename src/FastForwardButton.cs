@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class FastForwardButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+{
+		void Start ()
+		{
+				Button butt = GetComponent<Button> ();
+				Image towel = GetComponent<Image> ();
+		
+				// Without cheat mode the Button and Image are disabled, so the control is not
+				// shown.
+				if (CheatModeController.Instance.CheatMode) {
+						if (butt != null) {
+								butt.enabled = true;
+						}
+						if (towel != null) {
+								towel.enabled = true;
+						}
+				} else {
+						if (butt != null) {
+								butt.enabled = false;
+						}
+
+						if (towel != null) {
+								towel.enabled = false;
+						}
+				}
+		}
+	
+		/// <summary>
+		/// Fast forward lasts only while the pointer is held.
+		/// </summary>
+		public void OnPointerDown (PointerEventData pointerEventData)
+		{
+				TimeController.Instance.SetRealTimeUpdateDuration (RealTimeUpdateDuration.FastForward);
+		}
+
+		public void OnPointerUp (PointerEventData pointerEventData)
+		{
+				// Restores Normal only if fast forward is still set, so a pause set meanwhile is
+				// kept.
+				if (TimeController.Instance.RealTimeUpdateDuration == RealTimeUpdateDuration.FastForward) {
+						TimeController.Instance.SetRealTimeUpdateDuration (RealTimeUpdateDuration.Normal);
+				}
+		}
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// This file defines the order of enums sent over network, so please do not
+/// change order of the enums. If you need new type, add to the bottom.
+/// The version 1 of the Deserializer relies on this.
+/// </summary>
+
+public enum NewsSourceType
+{
+	/// <summary>
+	/// Sent by position; TechUnlockType has matching paperboy, spy and psychic entries.
+	/// </summary>
+	Paperboy,
+	Spy,
+	Psychic
+}

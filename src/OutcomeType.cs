@@ -1,0 +1,16 @@
+/// <summary>
+/// This file defines the order of enums sent over network, so please do not
+/// change order of the enums. If you need new type, add to the bottom.
+/// The version 1 of the Deserializer relies on this.
+/// </summary>
+
+public enum OutcomeType
+{
+  /// <summary>
+  /// Sent by position; append new outcomes after FailureTotal, never insert or reorder.
+  /// </summary>
+  Win,
+  WinBonus,
+  Failure,
+  FailureTotal
+}

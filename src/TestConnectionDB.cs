@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using dk.Taltalio.Welteza.DB;
+
+/// <summary>
+/// Test helper that opens a local SQLite file and runs sample queries against it.
+/// </summary>
+public class TestConnectionDB : MonoBehaviour
+{
+
+  private IDBConnector dbConnector;
+
+  private SqliteDatabase sqliteDatabase;
+
+  
+
+  void Start()
+  {
+    string dbName = "MarkerState";
+
+    sqliteDatabase = new SqliteDatabase(dbName + ".db", false, false);
+
+    // A connector is made only when none exists or it points to another database.
+    if (dbConnector == null || dbConnector.DBName != dbName)
+    {
+      IDBConnector testConnection = DBFactory.GetConnector(false, true, DBType.SQLite, dbName);
+      if (testConnection.IsInitialised())
+      {
+        dbConnector = testConnection;
+      }
+      else
+      {
+        Debug.LogWarning("Database " + dbName + " not found.");
+        // The retry uses the same name as the first try.
+        if (dbConnector == null && dbName != SessionData.scenarioID + "_" + Language.English)
+        {
+          dbName = "MarkerState";
+          testConnection = DBFactory.GetConnector(false, true, DBType.SQLite, dbName);
+          if (testConnection.IsInitialised())
+          {
+            dbConnector = testConnection;
+          }
+        }
+      }
+    }
+  }
+
+  public float GetPrice()
+  {
+    // The read price is only logged; the method always returns 10.
+    string queryString = "SELECT OpeningPrice FROM Price WHERE StockID == 'el' AND SessionID == '' ORDER BY Time DESC LIMIT 1;";
+    List<PriceTableData> priceData = PriceTableData.StringDictionaryToTableData(dbConnector.SendQuery(queryString), false);
+    if (priceData != null && priceData.Count > 0)
+    {
+      Debug.Log(priceData[0].openingPrice);
+    }
+
+    return 10f;
+  }
+
+  public List<PriceTableData> ParsePriceKeyPointsFromDB(DateTime dateToday, string sessionID)
+  {
+    // Single quotes in the session ID are doubled so the value stays inside the SQL string
+    // literal.
+    string queryString = "SELECT * FROM Price WHERE SessionID == '" + (sessionID ?? string.Empty).Replace("'", "''") + "' AND Time == '" + dateToday.ToString(SessionData.dateFormat) + "'";
+    List<PriceTableData> priceTableDataKeyPoints = new List<PriceTableData>();
+
+    priceTableDataKeyPoints = PriceTableData.StringDictionaryToTableData(dbConnector.SendQuery(queryString), false);
+
+    return priceTableDataKeyPoints;
+  }
+
+  public void AddInfo()
+  {
+    
+    string queryInsertInto = "SELECT * FROM Stock WHERE ID == 'el';";
+    var infoAdd = sqliteDatabase.ExecuteQuery(queryInsertInto);
+
+    // Queries go through sqliteDatabase, but it is dbConnector that gets disconnected, and this
+    // fails if no connector was made.
+    dbConnector.Disconnect();
+  }
+
+  public void connection()
+  {
+
+    string query = "Select * From OfficeFloor;";
+    var infoAdd = sqliteDatabase.ExecuteQuery(query);
+    dbConnector.Disconnect();
+  }
+
+  public void DeleteTable()
+  {
+    string delete = "Select * From Stock;";
+    var infoAddDelete = sqliteDatabase.ExecuteQuery(delete);
+    dbConnector.Disconnect();
+  }
+
+}
