@@ -9,6 +9,7 @@ using MiniJSON;
 using UnityEngine.Networking;
 using System.Text;
 using GameSparks.RT;
+using dk.Taltalio.WeltezaServers;
 
 public class BackEndController : MonoBehaviour {
 	public static BackEndController Instance {

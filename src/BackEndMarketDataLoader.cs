@@ -6,6 +6,7 @@ using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
 using UnityEngine;
+using dk.Taltalio.WeltezaServers;
 
 /// <summary>
 /// Fetches market data from the GameSparks backend and replaces the local SQLite MarketState tables

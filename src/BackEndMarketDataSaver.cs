@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using dk.Taltalio.Welteza.DB;
 using GameSparks.Api.Requests;
+using dk.Taltalio.WeltezaServers;
 
 /// <summary>
 /// Backs up the session's market tables to the backend as lists of comma separated strings, one

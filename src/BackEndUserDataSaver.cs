@@ -1,6 +1,7 @@
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using UnityEngine;
+using dk.Taltalio.WeltezaServers;
 
 public class BackEndUserDataSaver : MonoBehaviour
 {

@@ -70,7 +70,7 @@ public class CMMSWFindPlayerUsernameOrEmail : MonoBehaviour
             }
             else
             {
-                OpponentsTradiProfilesController.Instance.Get(SuccessfulResponse, ErrorResponse, emails: nameOrEmailInputField.text);
+                OpponentsTradiProfilesController.Instance.Get(SuccessfulResponse, ErrorResponse, email: nameOrEmailInputField.text);
             }
         }
         else
@@ -83,7 +83,7 @@ public class CMMSWFindPlayerUsernameOrEmail : MonoBehaviour
             }
             else
             {
-                OpponentsTradiProfilesController.Instance.Get(SuccessfulResponse, ErrorResponse, userNames: nameOrEmailInputField.text);
+                OpponentsTradiProfilesController.Instance.Get(SuccessfulResponse, ErrorResponse, userName: nameOrEmailInputField.text);
             }
         }
     }

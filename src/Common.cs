@@ -9,7 +9,8 @@ public enum Emotion
   Happy,
   Neutral,
   Sad,
-  VerySad
+  VerySad,
+  Angry
 }
 
 public enum Direction

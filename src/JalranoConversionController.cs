@@ -138,7 +138,7 @@ public class JalranoConversionController : MonoBehaviour {
 
     private List<WeltezaMissionTableData> ParseWeltezaMissionsFromDB() {
         string query = "SELECT ID FROM WeltezaMission";
-        Dictionary<string, object>[] missionInfo = dbConnectorMarket.SendQuery(query);
+        List<Dictionary<string, string>> missionInfo = dbConnectorMarket.SendQuery(query);
         return WeltezaMissionTableData.StringDictionaryToTableData(missionInfo, false);
     }
     
@@ -169,7 +169,7 @@ public class JalranoConversionController : MonoBehaviour {
             if(cond != " WHERE ") {
                 cond = cond.Substring(0, cond.Length - 4);
                 query += cond;
-                Dictionary<string, object>[] rewardQueryInfo = dbConnectorMarket.SendQuery(query);
+                List<Dictionary<string, string>> rewardQueryInfo = dbConnectorMarket.SendQuery(query);
                 List<WeltezaRewardTableData> weltezaRewards = WeltezaRewardTableData.StringDictionaryToTableData(rewardQueryInfo, true);
                 ConversionRewardsFrontendController.Instance.HandleRewards(weltezaRewards);
             

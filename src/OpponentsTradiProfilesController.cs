@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using dk.Taltalio.WeltezaServers;
 
 /// <summary>
 /// Caches short profiles keyed by GameSparks ID. An entry is replaced each time a newer one is

@@ -14,5 +14,6 @@ public enum StepReachedInGameSparksRegistration
 	WaitingForEmailConfirmation,
 	EmailConfirmedUserHaveNotGotRewardYet,
 	RegisteredHaveNotSeenMainUIYet,
-	Registered
+	Registered,
+	NotRegisteredAndPlayedWithoutTutorial
 }

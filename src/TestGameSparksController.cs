@@ -7,6 +7,7 @@ using GameSparks.Api;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using GameSparks.Api.Messages;
+using dk.Taltalio.WeltezaServers;
 
 public class TestGameSparksController : MonoBehaviour
 {

@@ -61,9 +61,9 @@ public class TestMarketSimulator : MonoBehaviour {
         // Stored supply/demand, news and prices are wiped so every run starts from an empty market
         // state.
         IDBConnector con = DBFactory.GetConnector(false, false, DBType.SQLite, "MarketState");
-        con.DeleteAll("SupplyDemand");
-        con.DeleteAll("RaisedNews");
-        con.DeleteAll("Price");
+        con.DeleteAll("SupplyDemand", false);
+        con.DeleteAll("RaisedNews", false);
+        con.DeleteAll("Price", false);
 
         GameObject oLObject = new GameObject();
         oLObject.name = "OL line";

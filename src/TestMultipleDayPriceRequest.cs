@@ -34,9 +34,9 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
 
     void Start() {
         IDBConnector con = DBFactory.GetConnector(false, false, DBType.SQLite, "MarketState");
-        con.DeleteAll("SupplyDemand");
-        con.DeleteAll("RaisedNews");
-        con.DeleteAll("Price");
+        con.DeleteAll("SupplyDemand", false);
+        con.DeleteAll("RaisedNews", false);
+        con.DeleteAll("Price", false);
 
         GameObject oLObject = new GameObject();
         oLObject.name = "OL line";
@@ -66,7 +66,7 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
 
                 // Captures day one's prices before the market closes so they can be compared with
                 // the later read.
-                firstDay = market.GetStockPrices("bo", openingDate, openingDate.AddHours(8), 5);
+                firstDay = market.GetStockPrices("bo", openingDate, openingDate.AddHours(8), 5, null);
             }
             market.CloseMarket();
             // A short pause between days; the loop would otherwise run all days within a single
@@ -97,7 +97,7 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
 
         Debug.Log(Math.Abs((startTime - DateTime.Now).TotalSeconds));
 
-        List<PriceInfo> prices = market.GetStockPrices("bo", openingDate, openingDate.AddHours(8), 5);
+        List<PriceInfo> prices = market.GetStockPrices("bo", openingDate, openingDate.AddHours(8), 5, null);
 
         // Assumes firstDay has at least as many samples as prices, because both are indexed by the
         // same i.

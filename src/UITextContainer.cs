@@ -144,7 +144,7 @@ public class UITextContainer
         List<UITextTableData> tempListData = new List<UITextTableData>();
 
 
-        List<UITextTableData> tempData = UITextTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM UIText ORDER BY id ASC LIMIT "+maxRowsToRead), bExtractLanguageFromXString: true);
+        List<UITextTableData> tempData = UITextTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM UIText ORDER BY id ASC LIMIT "+maxRowsToRead), requireAllFields: true);
 
         int i = 1;
 
@@ -153,7 +153,7 @@ public class UITextContainer
             tempListData.AddRange(tempData);
             // SQLite "LIMIT offset, count": with i = 1 this reads rows 151 to 300, and with i = 2
             // rows 301 to 450. ORDER BY id keeps the pages from overlapping.
-            tempData = UITextTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM UIText ORDER BY id ASC LIMIT " + (i * maxRowsToRead) +", "+maxRowsToRead), bExtractLanguageFromXString: true);
+            tempData = UITextTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM UIText ORDER BY id ASC LIMIT " + (i * maxRowsToRead) +", "+maxRowsToRead), requireAllFields: true);
             i++;
         }
 

@@ -24,7 +24,7 @@ namespace ImageAnimation
 
             this.direction = direction;
 
-            if (direction == Direction.LEFT)
+            if (direction == Direction.Left)
             {
                 this.rectTransform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
             }

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System;
 using MStates;
-using MissionController;
 
 namespace TradeGameMissionSelection
 {

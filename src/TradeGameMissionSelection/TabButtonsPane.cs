@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using MissionController;
 
 namespace TradeGameMissionSelection
 {

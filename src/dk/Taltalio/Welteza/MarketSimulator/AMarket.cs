@@ -42,8 +42,8 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             this.sessionID = sessionID;
             // The scenario database is named after the scenario and the English language suffix.
             // Market state lives in a separate database shared across scenarios.
-            dbConnectorScenario = DBFactory.GetConnector(strict : false, permissions : true, dbType : DBType.SQLite, dbName : SessionData.scenarioID + "_" + Language.English.ToString());
-            dbConnectorMarket = DBFactory.GetConnector(strict: false, permissions: true, dbType: DBType.SQLite, dbName: "MarkerState");
+            dbConnectorScenario = DBFactory.GetConnector(isUseSourceDB : false, isRewrite : true, type : DBType.SQLite, name : SessionData.scenarioID + "_" + Language.English.ToString());
+            dbConnectorMarket = DBFactory.GetConnector(isUseSourceDB: false, isRewrite: true, type: DBType.SQLite, name: "MarkerState");
             allStocks = ParseStocksFromDB();
 
             influencers.Add(EInfluencerType.basic, new BasicInfluencer(dbConnectorScenario, dbConnectorMarket, dayLengthH, allStocks, sessionID));
