@@ -50,9 +50,6 @@ namespace TransactUI
         {
             // Count -1: a sell lowers the net position.
             tradingSessionUI.TradingSessionFinance.Transact(tradingSessionUI.CurrentlySelectedStock, StockTransactionType.LongSell, -1);
-
-            // The sell step of the intro follows the buy step (19), which LongBuy finishes.
-            TutorialController.Instance.FinishAndEnterNext(20);
         }
     }
 }
