@@ -1,21 +1,14 @@
-using System.Collections.Generic;
+using ObvenorHelpers;
 using UnityEngine;
 
 /// <summary>
 /// Instances of one prefab under one parent. Sleeping instances are inactive and are woken up
 /// again before a new one is made.
 /// </summary>
-public class Pool<T> where T : Component
+public class Pool<T> : FindInactiveGameObjectPool<T> where T : Component
 {
-    private GameObject prefab;
-    private Transform parent;
-
-    private List<T> items = new List<T>();
-
-    public Pool(GameObject prefab, Transform parent)
+    public Pool(GameObject prefab, Transform parent) : base(prefab, parent)
     {
-        this.prefab = prefab;
-        this.parent = parent;
     }
 
     /// <summary>
@@ -23,23 +16,14 @@ public class Pool<T> where T : Component
     /// </summary>
     public T WakeUpNext()
     {
-        T item = items.Find(i => !i.gameObject.activeSelf);
-
-        if (item == null)
-        {
-            item = Object.Instantiate(prefab).GetComponent<T>();
-            item.transform.SetParent(parent, false);
-            items.Add(item);
-        }
-
+        T item = InstantiateOrReuse();
         item.gameObject.SetActive(true);
-
         return item;
     }
 
     public void PutAllToSleep()
     {
-        foreach (T item in items)
+        foreach (T item in Instances)
         {
             item.gameObject.SetActive(false);
         }

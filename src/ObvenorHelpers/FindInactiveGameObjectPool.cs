@@ -33,5 +33,13 @@ namespace ObvenorHelpers
 
             return instance;
         }
+
+        /// <summary>
+        /// Every instance made so far, in the order they were made.
+        /// </summary>
+        protected List<T> Instances
+        {
+            get { return instances; }
+        }
     }
 }
