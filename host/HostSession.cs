@@ -34,7 +34,11 @@ namespace Host
             CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture;
 
             EngineHost.Reset();
-            string baseDir = Path.GetDirectoryName(typeof(HostSession).Assembly.Location);
+            // A new player process starts with no open databases; an earlier start in this process (a test) may have
+            // left its connectors in the game's cache.
+            dk.Taltalio.Welteza.DB.DBFactory.CleanUp();
+            // CodeBase, not Location: a test runner may load the assembly from a shadow copy without the data beside it.
+            string baseDir = Path.GetDirectoryName(new Uri(typeof(HostSession).Assembly.CodeBase).LocalPath);
             EngineHost.PersistentDataPath = Path.GetFullPath(dataDir);
             Directory.CreateDirectory(EngineHost.PersistentDataPath);
             EngineHost.StreamingAssetsPath = Path.Combine(baseDir, "StreamingAssets");
@@ -191,7 +195,10 @@ namespace Host
 
         #region screen / tree
 
-        /// <summary>The text of every active Text and InputField, top-down (hidden CanvasGroups and empty Texts skipped).</summary>
+        /// <summary>
+        /// The text of every active Text and InputField, top-down (hidden CanvasGroups, disabled Canvases and empty Texts
+        /// skipped); the label of a disabled Button (one that a UIButton has slid away) is marked.
+        /// </summary>
         private static string ScreenText()
         {
             StringBuilder sb = new StringBuilder();
@@ -209,7 +216,8 @@ namespace Host
                 return;
             }
             CanvasGroup group = t.GetComponent<CanvasGroup>();
-            if (group != null && group.alpha <= 0f)
+            Canvas canvas = t.GetComponent<Canvas>();
+            if (group != null && group.alpha <= 0f || canvas != null && !canvas.enabled)
             {
                 return;
             }
@@ -218,7 +226,8 @@ namespace Host
                 Text text = c as Text;
                 if (text != null && text.enabled && text.text.Trim().Length > 0)
                 {
-                    sb.Append(PathOf(t)).Append(": ").Append(Quote(text.text)).Append('\n');
+                    Button button = t.parent == null ? null : t.parent.GetComponent<Button>();
+                    sb.Append(PathOf(t)).Append(": ").Append(Quote(text.text)).Append(button != null && !button.enabled ? " (button off)\n" : "\n");
                 }
                 InputField field = c as InputField;
                 if (field != null && field.enabled)

@@ -26,7 +26,7 @@ public abstract class AMission
     /// </summary>
     public AMission()
     {
-        string _marketDbName = "MarkerState";
+        string _marketDbName = "MarketState";
         if (dbConnectorMarket == null || dbConnectorMarket.DBName != _marketDbName)
         {
             IDBConnector _connector = DBFactory.GetConnector(false, true, DBType.SQLite, _marketDbName);
@@ -39,7 +39,7 @@ public abstract class AMission
                 Debug.LogWarning("Database " + _marketDbName + " not found.");
                 if (dbConnectorMarket == null && _marketDbName != SessionData.scenarioID + "_" + Language.English)
                 {
-                    _marketDbName = "MarkerState";
+                    _marketDbName = "MarketState";
                     _connector = DBFactory.GetConnector(false, true, DBType.SQLite, _marketDbName);
                     if (_connector.IsInitialised())
                     {

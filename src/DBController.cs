@@ -16,9 +16,16 @@ public class DBController : MonoBehaviour
     /// </summary>
     public IDBConnector DBConnectorWorld { get; private set; }
 
+    /// <summary>
+    /// The market database, where the market simulator keeps each session's Price and RaisedNews
+    /// rows.
+    /// </summary>
+    private SqliteDatabase marketDatabase;
+
     private void Awake()
     {
         Instance = this;
+        marketDatabase = new SqliteDatabase("MarketState.db", false, false);
         DBFactory.OnDatabaseChange += OnDatabaseChange;
         OnDatabaseChange();
     }
@@ -26,6 +33,7 @@ public class DBController : MonoBehaviour
     private void OnDestroy()
     {
         DBFactory.OnDatabaseChange -= OnDatabaseChange;
+        marketDatabase.Close();
     }
 
     /// <summary>
@@ -66,19 +74,24 @@ public class DBController : MonoBehaviour
     }
 
     /// <summary>
-    /// Day start: removes market rows that are no longer needed.
+    /// Day start: removes the player's Price and RaisedNews rows from before the
+    /// SessionData.persistNumberOfDays days that the market replays when it opens.
     /// </summary>
     public void DeleteOldDataInGameMarketTables()
     {
-        throw new NotImplementedException();
+        string sessionID = UserDataController.Instance.Data.SessionID;
+        string oldest = UserDataController.Instance.Data.DateTime.Date.AddDays(-SessionData.persistNumberOfDays).ToString(SessionData.dateFormat);
+
+        marketDatabase.ExecuteNonQuery("DELETE FROM Price WHERE SessionID = ? AND Time < ?", sessionID, oldest);
+        marketDatabase.ExecuteNonQuery("DELETE FROM RaisedNews WHERE SessionID = ? AND InfluenceTime < ?", sessionID, oldest);
     }
 
     /// <summary>
-    /// Day start, after the old rows are gone.
+    /// Day start, after the old rows are gone: compacts the market database.
     /// </summary>
     public void DayBegin()
     {
-        throw new NotImplementedException();
+        marketDatabase.ExecuteNonQuery("VACUUM");
     }
 
     /// <summary>
@@ -86,6 +99,7 @@ public class DBController : MonoBehaviour
     /// </summary>
     public void ClearMarketTables(string seed)
     {
-        throw new NotImplementedException();
+        marketDatabase.ExecuteNonQuery("DELETE FROM Price WHERE SessionID = ?", seed);
+        marketDatabase.ExecuteNonQuery("DELETE FROM RaisedNews WHERE SessionID = ?", seed);
     }
 }

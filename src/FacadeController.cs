@@ -1,11 +1,16 @@
-using System;
+using System.Collections.Generic;
+using dk.Taltalio.Welteza.DB;
 using UnityEngine;
 
 /// <summary>
-/// Scene singleton for the office building's facade, which shows as many floors as asked.
+/// Scene singleton for the office building's facade, which shows as many floors as asked: its
+/// height is the sum of the Height of those OfficeFloor rows.
 /// </summary>
 public class FacadeController : MonoBehaviour
 {
+    [SerializeField]
+    private RectTransform facade;
+
     public static FacadeController Instance { get; private set; }
 
     private void Awake()
@@ -14,11 +19,12 @@ public class FacadeController : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the building up to the highest floor the player has unlocked, over duration seconds.
+    /// Shows the building up to the highest floor the player has unlocked (the OfficeFloor IDs up
+    /// to the player's level), over duration seconds.
     /// </summary>
     public void ShowUpToCurrentlyUnlockedFloor(float duration)
     {
-        throw new NotImplementedException();
+        ShowFloors("SELECT * FROM OfficeFloor WHERE ID <= " + UserDataController.Instance.Data.Level, duration);
     }
 
     /// <summary>
@@ -26,6 +32,22 @@ public class FacadeController : MonoBehaviour
     /// </summary>
     public void ShowFullHeight(float duration)
     {
-        throw new NotImplementedException();
+        ShowFloors("SELECT * FROM OfficeFloor", duration);
+    }
+
+    /// <summary>
+    /// A new call stops the running one and goes on from the height reached.
+    /// </summary>
+    private void ShowFloors(string query, float duration)
+    {
+        int height = 0;
+        List<OfficeFloorTableData> floors = OfficeFloorTableData.StringDictionaryToTableData(DBController.Instance.DBConnectorWorld.SendQuery(query), true);
+        foreach (OfficeFloorTableData floor in floors)
+        {
+            height += floor.height;
+        }
+
+        StopAllCoroutines();
+        StartCoroutine(pTween.To(duration, facade.sizeDelta.y, height, h => facade.sizeDelta = new Vector2(facade.sizeDelta.x, h)));
     }
 }

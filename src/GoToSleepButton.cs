@@ -1,12 +1,19 @@
-using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Scene singleton for the button that ends the day. It follows the customers of the day, who
-/// arrive, trade or leave without trading, and are evaluated.
+/// arrive, trade or leave without trading, and are evaluated: the button shows while none of them
+/// is pending, so also on a day without customers, and hides while one is.
 /// </summary>
 public class GoToSleepButton : MonoBehaviour
 {
+    [SerializeField]
+    private UIButton uiButton;
+
+    private List<OfficeWorld.OfficeWorldCustomer> notYetChosenOrFinishedTrading = new List<OfficeWorld.OfficeWorldCustomer>();
+    private List<OfficeWorld.OfficeWorldCustomer> notYetEvaluated = new List<OfficeWorld.OfficeWorldCustomer>();
+
     public static GoToSleepButton Instance { get; private set; }
 
     private void Awake()
@@ -19,15 +26,18 @@ public class GoToSleepButton : MonoBehaviour
     /// </summary>
     public void AddToNotYetChosenOrFinishedTrading(OfficeWorld.OfficeWorldCustomer customer)
     {
-        throw new NotImplementedException();
+        notYetChosenOrFinishedTrading.Add(customer);
+        UpdateButton();
     }
 
     /// <summary>
-    /// The customer's trading session has ended.
+    /// The customer's trading session has ended; the customer still waits to be evaluated.
     /// </summary>
     public void FinishedTrading(OfficeWorld.OfficeWorldCustomer customer)
     {
-        throw new NotImplementedException();
+        notYetChosenOrFinishedTrading.Remove(customer);
+        notYetEvaluated.Add(customer);
+        UpdateButton();
     }
 
     /// <summary>
@@ -35,7 +45,8 @@ public class GoToSleepButton : MonoBehaviour
     /// </summary>
     public void FinishedEvaluating(OfficeWorld.OfficeWorldCustomer customer)
     {
-        throw new NotImplementedException();
+        notYetEvaluated.Remove(customer);
+        UpdateButton();
     }
 
     /// <summary>
@@ -43,6 +54,28 @@ public class GoToSleepButton : MonoBehaviour
     /// </summary>
     public void DepartWithoutTrading(OfficeWorld.OfficeWorldCustomer customer)
     {
-        throw new NotImplementedException();
+        notYetChosenOrFinishedTrading.Remove(customer);
+        UpdateButton();
+    }
+
+    /// <summary>
+    /// The button's OnClick: night speed and the night's tint until the market opens.
+    /// </summary>
+    public void GoToSleep()
+    {
+        LittleTradersGame.Instance.GoToSleep();
+        NightTransitionController.Instance.StartTransition(false);
+    }
+
+    private void UpdateButton()
+    {
+        if (notYetChosenOrFinishedTrading.Count == 0 && notYetEvaluated.Count == 0)
+        {
+            uiButton.Show(true);
+        }
+        else
+        {
+            uiButton.Hide(true);
+        }
     }
 }

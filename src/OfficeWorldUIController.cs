@@ -1,11 +1,14 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// Scene singleton for the office world's own UI.
+/// Scene singleton for the office world's own UI: its buttons come in when the market opens, and
+/// the night's tint follows the clock.
 /// </summary>
 public class OfficeWorldUIController : MonoBehaviour
 {
+    [SerializeField]
+    private UIButton[] uiButtons;
+
     public static OfficeWorldUIController Instance { get; private set; }
 
     private void Awake()
@@ -14,11 +17,18 @@ public class OfficeWorldUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Game start, once the player data is loaded.
+    /// Game start, once the player data is loaded. The day loop starts at midnight, so the game
+    /// loads into the night, whose tint begins partway and ends at the open.
     /// </summary>
     public void StartGame()
     {
-        throw new NotImplementedException();
+        NightTransitionController.Instance.StartTransition(true);
+        TimeUpdater.Instance.OnTimeUpdate += dateTime => NightTransitionController.Instance.UpdateGameTimeNightTrasition();
+
+        foreach (UIButton uiButton in uiButtons)
+        {
+            uiButton.Hide(false);
+        }
     }
 
     /// <summary>
@@ -26,6 +36,9 @@ public class OfficeWorldUIController : MonoBehaviour
     /// </summary>
     public void MarketsOpen()
     {
-        throw new NotImplementedException();
+        foreach (UIButton uiButton in uiButtons)
+        {
+            uiButton.Show(true);
+        }
     }
 }

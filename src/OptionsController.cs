@@ -3,15 +3,33 @@ using UnityEngine;
 
 /// <summary>
 /// Scene singleton for the player's options: sound, music and the chart tools, some of which are
-/// tech unlocks that become available during the game.
+/// tech unlocks that become available during the game. Each option has a row with an on and an off
+/// toggle under one SelectionController; the arrays are indexed by OptionType.
 /// </summary>
 public class OptionsController : MonoBehaviour
 {
+    [SerializeField]
+    private GameObject[] options;
+    [SerializeField]
+    private SelectionSelectable[] onToggles;
+    [SerializeField]
+    private SelectionSelectable[] offToggles;
+
     public static OptionsController Instance { get; private set; }
 
+    /// <summary>
+    /// Selecting a toggle, by a click or by LoadOptionStatus, switches the option and saves it.
+    /// </summary>
     private void Awake()
     {
         Instance = this;
+
+        for (int i = 0; i < options.Length; i++)
+        {
+            OptionType optionType = (OptionType)i;
+            onToggles[i].OnSelected += () => Switch(optionType, true);
+            offToggles[i].OnSelected += () => Switch(optionType, false);
+        }
     }
 
     /// <summary>
@@ -19,7 +37,11 @@ public class OptionsController : MonoBehaviour
     /// </summary>
     public void SetupOptions()
     {
-        throw new NotImplementedException();
+        foreach (OptionType optionType in Enum.GetValues(typeof(OptionType)))
+        {
+            SetActive(optionType, IsAvailable(optionType));
+            LoadOptionStatus(optionType, ShouldTechUnlockBeVisualized(optionType));
+        }
     }
 
     /// <summary>
@@ -27,7 +49,7 @@ public class OptionsController : MonoBehaviour
     /// </summary>
     public void SetActive(OptionType optionType, bool active)
     {
-        throw new NotImplementedException();
+        options[(int)optionType].SetActive(active);
     }
 
     /// <summary>
@@ -35,7 +57,7 @@ public class OptionsController : MonoBehaviour
     /// </summary>
     public void LoadOptionStatus(OptionType optionType, bool status)
     {
-        throw new NotImplementedException();
+        (status ? onToggles : offToggles)[(int)optionType].Select();
     }
 
     /// <summary>
@@ -63,6 +85,61 @@ public class OptionsController : MonoBehaviour
                 return data.Shorting;
             default:
                 return false;
+        }
+    }
+
+    /// <summary>
+    /// The chart tools and shorting are available once their tech unlock is gained (the tech IDs
+    /// UnlocksController switches them on for); music, sound and the graph always are.
+    /// </summary>
+    private bool IsAvailable(OptionType optionType)
+    {
+        switch (optionType)
+        {
+            case OptionType.Candlesticks:
+                return UserDataController.Instance.Data.TechUnlockIDs.Contains((int)TechUnlockType.candleStick);
+            case OptionType.MovingAverage:
+                return UserDataController.Instance.Data.TechUnlockIDs.Contains((int)TechUnlockType.movingAverageIndicator);
+            case OptionType.RelavtiveStrengthIndex:
+                return UserDataController.Instance.Data.TechUnlockIDs.Contains((int)TechUnlockType.rsi);
+            case OptionType.Shorting:
+                return UserDataController.Instance.Data.TechUnlockIDs.Contains((int)TechUnlockType.shorting);
+            default:
+                return true;
+        }
+    }
+
+    /// <summary>
+    /// Stores the option in the user data (the setters save); music and sound take effect at once.
+    /// </summary>
+    private void Switch(OptionType optionType, bool status)
+    {
+        UserDataVersion1 data = UserDataController.Instance.Data;
+        switch (optionType)
+        {
+            case OptionType.Music:
+                data.Music = status;
+                MusicController.Instance.ShouldPlay(status);
+                break;
+            case OptionType.Sound:
+                data.Sound = status;
+                SFXController.Instance.SfxsEnabled = status;
+                break;
+            case OptionType.Graph:
+                data.Graph = status;
+                break;
+            case OptionType.Candlesticks:
+                data.Candlesticks = status;
+                break;
+            case OptionType.MovingAverage:
+                data.MovingAverage = status;
+                break;
+            case OptionType.RelavtiveStrengthIndex:
+                data.RelavtiveStrengthIndex = status;
+                break;
+            case OptionType.Shorting:
+                data.Shorting = status;
+                break;
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 using dk.Taltalio.Welteza.DB;
+using dk.Taltalio.Welteza.MarketSimulator;
 
 /// <summary>
 /// Builds generic news events and their headlines from the sentence parts of the scenario
@@ -8,8 +10,14 @@ using dk.Taltalio.Welteza.DB;
 /// </summary>
 public class ProceduralNewsGenerator
 {
+    private IDBConnector dbConnector;
+
     public ProceduralNewsGenerator()
     {
+        // Subscribed before any news event is made, so on a language change this connection
+        // moves first and the events regenerate their headlines from the new database.
+        DBFactory.OnDatabaseChange += OnDatabaseChange;
+        OnDatabaseChange();
     }
 
     /// <summary>
@@ -19,7 +27,36 @@ public class ProceduralNewsGenerator
     /// </summary>
     public ANewsEvent GenerateNewsEvent(NewsSourceType newsSourceType, float relevantNewsSelectionProbability, StockTableData stock, bool noNewsInIndustry, DateTime date, string sessionID, CustomRandomGenerator randomGenerator)
     {
-        throw new NotImplementedException();
+        // Relevant news moves the stock up or down; the rest is Neutral and moves nothing.
+        string type = "Neutral";
+        if (randomGenerator.Random(100) <= relevantNewsSelectionProbability)
+            type = randomGenerator.Random(2) == 1 ? "Positive" : "Negative";
+
+        List<GenericSentenceStructureTableData> structures = GenericSentenceStructureTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentenceStructure WHERE Module == '" + newsSourceType + "' AND " + type + " == 1 ORDER BY ID"), true);
+        GenericSentenceStructureTableData structure = structures[randomGenerator.Random(structures.Count) - 1];
+        List<GenericSentencePartTableData> parts = GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE StructureID == " + structure.id + " AND (Type == '" + type + "' OR Type == 'Any') ORDER BY ID"), true);
+        // One of the alternatives of every part, in part order.
+        List<int> partIDs = new List<int>();
+        for (int i = 1; i <= structure.partCount; i++)
+        {
+            List<GenericSentencePartTableData> alternatives = parts.FindAll(p => p.partID == i);
+            partIDs.Add(alternatives[randomGenerator.Random(alternatives.Count) - 1].ID);
+        }
+
+        string affectedStockID;
+        string text = ModifyHeadline(stock, GenerateSentence(partIDs), out affectedStockID);
+        // A headline that names no stock is about the whole industry, while that industry has no
+        // news yet; otherwise only the stock is affected.
+        string industryID = affectedStockID == string.Empty && noNewsInIndustry ? stock.industryID : string.Empty;
+
+        // Raised on the 5-minute grid after date and by 15:00, and played out within an hour,
+        // so the news is over before the market closes at 16:00.
+        int slots = (int)(date.Date.AddHours(15) - date).TotalMinutes / 5;
+        DateTime raiseTime = date.AddMinutes(5 * randomGenerator.Random(slots));
+        float durationH = randomGenerator.Random(0.5f, 1f);
+        int volume = randomGenerator.Random((int)MarketValues.MinNewsInfluence, (int)MarketValues.MaxNewsInfluence);
+
+        return new GenericNewsEvent(stock.id, industryID, text, type, raiseTime, raiseTime, durationH, volume, newsSourceType, partIDs, this, sessionID);
     }
 
     /// <summary>
@@ -27,7 +64,8 @@ public class ProceduralNewsGenerator
     /// </summary>
     public string GenerateSentence(List<int> partIDs)
     {
-        throw new NotImplementedException();
+        List<GenericSentencePartTableData> parts = GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE ID IN (" + string.Join(",", partIDs.ConvertAll(id => id.ToString()).ToArray()) + ")"), true);
+        return string.Join(" ", partIDs.ConvertAll(id => parts.Find(p => p.ID == id).text).ToArray());
     }
 
     /// <summary>
@@ -35,6 +73,47 @@ public class ProceduralNewsGenerator
     /// </summary>
     public string ModifyHeadline(StockTableData stock, string text, out string affectedStockID)
     {
-        throw new NotImplementedException();
+        // A headline naming the stock or its products is about the stock; one naming only the
+        // industry is not.
+        affectedStockID = text.Contains("[STOCK]") || text.Contains("[PRODUCT]") || text.Contains("[PRODUCTS]") ? stock.id : string.Empty;
+        if (text.Contains("[INDUSTRY]"))
+        {
+            List<IndustryTableData> industry = IndustryTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM Industry WHERE ID == '" + stock.industryID.Replace("'", "''") + "'"), true);
+            text = text.Replace("[INDUSTRY]", industry[0].name);
+        }
+        return text.Replace("[STOCK]", stock.name).Replace("[PRODUCT]", stock.productSg).Replace("[PRODUCTS]", stock.productPl);
+    }
+
+    /// <summary>
+    /// Connects to the scenario database in the user's language, falling back to English when no
+    /// connection exists yet.
+    /// </summary>
+    private void OnDatabaseChange()
+    {
+        string scenarioDatabaseName = SessionData.scenarioID + "_" + Language.English;
+        if (UserDataController.Instance != null && UserDataController.Instance.Data != null
+            && UserDataController.Instance.Data.Language != "notset")
+        {
+            scenarioDatabaseName = SessionData.scenarioID + "_" + UserDataController.Instance.Data.Language;
+        }
+
+        if (dbConnector == null || dbConnector.DBName != scenarioDatabaseName)
+        {
+            IDBConnector connector = DBFactory.GetConnector(false, true, DBType.SQLite, scenarioDatabaseName);
+            if (connector.IsInitialised())
+            {
+                dbConnector = connector;
+            }
+            else
+            {
+                Debug.LogWarning("Database " + scenarioDatabaseName + " not found.");
+                if (dbConnector == null && scenarioDatabaseName != SessionData.scenarioID + "_" + Language.English)
+                {
+                    connector = DBFactory.GetConnector(false, true, DBType.SQLite, SessionData.scenarioID + "_" + Language.English);
+                    if (connector.IsInitialised())
+                        dbConnector = connector;
+                }
+            }
+        }
     }
 }

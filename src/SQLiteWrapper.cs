@@ -137,6 +137,9 @@ public class SqliteDatabase
     private static extern int sqlite3_prepare_v2(System.IntPtr db, byte[] sql, int nByte, out System.IntPtr stmt, System.IntPtr tail);
 
     [System.Runtime.InteropServices.DllImport("sqlite3")]
+    private static extern int sqlite3_bind_text(System.IntPtr stmt, int index, byte[] value, int nByte, System.IntPtr destructor);
+
+    [System.Runtime.InteropServices.DllImport("sqlite3")]
     private static extern int sqlite3_step(System.IntPtr stmt);
 
     [System.Runtime.InteropServices.DllImport("sqlite3")]
@@ -242,9 +245,10 @@ public class SqliteDatabase
     }
 
     /// <summary>
-    /// Runs one statement and drops any rows it yields.
+    /// Runs one statement and drops any rows it yields; values are bound, as text, to its ?
+    /// parameters in order.
     /// </summary>
-    public void ExecuteNonQuery(string query)
+    public void ExecuteNonQuery(string query, params string[] values)
     {
         Open();
 
@@ -256,6 +260,12 @@ public class SqliteDatabase
 
         try
         {
+            for (int i = 0; i < values.Length; i++)
+            {
+                // SQLITE_TRANSIENT (-1): sqlite copies the text.
+                sqlite3_bind_text(stmt, i + 1, Utf8(values[i]), -1, new System.IntPtr(-1));
+            }
+
             int result;
             while ((result = sqlite3_step(stmt)) == SQLITE_ROW)
             {

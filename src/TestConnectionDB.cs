@@ -17,7 +17,7 @@ public class TestConnectionDB : MonoBehaviour
 
   void Start()
   {
-    string dbName = "MarkerState";
+    string dbName = "MarketState";
 
     sqliteDatabase = new SqliteDatabase(dbName + ".db", false, false);
 
@@ -35,7 +35,7 @@ public class TestConnectionDB : MonoBehaviour
         // The retry uses the same name as the first try.
         if (dbConnector == null && dbName != SessionData.scenarioID + "_" + Language.English)
         {
-          dbName = "MarkerState";
+          dbName = "MarketState";
           testConnection = DBFactory.GetConnector(false, true, DBType.SQLite, dbName);
           if (testConnection.IsInitialised())
           {

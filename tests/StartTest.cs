@@ -24,8 +24,8 @@ public class StartTest
 
         Assert.Equal(0f, splash.color.a);
         Assert.Equal("main", EngineHost.SceneName);
-        Assert.NotNull(HostSession.Find("main"));
-        Assert.Null(HostSession.Find("Canvas"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.NotNull(HostSession.Find("TitleScreen"));
+        Assert.Null(HostSession.Find("Canvas/Splash"));
+        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors.ToArray()));
     }
 }

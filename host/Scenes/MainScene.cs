@@ -1,17 +1,93 @@
+using OfficeWorld;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host.Scenes
 {
     /// <summary>
-    /// The game's scene. Empty for now: the controllers, screens and objects join it as they come into the build.
+    /// The game's scene: the controllers, the canvases, the title screen and the office world, each part built by its
+    /// own file in this folder, with the serialized references set as the scene sets them. Art is left blank.
     /// </summary>
     public static class MainScene
     {
         public const string Name = "main";
 
+        /// <summary>The scene's shared objects, for the part builders that wire into them.</summary>
+        public class Parts
+        {
+            public GameObject Controllers;
+            public LittleTradersGame Game;
+            /// <summary>The office world (floors, customers) and its UI, the trading canvas, the challenge-mode canvas.</summary>
+            public Canvas Canvas;
+            public Canvas UICanvas;
+            public Canvas CMCanvas;
+        }
+
         public static void Build()
         {
-            SceneTools.Object("main", null);
+            Parts parts = new Parts();
+            parts.Controllers = SceneTools.Object("Controllers", null);
+            parts.Canvas = SceneTools.UI("Canvas", null, typeof(Canvas)).GetComponent<Canvas>();
+            parts.UICanvas = SceneTools.UI("UICanvas", null, typeof(Canvas)).GetComponent<Canvas>();
+            parts.CMCanvas = SceneTools.UI("CMCanvas", null, typeof(Canvas)).GetComponent<Canvas>();
+            parts.Canvas.enabled = false;
+            parts.UICanvas.enabled = false;
+
+            BuildControllers(parts);
+            TitleScreenPart.Build(parts);
+            DayPart.Build(parts);
+            OfficePart.Build(parts);
+            OptionsPart.Build(parts);
+        }
+
+        /// <summary>A button labelled from the UI texts of the current language (uiID).</summary>
+        public static Button Button(string name, Transform parent, string uiID)
+        {
+            GameObject go = SceneTools.UI(name, parent, typeof(Button));
+            TitleScreenPart.Label(go.transform, uiID);
+            return go.GetComponent<Button>();
+        }
+
+        /// <summary>The scene singletons that have no screen of their own.</summary>
+        private static void BuildControllers(Parts parts)
+        {
+            GameObject c = parts.Controllers;
+            c.AddComponent<ColorScheme>();
+            c.AddComponent<CheatModeController>();
+            c.AddComponent<SocialServicesManager>();
+            c.AddComponent<LocalDataController>();
+            c.AddComponent<UserDataController>();
+            c.AddComponent<BackEndController>();
+            c.AddComponent<BackEndContinuousCommunicationController>();
+            c.AddComponent<BackEndMarketDataSaver>();
+            c.AddComponent<OpponentsTradiProfilesController>();
+            c.AddComponent<TradiBattlesController>();
+            c.AddComponent<DBController>();
+            c.AddComponent<TutorialController>();
+            c.AddComponent<UnlocksController>();
+            c.AddComponent<MarketController>();
+            c.AddComponent<StockSimulationController>();
+            c.AddComponent<MissionController>();
+            c.AddComponent<ActiveMissionsController>();
+            c.AddComponent<MissionOutcomesController>();
+            c.AddComponent<TimeController>();
+            c.AddComponent<TimeUpdater>();
+            c.AddComponent<SFXController>();
+            c.AddComponent<ReputationController>();
+            c.AddComponent<OptionsController>();
+            c.AddComponent<FacadeController>();
+            c.AddComponent<ScrollController>();
+            c.AddComponent<OfficeWorldUIController>();
+            c.AddComponent<GoToSleepButton>();
+            AudioSource music = SceneTools.Object("Music", c.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+            SceneTools.Set(c.AddComponent<MusicController>(), "audioSource", music);
+
+            SceneTools.Set(SceneTools.UI("CMScreens", parts.CMCanvas.transform).AddComponent<CMScreensController>(), "coinParticleSystem", DayPart.Particles("CoinParticles", parts.CMCanvas.transform));
+
+            parts.Game = SceneTools.Object("LittleTradersGame", null).AddComponent<LittleTradersGame>();
+            SceneTools.Set(parts.Game, "uiCanvas", parts.UICanvas);
+            SceneTools.Set(parts.Game, "canvas", parts.Canvas);
+            SceneTools.Set(parts.Game, "cmCanvas", parts.CMCanvas);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             // The scenario database is named after the scenario and the English language suffix.
             // Market state lives in a separate database shared across scenarios.
             dbConnectorScenario = DBFactory.GetConnector(isUseSourceDB : false, isRewrite : true, type : DBType.SQLite, name : SessionData.scenarioID + "_" + Language.English.ToString());
-            dbConnectorMarket = DBFactory.GetConnector(isUseSourceDB: false, isRewrite: true, type: DBType.SQLite, name: "MarkerState");
+            dbConnectorMarket = DBFactory.GetConnector(isUseSourceDB: false, isRewrite: true, type: DBType.SQLite, name: "MarketState");
             allStocks = ParseStocksFromDB();
 
             influencers.Add(EInfluencerType.basic, new BasicInfluencer(dbConnectorScenario, dbConnectorMarket, dayLengthH, allStocks, sessionID));

@@ -1,0 +1,171 @@
+using System.Collections.Generic;
+using ImageAnimation;
+using MStates;
+using OfficeWorld;
+using Shop;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host.Scenes
+{
+    /// <summary>
+    /// The office world of scene "main": the building's floors (levels -1 to 16) with their pivots and shop buttons,
+    /// and a customer figure for each avatar id with the state machine that takes it to its floor and away again.
+    /// </summary>
+    public static class OfficePart
+    {
+        public const int LowestFloor = -1;
+        public const int HighestFloor = 16;
+        /// <summary>Avatar ids 0 to 11: CustomerSpawner places avatars 1 to 11 on their floors and 0 on level -1.</summary>
+        public const int Avatars = 12;
+
+        public static void Build(MainScene.Parts parts)
+        {
+            GameObject office = SceneTools.UI("OfficeWorld", parts.Canvas.transform, typeof(OfficeWorldCanvas));
+            SceneTools.Set(office.GetComponent<OfficeWorldCanvas>(), "rectTransform", office.GetComponent<RectTransform>());
+            GameObject building = SceneTools.UI("Building", office.transform);
+
+            List<Floor> floors = new List<Floor>();
+            for (int level = LowestFloor; level <= HighestFloor; level++)
+            {
+                floors.Add(BuildFloor(building.transform, level));
+            }
+            FloorsController floorsController = office.AddComponent<FloorsController>();
+            SceneTools.Set(floorsController, "floors", floors);
+            SceneTools.Set(floorsController, "officeWorldSelectionController", office.AddComponent<SelectionController>());
+            SceneTools.Set(parts.Game, "floorsController", floorsController);
+            SceneTools.Set(parts.Controllers.GetComponent<ScrollController>(), "content", building.GetComponent<RectTransform>());
+            SceneTools.Set(parts.Controllers.GetComponent<FacadeController>(), "facade", SceneTools.UI("Facade", office.transform).GetComponent<RectTransform>());
+
+            GameObject customers = SceneTools.UI("Customers", office.transform, typeof(CustomerSpawner), typeof(OfficeWorldCustomersController));
+            List<OfficeWorldCustomer> figures = new List<OfficeWorldCustomer>();
+            for (int avatar = 0; avatar < Avatars; avatar++)
+            {
+                figures.Add(BuildCustomer(customers.transform, avatar));
+            }
+            SceneTools.Set(customers.GetComponent<OfficeWorldCustomersController>(), "officeWorldCustomers", figures);
+        }
+
+        private static Floor BuildFloor(Transform building, int level)
+        {
+            GameObject go = SceneTools.UI("Floor" + level, building);
+            go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, level * 100f);
+            FloorPivots pivots = go.AddComponent<FloorPivots>();
+            SceneTools.Set(pivots, "door", Pivot("Door", go.transform, -80f));
+            SceneTools.Set(pivots, "walkingRange", SceneTools.UI("WalkingRange", go.transform).GetComponent<RectTransform>());
+            SceneTools.Set(pivots, "customerChair", Pivot("CustomerChair", go.transform, 40f));
+
+            GameObject shopButton = SceneTools.UI("EnterItemEmployeeShopButton", go.transform, typeof(Button), typeof(EnterItemEmployeeShopButton));
+            shopButton.SetActive(false);
+
+            Floor floor = go.AddComponent<Floor>();
+            SceneTools.Set(floor, "floorPivots", pivots);
+            SceneTools.Set(floor, "level", level);
+            SceneTools.Set(floor, "unlockables", new List<OfficeWorld.Unlockable.AUnlockable>());
+            SceneTools.Set(floor, "enterItemEmployeeShopButton", shopButton.GetComponent<EnterItemEmployeeShopButton>());
+            return floor;
+        }
+
+        private static DirectionalPivot Pivot(string name, Transform floor, float x)
+        {
+            GameObject go = SceneTools.UI(name, floor, typeof(DirectionalPivot));
+            go.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0f);
+            return go.GetComponent<DirectionalPivot>();
+        }
+
+        /// <summary>
+        /// A customer: its figure (inactive until it arrives) with its mission bubble, and its states. Arriving turns
+        /// the figure on at the floor's door and walks it to the chair, where it waits with its mission; departing and
+        /// declining walk it back to the door and turn it off.
+        /// </summary>
+        private static OfficeWorldCustomer BuildCustomer(Transform parent, int avatar)
+        {
+            GameObject go = SceneTools.UI("Customer" + avatar, parent, typeof(StateSwitcher));
+            StateSwitcher switcher = go.GetComponent<StateSwitcher>();
+            GameObject figure = SceneTools.UI("Figure", go.transform, typeof(Image), typeof(Mirroring), typeof(Player));
+            figure.SetActive(false);
+            RectTransform figureTransform = figure.GetComponent<RectTransform>();
+            SceneTools.Set(figure.GetComponent<Player>(), "image", figure.GetComponent<Image>());
+            MissionBubble bubble = BuildMissionBubble(figure.transform);
+
+            GameObject states = SceneTools.UI("States", go.transform);
+            TurnOn turnOn = SceneTools.Object("TurnOn", states.transform).AddComponent<TurnOn>();
+            WalkToRange missionWalking = Walk("MissionWalking", states.transform, switcher, figure);
+            State missionTalking = SceneTools.Object("MissionTalking", states.transform).AddComponent<State>();
+            State missionSpectating = SceneTools.Object("MissionSpectating", states.transform).AddComponent<State>();
+            WalkToRange declinedWalking = Walk("DeclinedWalking", states.transform, switcher, figure);
+            State emoting = SceneTools.Object("Emoting", states.transform).AddComponent<State>();
+            State evaluating = SceneTools.Object("Evaluating", states.transform).AddComponent<State>();
+            WalkToRange departing = Walk("Departing", states.transform, switcher, figure);
+            TurnOff stopAndTurnOff = SceneTools.Object("StopAndTurnOff", states.transform).AddComponent<TurnOff>();
+
+            SceneTools.Set(turnOn, "target", figure);
+            Chain(turnOn, switcher, missionWalking);
+            EnterSetParent setParent = turnOn.gameObject.AddComponent<EnterSetParent>();
+            SceneTools.Set(setParent, "rectTransformToSet", go.GetComponent<RectTransform>());
+            EnterSetPosition door = turnOn.gameObject.AddComponent<EnterSetPosition>();
+            SceneTools.Set(door, "rectTransformToMove", figureTransform);
+            Chain(missionWalking, switcher, missionTalking);
+            Chain(declinedWalking, switcher, departing);
+            Chain(departing, switcher, stopAndTurnOff);
+            SceneTools.Set(stopAndTurnOff, "target", figure);
+            EnterExitEmote emote = emoting.gameObject.AddComponent<EnterExitEmote>();
+            EnterExitEvaluate evaluate = evaluating.gameObject.AddComponent<EnterExitEvaluate>();
+            EnterTraderListen traderListen = evaluating.gameObject.AddComponent<EnterTraderListen>();
+
+            OfficeWorldCustomer customer = go.AddComponent<OfficeWorldCustomer>();
+            SceneTools.Set(customer, "stateSwitcher", switcher);
+            SceneTools.Set(customer, "turnOn", turnOn);
+            SceneTools.Set(customer, "missionWalking", missionWalking);
+            SceneTools.Set(customer, "missionTalking", missionTalking);
+            SceneTools.Set(customer, "missionSpectating", missionSpectating);
+            SceneTools.Set(customer, "declinedWalking", declinedWalking);
+            SceneTools.Set(customer, "emoting", emoting);
+            SceneTools.Set(customer, "evaluating", evaluating);
+            SceneTools.Set(customer, "departing", departing);
+            SceneTools.Set(customer, "stopAndTurnOff", stopAndTurnOff);
+            SceneTools.Set(customer, "door", door);
+            SceneTools.Set(customer, "floorToParent", setParent);
+            SceneTools.Set(customer, "walkToRanges", new WalkToRange[] { declinedWalking });
+            SceneTools.Set(customer, "chairPosition", missionWalking);
+            SceneTools.Set(customer, "enterTraderListen", traderListen);
+            SceneTools.Set(customer, "enterSetMirroringTowardsTraders", new EnterSetMirroringTowardsTarget[0]);
+            SceneTools.Set(customer, "walkToRangeDoor", departing);
+            SceneTools.Set(customer, "missionBubble", bubble);
+            SceneTools.Set(customer, "enterExitEmote", emote);
+            SceneTools.Set(customer, "enterExitEvaluate", evaluate);
+            SceneTools.Set(customer, "rectTransform", go.GetComponent<RectTransform>());
+            SceneTools.Set(customer, "enterScrollToFloorAndStayExitReleases", new EnterScrollToFloorAndStayExitRelease[0]);
+            MainScene.Button("Accept", bubble.transform, "mission_accept").onClick.AddListener(customer.AcceptMission);
+            MainScene.Button("Decline", bubble.transform, "mission_decline").onClick.AddListener(customer.DeclineMission);
+            return customer;
+        }
+
+        private static WalkToRange Walk(string name, Transform states, StateSwitcher switcher, GameObject figure)
+        {
+            WalkToRange walk = SceneTools.Object(name, states).AddComponent<WalkToRange>();
+            SceneTools.Set(walk, "sequence", SceneTools.BlankSequence());
+            SceneTools.Set(walk, "player", figure.GetComponent<Player>());
+            SceneTools.Set(walk, "rectTransformToMove", figure.GetComponent<RectTransform>());
+            SceneTools.Set(walk, "mirroring", figure.GetComponent<Mirroring>());
+            return walk;
+        }
+
+        private static void Chain(ChainState state, StateSwitcher switcher, State next)
+        {
+            SceneTools.Set(state, "stateSwitcher", switcher);
+            state.StatesToSwitchTo = new State[] { next };
+        }
+
+        private static MissionBubble BuildMissionBubble(Transform figure)
+        {
+            GameObject go = SceneTools.UI("MissionBubble", figure, typeof(MissionBubble));
+            MissionBubble bubble = go.GetComponent<MissionBubble>();
+            foreach (string field in new string[] { "customerName", "customerMessage", "investment", "goalLimit", "goalFee" })
+            {
+                SceneTools.Set(bubble, field, SceneTools.UI(char.ToUpperInvariant(field[0]) + field.Substring(1), go.transform, typeof(Text)).GetComponent<Text>());
+            }
+            return bubble;
+        }
+    }
+}
