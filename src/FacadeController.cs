@@ -24,7 +24,7 @@ public class FacadeController : MonoBehaviour
     /// </summary>
     public void ShowUpToCurrentlyUnlockedFloor(float duration)
     {
-        ShowFloors("SELECT * FROM OfficeFloor WHERE ID <= " + UserDataController.Instance.Data.Level, duration);
+        ShowFloors(duration, "SELECT * FROM OfficeFloor WHERE ID <= ?", UserDataController.Instance.Data.Level.ToString());
     }
 
     /// <summary>
@@ -32,16 +32,16 @@ public class FacadeController : MonoBehaviour
     /// </summary>
     public void ShowFullHeight(float duration)
     {
-        ShowFloors("SELECT * FROM OfficeFloor", duration);
+        ShowFloors(duration, "SELECT * FROM OfficeFloor");
     }
 
     /// <summary>
     /// A new call stops the running one and goes on from the height reached.
     /// </summary>
-    private void ShowFloors(string query, float duration)
+    private void ShowFloors(float duration, string query, params string[] values)
     {
         int height = 0;
-        List<OfficeFloorTableData> floors = OfficeFloorTableData.StringDictionaryToTableData(DBController.Instance.DBConnectorWorld.SendQuery(query), true);
+        List<OfficeFloorTableData> floors = OfficeFloorTableData.StringDictionaryToTableData(DBController.Instance.DBConnectorWorld.SendQuery(query, values), true);
         foreach (OfficeFloorTableData floor in floors)
         {
             height += floor.height;

@@ -24,11 +24,11 @@ public class ProceduralGenericMissionGenerator
     /// </summary>
     public AMission GenerateMission(int missionID, int customerID)
     {
-        CustomerTableData customer = CustomerTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM Customer WHERE ID == " + customerID), true)[0];
+        CustomerTableData customer = CustomerTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM Customer WHERE ID == ?", customerID.ToString()), true)[0];
 
         List<GenericSentenceStructureTableData> structures = GenericSentenceStructureTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentenceStructure WHERE Module == 'GenericMission' ORDER BY ID"), true);
         GenericSentenceStructureTableData structure = structures[UnityEngine.Random.Range(0, structures.Count)];
-        List<GenericSentencePartTableData> parts = GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE StructureID == " + structure.id + " ORDER BY ID"), true);
+        List<GenericSentencePartTableData> parts = GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE StructureID == ? ORDER BY ID", structure.id.ToString()), true);
         // One of the alternatives of every part, in part order.
         List<int> partIDs = new List<int>();
         for (int i = 1; i <= structure.partCount; i++)
@@ -47,8 +47,7 @@ public class ProceduralGenericMissionGenerator
     /// </summary>
     public string GenerateSentence(List<int> partIDs)
     {
-        List<GenericSentencePartTableData> parts = GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE ID IN (" + string.Join(",", partIDs.ConvertAll(id => id.ToString()).ToArray()) + ")"), true);
-        return string.Join(" ", partIDs.ConvertAll(id => parts.Find(p => p.ID == id).text).ToArray());
+        return string.Join(" ", partIDs.ConvertAll(id => GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE ID == ?", id.ToString()), true)[0].text).ToArray());
     }
 
     /// <summary>

@@ -32,9 +32,9 @@ public class ProceduralNewsGenerator
         if (randomGenerator.Random(100) <= relevantNewsSelectionProbability)
             type = randomGenerator.Random(2) == 1 ? "Positive" : "Negative";
 
-        List<GenericSentenceStructureTableData> structures = GenericSentenceStructureTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentenceStructure WHERE Module == '" + newsSourceType + "' AND " + type + " == 1 ORDER BY ID"), true);
+        List<GenericSentenceStructureTableData> structures = GenericSentenceStructureTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentenceStructure WHERE Module == ? AND " + type + " == 1 ORDER BY ID", newsSourceType.ToString()), true);
         GenericSentenceStructureTableData structure = structures[randomGenerator.Random(structures.Count) - 1];
-        List<GenericSentencePartTableData> parts = GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE StructureID == " + structure.id + " AND (Type == '" + type + "' OR Type == 'Any') ORDER BY ID"), true);
+        List<GenericSentencePartTableData> parts = GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE StructureID == ? AND (Type == ? OR Type == 'Any') ORDER BY ID", structure.id.ToString(), type), true);
         // One of the alternatives of every part, in part order.
         List<int> partIDs = new List<int>();
         for (int i = 1; i <= structure.partCount; i++)
@@ -64,8 +64,7 @@ public class ProceduralNewsGenerator
     /// </summary>
     public string GenerateSentence(List<int> partIDs)
     {
-        List<GenericSentencePartTableData> parts = GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE ID IN (" + string.Join(",", partIDs.ConvertAll(id => id.ToString()).ToArray()) + ")"), true);
-        return string.Join(" ", partIDs.ConvertAll(id => parts.Find(p => p.ID == id).text).ToArray());
+        return string.Join(" ", partIDs.ConvertAll(id => GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE ID == ?", id.ToString()), true)[0].text).ToArray());
     }
 
     /// <summary>
@@ -78,7 +77,7 @@ public class ProceduralNewsGenerator
         affectedStockID = text.Contains("[STOCK]") || text.Contains("[PRODUCT]") || text.Contains("[PRODUCTS]") ? stock.id : string.Empty;
         if (text.Contains("[INDUSTRY]"))
         {
-            List<IndustryTableData> industry = IndustryTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM Industry WHERE ID == '" + stock.industryID.Replace("'", "''") + "'"), true);
+            List<IndustryTableData> industry = IndustryTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM Industry WHERE ID == ?", stock.industryID), true);
             text = text.Replace("[INDUSTRY]", industry[0].name);
         }
         return text.Replace("[STOCK]", stock.name).Replace("[PRODUCT]", stock.productSg).Replace("[PRODUCTS]", stock.productPl);

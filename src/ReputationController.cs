@@ -44,7 +44,7 @@ public class ReputationController : MonoBehaviour
     public void Refresh(bool animateUI)
     {
         UserDataVersion1 data = UserDataController.Instance.Data;
-        List<OfficeFloorTableData> nextFloor = OfficeFloorTableData.StringDictionaryToTableData(DBController.Instance.DBConnectorWorld.SendQuery("SELECT * FROM OfficeFloor WHERE ID == " + (data.Level + 1)), true);
+        List<OfficeFloorTableData> nextFloor = OfficeFloorTableData.StringDictionaryToTableData(DBController.Instance.DBConnectorWorld.SendQuery("SELECT * FROM OfficeFloor WHERE ID == ?", (data.Level + 1).ToString()), true);
 
         if (nextFloor.Count == 0)
         {

@@ -199,13 +199,13 @@ public class SqliteDatabase
     /// <summary>
     /// Runs one statement and returns its rows, values as their SQLite types (long, double,
     /// string, byte[]) and NULL as DBNull.Value. A statement without result columns gives an empty
-    /// table.
+    /// table. Values are bound, as text, to its ? parameters in order.
     /// </summary>
-    public DataTable ExecuteQuery(string query)
+    public DataTable ExecuteQuery(string query, params string[] values)
     {
         Open();
 
-        System.IntPtr stmt = Prepare(query);
+        System.IntPtr stmt = Prepare(query, values);
         DataTable table = new DataTable();
         if (stmt == System.IntPtr.Zero)
         {
@@ -223,12 +223,12 @@ public class SqliteDatabase
             int result;
             while ((result = sqlite3_step(stmt)) == SQLITE_ROW)
             {
-                object[] values = new object[columnCount];
+                object[] row = new object[columnCount];
                 for (int i = 0; i < columnCount; i++)
                 {
-                    values[i] = ReadValue(stmt, i);
+                    row[i] = ReadValue(stmt, i);
                 }
-                table.AddRow(values);
+                table.AddRow(row);
             }
 
             if (result != SQLITE_DONE)
@@ -252,7 +252,7 @@ public class SqliteDatabase
     {
         Open();
 
-        System.IntPtr stmt = Prepare(query);
+        System.IntPtr stmt = Prepare(query, values);
         if (stmt == System.IntPtr.Zero)
         {
             return;
@@ -260,12 +260,6 @@ public class SqliteDatabase
 
         try
         {
-            for (int i = 0; i < values.Length; i++)
-            {
-                // SQLITE_TRANSIENT (-1): sqlite copies the text.
-                sqlite3_bind_text(stmt, i + 1, Utf8(values[i]), -1, new System.IntPtr(-1));
-            }
-
             int result;
             while ((result = sqlite3_step(stmt)) == SQLITE_ROW)
             {
@@ -313,12 +307,17 @@ public class SqliteDatabase
     /// <summary>
     /// Zero when the text holds no statement.
     /// </summary>
-    private System.IntPtr Prepare(string query)
+    private System.IntPtr Prepare(string query, string[] values)
     {
         System.IntPtr stmt;
         if (sqlite3_prepare_v2(db, Utf8(query), -1, out stmt, System.IntPtr.Zero) != SQLITE_OK)
         {
             throw new SqliteException(LastError());
+        }
+        for (int i = 0; i < values.Length; i++)
+        {
+            // SQLITE_TRANSIENT (-1): sqlite copies the text.
+            sqlite3_bind_text(stmt, i + 1, Utf8(values[i]), -1, new System.IntPtr(-1));
         }
         return stmt;
     }

@@ -80,6 +80,8 @@ namespace Host.Scenes
             c.AddComponent<OfficeWorldUIController>();
             c.AddComponent<GoToSleepButton>();
             AudioSource music = SceneTools.Object("Music", c.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+            // A blank ten-minute tune.
+            music.clip = AudioClip.Create("music", 44100 * 600, 1, 44100, false);
             SceneTools.Set(c.AddComponent<MusicController>(), "audioSource", music);
 
             SceneTools.Set(SceneTools.UI("CMScreens", parts.CMCanvas.transform).AddComponent<CMScreensController>(), "coinParticleSystem", DayPart.Particles("CoinParticles", parts.CMCanvas.transform));

@@ -14,9 +14,10 @@ namespace dk.Taltalio.Welteza.DB
     /// </summary>
     bool Init (string dbName, bool isUseSourceDB, bool isRewrite);
     /// <summary>
-    /// Every row maps column names to values kept as strings.
+    /// Every row maps column names to values kept as strings; values are bound to the query's ?
+    /// parameters in order.
     /// </summary>
-    List<Dictionary<string, string>> SendQuery (string query);
+    List<Dictionary<string, string>> SendQuery (string query, params string[] values);
 
     void InsertRow (string tableName, Dictionary<string, RowInfo> row);
     void InsertRows (string tableName, Dictionary<string, List<RowInfo>> row);

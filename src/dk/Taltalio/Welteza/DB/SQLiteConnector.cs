@@ -64,13 +64,13 @@ namespace dk.Taltalio.Welteza.DB
         /// Every value comes back as a string keyed by column name. A failed query or no rows gives
         /// an empty list, not null.
         /// </summary>
-        public List<Dictionary<string,string>> SendQuery( string query )
+        public List<Dictionary<string,string>> SendQuery( string query, params string[] values )
         {
             if( isInDebugMode ) Debug.Log("Querying database: " + query);
 
             List<Dictionary<string, string>> results = new List<Dictionary<string, string>>();
 
-            DataTable queryTable = sqliteDatabase.ExecuteQuery(query);
+            DataTable queryTable = sqliteDatabase.ExecuteQuery(query, values);
 
             if (queryTable != null && queryTable.Rows != null )
             {

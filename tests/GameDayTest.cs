@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using dk.Taltalio.Welteza.DB;
+using Host;
+using OfficeWorld;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// One game day in scene "main", started and played as Host.exe does: the title screen, the profile, the clock and
+/// its day steps, the market, the news, the missions and customers, the office frame and the options.
+/// </summary>
+[Collection("Engine")]
+public class GameDayTest
+{
+    private readonly string data = Path.Combine(Path.GetTempPath(), "day-test-" + Guid.NewGuid().ToString("N"));
+    private HostSession session;
+
+    /// <summary>Starts the game on the test's data folder and waits until the title screen offers its start buttons.</summary>
+    private void Start()
+    {
+        session = new HostSession();
+        session.Start(data, 1);
+        session.Run("wait 1.5");
+    }
+
+    /// <summary>Starts, leaves the title screen and plays on to the market open at 08:00 (time then pauses).</summary>
+    private void PlayToTheOpen()
+    {
+        Start();
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 12");
+    }
+
+    /// <summary>From the open, trades (with no mission) until the customers leave at 11:30, then goes back to the office.</summary>
+    private void TradeUntilTheCustomersLeave()
+    {
+        Run("click UICanvas/TradeButton");
+        PlayUntil(new DateTime(1920, 1, 1, 11, 30, 0));
+        Run("click TradingCanvas/GotoOfficeWorld", "wait 2");
+    }
+
+    /// <summary>Runs frames until the game clock reaches the time.</summary>
+    private void PlayUntil(DateTime time)
+    {
+        for (int frame = 0; TimeController.Instance.CurrentGameWorldTime < time; frame++)
+        {
+            Assert.True(frame < 100000, "the clock stays at " + TimeController.Instance.CurrentGameWorldTime);
+            session.Run("frames 1");
+        }
+    }
+
+    private void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            string output = session.Run(command);
+            Assert.True(output.Length == 0 || command.StartsWith("wait"), command + ": " + output);
+        }
+    }
+
+    private static UserDataVersion1 Data
+    {
+        get { return UserDataController.Instance.Data; }
+    }
+
+    private static GameObject Find(string path)
+    {
+        return HostSession.Find(path);
+    }
+
+    [Fact]
+    public void TitleBarFillsThenTheStartButtonLeavesTheTitle()
+    {
+        session = new HostSession();
+        session.Start(data, 1);
+        session.Run("frames 30");
+        Slider bar = Find("TitleScreen/Wrapper/LoadingBar").GetComponent<Slider>();
+        Assert.True(bar.gameObject.activeSelf && bar.value > 0.5f && bar.value < 1f);
+        Assert.False(Find("TitleScreen/Wrapper/StartButton2").GetComponent<Button>().enabled);
+
+        session.Run("wait 1");
+        Assert.False(bar.gameObject.activeSelf);
+        Assert.True(Find("TitleScreen/Wrapper/StartButton2").GetComponent<Button>().enabled);
+        Assert.Contains("TitleScreen/Wrapper/StartButton2/Text: \"Start\"\n", session.Run("screen"));
+        Assert.True(LittleTradersGame.Instance.StillInTitleScreen);
+
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 1");
+        Assert.False(LittleTradersGame.Instance.StillInTitleScreen);
+        Assert.Null(Find("TitleScreen"));
+        Assert.True(TimeController.Instance.CurrentGameWorldTime > new DateTime(1920, 1, 1));
+    }
+
+    [Fact]
+    public void ProfileIsSavedAndFoundAgainAtTheNextStart()
+    {
+        PlayToTheOpen();
+        string sessionID = Data.SessionID;
+        OfficeWorldDollarsController.Instance.AddToOfficeWorldDollars(40, false);
+        ReputationController.Instance.AddToReputation(12, false);
+        TradeUntilTheCustomersLeave();
+        Run("click UICanvas/GoToSleepButton", "wait 2");
+        Assert.Equal(new DateTime(1920, 1, 2), Data.DateTime);
+
+        Start();
+        Assert.Equal(sessionID, Data.SessionID);
+        Assert.Equal(new DateTime(1920, 1, 2), Data.DateTime);
+        Assert.Equal(40, Data.OfficeWorldDollars);
+        Assert.Equal(1, Data.Level);
+        Assert.Equal(2, Data.Reputation);
+        Assert.Equal("40", Find("UICanvas/OfficeWorldDollars").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void BetaSaveIsMigratedIntoTheProfile()
+    {
+        Directory.CreateDirectory(data);
+        GameProgressionData beta = new GameProgressionData
+        {
+            OfficeWorldDollars = 75, Level = 2, Reputation = 5, UnlockIDs = new List<int> { 105, 7, 8 },
+            TechUnlockIDs = new List<int>(), StoryMissionIDs = new List<int> { 1 }, SpecialMissionIDs = new List<int>(),
+            CustomersIDs = new List<int> { 1 }, DateTime = new DateTime(1920, 3, 4), SessionID = "beta-session",
+            CompletedTutorialIDs = new List<string>(), DeviceIDs = new List<string> { "device" }, Email = "a@b.c",
+            Country = "US", Music = false, Sound = true, Language = "notset"
+        };
+        using (FileStream file = File.Create(Path.Combine(data, "gameProgress.dat")))
+        {
+            new BinaryFormatter().Serialize(file, beta);
+        }
+
+        Start();
+
+        Assert.False(File.Exists(Path.Combine(data, "gameProgress.dat")));
+        Assert.Equal("beta-session", Data.SessionID);
+        Assert.Equal(75, Data.OfficeWorldDollars);
+        Assert.Equal(2, Data.Level);
+        Assert.Equal(new DateTime(1920, 3, 4), Data.DateTime);
+        Assert.Equal(new List<int> { 105, 7, 8 }, Data.UnlockIDs);
+        Assert.False(Data.Music);
+        Assert.Equal("device", Data.DeviceHash);
+    }
+
+    [Fact]
+    public void ClockTicksToTheOpenPausesThenSleepRunsTheNightIntoTheNextDay()
+    {
+        Start();
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 1");
+        Assert.Same(RealTimeUpdateDuration.Intro, TimeController.Instance.RealTimeUpdateDuration);
+        Assert.Equal(0, TimeController.Instance.CurrentGameWorldTime.Minute % 5);
+
+        Run("wait 7");
+        Assert.Equal(new DateTime(1920, 1, 1, 8, 0, 0), TimeController.Instance.CurrentGameWorldTime);
+        Assert.Equal("8:00", Find("UICanvas/Clock/Text").GetComponent<Text>().text);
+        Assert.Same(RealTimeUpdateDuration.Paused, TimeController.Instance.RealTimeUpdateDuration);
+        Run("wait 5");
+        Assert.Equal(new DateTime(1920, 1, 1, 8, 0, 0), TimeController.Instance.CurrentGameWorldTime);
+
+        Run("click UICanvas/TradeButton");
+        Assert.Same(RealTimeUpdateDuration.Normal, TimeController.Instance.RealTimeUpdateDuration);
+        PlayUntil(new DateTime(1920, 1, 1, 11, 30, 0));
+        Run("click TradingCanvas/GotoOfficeWorld", "wait 2");
+        Assert.Same(RealTimeUpdateDuration.Paused, TimeController.Instance.RealTimeUpdateDuration);
+        Run("click UICanvas/GoToSleepButton");
+        Assert.Same(RealTimeUpdateDuration.Night, TimeController.Instance.RealTimeUpdateDuration);
+        PlayUntil(new DateTime(1920, 1, 1, 16, 0, 0));
+        Assert.Equal(new DateTime(1920, 1, 2), Data.DateTime);
+        Run("wait 5");
+        Assert.Equal(new DateTime(1920, 1, 2, 8, 0, 0), TimeController.Instance.CurrentGameWorldTime);
+        Assert.Equal("Friday, 02 January 1920 08:00", Find("UICanvas/Date/Text").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void MarketOpensWithTheMissionsStocksAndKeepsItsPricesAtTheClose()
+    {
+        PlayToTheOpen();
+        string sessionID = Data.SessionID;
+        Assert.True(MarketController.Instance.IsOpen(sessionID));
+        List<string> missionStocks = MissionController.Instance.GetStocksFromAvailableMissions(sessionID).ConvertAll(s => s.id);
+        Assert.NotEmpty(missionStocks);
+        Assert.Equal(missionStocks, MarketController.Instance.ActiveMarketStocks(sessionID).ConvertAll(s => s.id));
+
+        Run("click UICanvas/TradeButton", "wait 400");
+        Assert.False(MarketController.Instance.IsOpen(sessionID));
+        SqliteDatabase market = new SqliteDatabase("MarketState.db", false, false);
+        DataTable prices = market.ExecuteQuery("SELECT OpeningPrice FROM Price WHERE SessionID = ? AND StockID = ? AND Time LIKE '1920-01-01%'", sessionID, missionStocks[0]);
+        market.Close();
+        Assert.NotEmpty(prices.Rows);
+    }
+
+    [Fact]
+    public void DailyNewsIsWrittenFromTheSentencePartsAndRaisedAtTheOpen()
+    {
+        Start();
+        // Sources that are always right raise every news of the day.
+        ((DayNewsContainer)UnityEngine.Object.FindObjectOfType(typeof(DayNewsContainer))).NewsSourceInfo.ForEach(source => source.newsEventAccuracy = 100);
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 12");
+        List<ANewsEvent> news = MarketController.Instance.DayNews(Data.SessionID);
+        Assert.NotEmpty(news);
+        SqliteDatabase market = new SqliteDatabase("MarketState.db", false, false);
+        foreach (ANewsEvent item in news)
+        {
+            Assert.DoesNotContain("[", item.Text);
+            Assert.True(item.RaiseTime > new DateTime(1920, 1, 1, 8, 0, 0) && item.RaiseTime <= new DateTime(1920, 1, 1, 15, 0, 0));
+            // Neutral news moves no price and is not kept.
+            Assert.Equal(item.Type != "Neutral", market.ExecuteQuery("SELECT * FROM RaisedNews WHERE SessionID = ? AND StockID = ? AND Type = ?", Data.SessionID, item.StockID, item.Type).Rows.Count > 0);
+        }
+        market.Close();
+    }
+
+    [Fact]
+    public void CustomersArriveOnTheirFloorsAtTheOpenAndLeaveAtHalfPastEleven()
+    {
+        PlayToTheOpen();
+        List<AMission> missions = MissionController.Instance.AvailableMissions(Data.SessionID);
+        Assert.Equal(3, missions.Count);
+        Assert.Contains("Floor3/Customer2/Figure/MissionBubble/CustomerName: \"Mrs. Jones\"", session.Run("screen"));
+        Assert.True(Find("Canvas/OfficeWorld/Building/Floor1/Customer1/Figure").activeInHierarchy);
+        Assert.False(Find("UICanvas/GoToSleepButton").GetComponent<Button>().enabled);
+
+        TradeUntilTheCustomersLeave();
+        Assert.Equal(new TimeSpan(11, 30, 0), TimeController.Instance.CurrentGameWorldTime.TimeOfDay);
+        Run("wait 12");
+        Assert.DoesNotContain("MissionBubble", session.Run("screen"));
+        Assert.True(Find("UICanvas/GoToSleepButton").GetComponent<Button>().enabled);
+    }
+
+    [Fact]
+    public void DecliningSendsTheCustomerAway()
+    {
+        PlayToTheOpen();
+        Run("click Canvas/OfficeWorld/Building/Floor3/Customer2/Figure/MissionBubble/Decline", "wait 8");
+        Assert.False(Find("Canvas/OfficeWorld/Building/Floor3/Customer2/Figure").activeSelf);
+        Assert.True(Find("Canvas/OfficeWorld/Building/Floor1/Customer1/Figure").activeSelf);
+    }
+
+    [Fact]
+    public void OfficeShowsTheFloorsAndTheLevelThatReputationReaches()
+    {
+        PlayToTheOpen();
+        RectTransform facade = Find("Canvas/OfficeWorld/Facade").GetComponent<RectTransform>();
+        Assert.Equal(100f, facade.sizeDelta.y);
+
+        ReputationController.Instance.AddToReputation(12, false);
+        Assert.Equal(1, Data.Level);
+        Assert.Equal("1", Find("UICanvas/Level").GetComponent<Text>().text);
+        Assert.True(Find("UICanvas/LevelUpScreen/Window").activeSelf);
+
+        TradeUntilTheCustomersLeave();
+        Run("click UICanvas/GoToSleepButton", "wait 1");
+        Assert.Equal(1700f, facade.sizeDelta.y, 2);
+    }
+
+    [Fact]
+    public void SoundAndMusicSwitchedOffAreSavedAndRestored()
+    {
+        Start();
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 1");
+        Assert.True(Find("Controllers/Music").GetComponent<AudioSource>().isPlaying);
+        Run("click UICanvas/Options/Music/Off", "click UICanvas/Options/Sound/Off", "frames 2");
+        Assert.False(Data.Music);
+        Assert.False(Data.Sound);
+        Assert.False(Find("Controllers/Music").GetComponent<AudioSource>().isPlaying);
+
+        Start();
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 1");
+        Assert.False(Find("UICanvas/Options/Music/Off/Overlay").activeSelf);
+        Assert.True(Find("UICanvas/Options/Music/On/Overlay").activeSelf);
+        Assert.False(Find("Controllers/Music").GetComponent<AudioSource>().isPlaying);
+        Run("click UICanvas/Options/Music/On");
+        Assert.True(Data.Music);
+        Assert.True(Find("Controllers/Music").GetComponent<AudioSource>().isPlaying);
+    }
+}
