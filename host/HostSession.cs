@@ -246,7 +246,10 @@ namespace Host
             return "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "").Replace("\n", "\\n") + "\"";
         }
 
-        /// <summary>The hierarchy under path (all roots without one): names, inactive marks, components (off: disabled).</summary>
+        /// <summary>
+        /// The hierarchy under path (all roots without one): names, inactive marks, components (off: disabled), the alpha of a
+        /// faded graphic and a slider's value.
+        /// </summary>
         private static string Tree(string path)
         {
             StringBuilder sb = new StringBuilder();
@@ -284,7 +287,9 @@ namespace Host
                 Behaviour b = c as Behaviour;
                 string name = b != null && !b.enabled ? c.GetType().Name + "(off)" : c.GetType().Name;
                 Graphic g = c as Graphic;
-                names.Add(g != null && g.color.a < 1f ? name + "(alpha " + g.color.a.ToString("0.00") + ")" : name);
+                Slider slider = c as Slider;
+                names.Add(g != null && g.color.a < 1f ? name + "(alpha " + g.color.a.ToString("0.00") + ")"
+                    : slider != null ? name + "(value " + slider.value.ToString("0.00") + ")" : name);
             }
             if (names.Count > 0)
             {

@@ -34,9 +34,8 @@ public class GenericMission : GameMission
         this.goalLimit = Mathf.Round(investment * (100f + goalLimit) / 100f);
         this.goalFee = goalfee;
 
-        // Uses the goalLimit parameter, the percentage, not the field that was just set; 20 gives
-        // 21.
-        this.bonusLimit = Mathf.Round(goalLimit * 1.05f);
+        // The bonus limit is 5% above the goal; 120 gives 126.
+        this.bonusLimit = Mathf.Round(this.goalLimit * 1.05f);
         this.bonusFee = bonusFee;
 
         outcomeMsgs.AddRange((owner as MissionCustomer).OutcomeMsgs);

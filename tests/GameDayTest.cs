@@ -129,6 +129,11 @@ public class GameDayTest
         {
             new BinaryFormatter().Serialize(file, beta);
         }
+        // The device hash that an older version kept in a file of its own wins over the beta's.
+        using (FileStream file = File.Create(Path.Combine(data, "d.dat")))
+        {
+            new BinaryFormatter().Serialize(file, "old-device");
+        }
 
         Start();
 
@@ -139,7 +144,9 @@ public class GameDayTest
         Assert.Equal(new DateTime(1920, 3, 4), Data.DateTime);
         Assert.Equal(new List<int> { 105, 7, 8 }, Data.UnlockIDs);
         Assert.False(Data.Music);
-        Assert.Equal("device", Data.DeviceHash);
+        Assert.Equal("old-device", Data.DeviceHash);
+        Assert.False(File.Exists(Path.Combine(data, "d.dat")));
+        Assert.True(File.Exists(Path.Combine(data, "UserDataVersion1.dat")));
     }
 
     [Fact]
