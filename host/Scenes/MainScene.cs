@@ -21,6 +21,8 @@ namespace Host.Scenes
             public Canvas Canvas;
             public Canvas UICanvas;
             public Canvas CMCanvas;
+            /// <summary>The office floors, levels -1 to 16 (OfficePart).</summary>
+            public System.Collections.Generic.List<Floor> Floors;
         }
 
         public static void Build()
@@ -38,6 +40,8 @@ namespace Host.Scenes
             DayPart.Build(parts);
             OfficePart.Build(parts);
             OptionsPart.Build(parts);
+            UnlockablesPart.Build(parts);
+            NewspaperPart.Build(parts);
         }
 
         /// <summary>A button labelled from the UI texts of the current language (uiID).</summary>

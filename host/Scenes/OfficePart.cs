@@ -30,6 +30,7 @@ namespace Host.Scenes
             {
                 floors.Add(BuildFloor(building.transform, level));
             }
+            parts.Floors = floors;
             FloorsController floorsController = office.AddComponent<FloorsController>();
             SceneTools.Set(floorsController, "floors", floors);
             SceneTools.Set(floorsController, "officeWorldSelectionController", office.AddComponent<SelectionController>());
