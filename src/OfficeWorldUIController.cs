@@ -8,6 +8,8 @@ public class OfficeWorldUIController : MonoBehaviour
 {
     [SerializeField]
     private UIButton[] uiButtons;
+    [SerializeField]
+    private NoMissionsScreen noMissionsScreen;
 
     public static OfficeWorldUIController Instance { get; private set; }
 
@@ -32,13 +34,18 @@ public class OfficeWorldUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// The market has opened for the day.
+    /// The market has opened for the day; a day without missions says so.
     /// </summary>
     public void MarketsOpen()
     {
         foreach (UIButton uiButton in uiButtons)
         {
             uiButton.Show(true);
+        }
+
+        if (MissionController.Instance.AvailableMissions(UserDataController.Instance.Data.SessionID).Count == 0)
+        {
+            noMissionsScreen.Show();
         }
     }
 }

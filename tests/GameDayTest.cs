@@ -31,7 +31,7 @@ public class GameDayTest
     private void PlayToTheOpen()
     {
         Start();
-        Run("click TitleScreen/Wrapper/StartButton2", "wait 12");
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20");
     }
 
     /// <summary>From the open, trades (with no mission) until the customers leave at 11:30, then goes back to the office.</summary>
@@ -222,24 +222,62 @@ public class GameDayTest
         PlayToTheOpen();
         List<AMission> missions = MissionController.Instance.AvailableMissions(Data.SessionID);
         Assert.Equal(3, missions.Count);
-        Assert.Contains("Floor3/Customer2/Figure/MissionBubble/CustomerName: \"Mrs. Jones\"", session.Run("screen"));
+        Assert.Contains("Floor3/Customer2/Figure/SpeechBubble/Balloon/MissionOffer/Text: \"I have a job for you!\"", session.Run("screen"));
         Assert.True(Find("Canvas/OfficeWorld/Building/Floor1/Customer1/Figure").activeInHierarchy);
         Assert.False(Find("UICanvas/GoToSleepButton").GetComponent<Button>().enabled);
 
         TradeUntilTheCustomersLeave();
         Assert.Equal(new TimeSpan(11, 30, 0), TimeController.Instance.CurrentGameWorldTime.TimeOfDay);
         Run("wait 12");
-        Assert.DoesNotContain("MissionBubble", session.Run("screen"));
+        Assert.DoesNotContain("MissionOffer", session.Run("screen"));
         Assert.True(Find("UICanvas/GoToSleepButton").GetComponent<Button>().enabled);
     }
 
     [Fact]
-    public void DecliningSendsTheCustomerAway()
+    public void BubbleOpensTheMissionThatIsAcceptedOrDeclined()
     {
         PlayToTheOpen();
-        Run("click Canvas/OfficeWorld/Building/Floor3/Customer2/Figure/MissionBubble/Decline", "wait 8");
-        Assert.False(Find("Canvas/OfficeWorld/Building/Floor3/Customer2/Figure").activeSelf);
-        Assert.True(Find("Canvas/OfficeWorld/Building/Floor1/Customer1/Figure").activeSelf);
+        const string smith = "Canvas/OfficeWorld/Building/Floor1/Customer1/Figure";
+        const string jones = "Canvas/OfficeWorld/Building/Floor3/Customer2/Figure";
+        AMission smithsMission = MissionController.Instance.AvailableMissions(Data.SessionID).Find(m => m.Owner.FullName == "Mr. Smith");
+        Assert.DoesNotContain("Mission/MissionBubble", session.Run("screen"));
+
+        Run("click " + smith + "/SpeechBubble/Balloon/MissionOffer", "wait 1");
+        string screen = session.Run("screen");
+        Assert.Contains(smith + "/SpeechBubble/Balloon/Mission/MissionBubble/CustomerName: \"Mr. Smith\"", screen);
+        Assert.Contains(smith + "/SpeechBubble/Balloon/Mission/MissionBubble/Investment: \"" + smithsMission.Investment + "\"", screen);
+        Assert.DoesNotContain(smith + "/SpeechBubble/Balloon/MissionOffer", screen);
+
+        Run("click " + smith + "/SpeechBubble/Balloon/Mission/Accept", "wait 1");
+        Assert.Equal(new List<AMission> { smithsMission }, ActiveMissionsController.Instance.CurrentlyActiveMissions());
+        Assert.DoesNotContain(smithsMission, MissionController.Instance.AvailableMissions(Data.SessionID));
+        Assert.DoesNotContain(smith, session.Run("screen"));
+        Assert.True(Find(smith).activeSelf);
+
+        Run("click " + jones + "/SpeechBubble/Balloon/MissionOffer", "click " + jones + "/SpeechBubble/Balloon/Mission/Decline", "wait 1");
+        Assert.Contains(jones + "/SpeechBubble/Balloon/Declined/Text: \"What a pity. Good day!\"", session.Run("screen"));
+        Run("wait 12");
+        Assert.False(Find(jones).activeSelf);
+        Assert.Single(ActiveMissionsController.Instance.CurrentlyActiveMissions());
+    }
+
+    [Fact]
+    public void DayWithoutMissionsSaysSo()
+    {
+        Start();
+        // Between two story missions, with no customer known yet, nobody comes.
+        Data.GenericMissionsSinceLastStoryMission = 0;
+        Data.CustomersIDs.Clear();
+        UserDataController.Instance.Save(true);
+        Start();
+        Assert.False(Find("UICanvas/NoMissionsScreen").activeSelf);
+
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20");
+        Assert.Empty(MissionController.Instance.AvailableMissions(Data.SessionID));
+        Assert.Contains("UICanvas/NoMissionsScreen/Text: \"No customers today.\"", session.Run("screen"));
+        Assert.True(Find("UICanvas/GoToSleepButton").GetComponent<Button>().enabled);
+        Run("click UICanvas/NoMissionsScreen/Close");
+        Assert.False(Find("UICanvas/NoMissionsScreen").activeSelf);
     }
 
     [Fact]

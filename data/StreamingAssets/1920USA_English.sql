@@ -125,7 +125,7 @@ INSERT INTO OfficeFloor VALUES
  (16, 'Penthouse', 'The top of the tower.', 800, 100, 'Tycoon');
 
 -- Unlockables (UnlockTableData); 105 and 7 are every new player's. Type: Item, Floor or Employee.
--- FloorIndex is the floor's level, VisualIndex the AUnlockable.Index of the scene object(s) it sets.
+-- FloorIndex is the floor's level, VisualIndex the AUnlockable.Index of the scene object(s) it sets (9: the floor's trader).
 CREATE TABLE Unlock (ID INTEGER PRIMARY KEY, PrevIDs TEXT, FloorIndex INTEGER, VisualIndex INTEGER, Name TEXT, Price INTEGER, Type TEXT, Description TEXT, RepIncrease INTEGER);
 INSERT INTO Unlock VALUES
  (105, '', 0, 0, 'Chairs', 0, 'Item', 'Chairs for your customers.', 1),
@@ -133,8 +133,14 @@ INSERT INTO Unlock VALUES
  (8, '7', 0, 2, 'Right drawer', 20, 'Item', 'Another drawer.', 2),
  (20, '', 0, 3, 'Paperboy', 50, 'Employee', 'Brings you the morning news.', 3),
  (21, '105', 1, 0, 'Chart book', 40, 'Item', 'Teaches you candlestick charts.', 2),
+ (22, '', 0, 4, 'Clear the boxes', 10, 'Item', 'Room to walk.', 1),
+ (23, '', 0, 5, 'Receptionist', 60, 'Employee', 'Greets your customers.', 3),
  (30, '', 1, 1, 'Analyst', 80, 'Employee', 'Draws the moving average.', 4),
- (31, '20', 3, 0, 'Spy', 120, 'Employee', 'Hears the news before others.', 5);
+ (31, '20', 3, 0, 'Spy', 120, 'Employee', 'Hears the news before others.', 5),
+ (40, '', 1, 9, 'Trader', 30, 'Employee', 'Works for the customers of this floor.', 3),
+ (41, '', 1, 3, 'Mend the pipe', 15, 'Item', 'No more dripping.', 1),
+ (42, '', 1, 4, 'Ticker', 25, 'Item', 'The latest prices on tape.', 2),
+ (43, '31', 4, 0, 'Psychic', 150, 'Employee', 'Sees the news before it happens.', 6);
 
 -- Tech unlocks (TechUnlockTableData): ID is the TechUnlockType position, UnlockID the Unlock that grants it.
 CREATE TABLE TechUnlock (ID INTEGER PRIMARY KEY, UnlockID INTEGER, TechUnlockName TEXT);
@@ -142,7 +148,8 @@ INSERT INTO TechUnlock VALUES
  (0, 21, 'Candlesticks'),
  (1, 30, 'Moving average'),
  (7, 20, 'Paperboy'),
- (8, 31, 'Spy');
+ (8, 31, 'Spy'),
+ (9, 43, 'Psychic');
 
 -- UI texts (UITextContainer): the keys the code and the scene's UITextElements name.
 CREATE TABLE UIText (ID TEXT PRIMARY KEY, Text TEXT);
@@ -153,8 +160,13 @@ INSERT INTO UIText VALUES
  ('title_login', 'Log in'),
  ('mission_accept', 'Accept'),
  ('mission_decline', 'Decline'),
+ ('mission_offer', 'I have a job for you!'),
+ ('mission_declined', 'What a pity. Good day!'),
+ ('no_missions', 'No customers today.'),
+ ('close', 'Close'),
  ('go_to_sleep', 'Go to sleep'),
  ('go_trade', 'Trade'),
  ('go_to_office', 'Back to the office'),
  ('option_on', 'On'),
- ('option_off', 'Off');
+ ('option_off', 'Off'),
+ ('newspaper', 'Newspaper');

@@ -55,6 +55,11 @@ namespace Host.Scenes
             SceneTools.Set(controllers.GetComponent<GoToSleepButton>(), "uiButton", sleep);
             UIButton trade = TitleScreenPart.Button("TradeButton", ui, "go_trade", parts.Game.EnterTrading);
             SceneTools.Set(controllers.GetComponent<OfficeWorldUIController>(), "uiButtons", new UIButton[] { trade });
+            GameObject noMissions = SceneTools.UI("NoMissionsScreen", ui, typeof(NoMissionsScreen));
+            noMissions.SetActive(false);
+            TitleScreenPart.Label(noMissions.transform, "no_missions");
+            MainScene.Button("Close", noMissions.transform, "close").onClick.AddListener(() => noMissions.SetActive(false));
+            SceneTools.Set(controllers.GetComponent<OfficeWorldUIController>(), "noMissionsScreen", noMissions.GetComponent<NoMissionsScreen>());
         }
 
         /// <summary>The reputation meter, the level and the level-up screen.</summary>

@@ -75,9 +75,10 @@ namespace Host.Scenes
         }
 
         /// <summary>
-        /// A customer: its figure (inactive until it arrives) with its mission bubble, and its states. Arriving turns
-        /// the figure on at the floor's door and walks it to the chair, where it waits with its mission; departing and
-        /// declining walk it back to the door and turn it off.
+        /// A customer: its figure (inactive until it arrives) with its speech bubble, and its states. Arriving turns
+        /// the figure on at the floor's door and walks it to the chair, where its bubble offers the mission; a click on
+        /// the bubble opens the mission (MissionBubble) with its accept and decline buttons. Accepting hides the bubble;
+        /// declining answers, walks about and leaves; departing walks it back to the door; both turn it off.
         /// </summary>
         private static OfficeWorldCustomer BuildCustomer(Transform parent, int avatar)
         {
@@ -87,7 +88,21 @@ namespace Host.Scenes
             figure.SetActive(false);
             RectTransform figureTransform = figure.GetComponent<RectTransform>();
             SceneTools.Set(figure.GetComponent<Player>(), "image", figure.GetComponent<Image>());
-            MissionBubble bubble = BuildMissionBubble(figure.transform);
+
+            SpeechBubble.SpeechBubble speechBubble = BuildSpeechBubble(figure.transform);
+            CustomerSpeechBubble customerBubble = speechBubble.GetComponent<CustomerSpeechBubble>();
+            Transform balloon = speechBubble.transform.Find("Balloon");
+            SpeechBubble.ContentWindow offer = Window("MissionOffer", balloon);
+            Button offerButton = offer.gameObject.AddComponent<Button>();
+            TitleScreenPart.Label(offer.transform, "mission_offer");
+            SpeechBubble.ContentWindow mission = Window("Mission", balloon);
+            MissionBubble bubble = BuildMissionBubble(mission.transform);
+            SpeechBubble.ContentWindow declined = Window("Declined", balloon);
+            TitleScreenPart.Label(declined.transform, "mission_declined");
+            SceneTools.Set(customerBubble, "missionNotDecided", Pair(offer, mission));
+            SceneTools.Set(customerBubble, "missionDeclined", Pair(declined, declined));
+            offerButton.onClick.AddListener(customerBubble.MissionModeNotDecided);
+            offerButton.onClick.AddListener(customerBubble.Maximize);
 
             GameObject states = SceneTools.UI("States", go.transform);
             TurnOn turnOn = SceneTools.Object("TurnOn", states.transform).AddComponent<TurnOn>();
@@ -107,9 +122,17 @@ namespace Host.Scenes
             EnterSetPosition door = turnOn.gameObject.AddComponent<EnterSetPosition>();
             SceneTools.Set(door, "rectTransformToMove", figureTransform);
             Chain(missionWalking, switcher, missionTalking);
+            SceneTools.Set(missionTalking.gameObject.AddComponent<EnterShowSpeechBubble>(), "speechBubble", speechBubble);
+            SceneTools.Set(missionTalking.GetComponent<EnterShowSpeechBubble>(), "contentWindow", offer);
+            SceneTools.Set(missionSpectating.gameObject.AddComponent<EnterHideSpeechBubble>(), "speechBubble", speechBubble);
             Chain(declinedWalking, switcher, departing);
+            SceneTools.Set(declinedWalking.gameObject.AddComponent<EnterShowSpeechBubble>(), "speechBubble", speechBubble);
+            SceneTools.Set(declinedWalking.GetComponent<EnterShowSpeechBubble>(), "contentWindow", declined);
+            SceneTools.Set(declinedWalking.gameObject.AddComponent<ExitHideSpeechBubble>(), "speechBubble", speechBubble);
             Chain(departing, switcher, stopAndTurnOff);
+            SceneTools.Set(departing.gameObject.AddComponent<EnterHideSpeechBubble>(), "speechBubble", speechBubble);
             SceneTools.Set(stopAndTurnOff, "target", figure);
+            SceneTools.Set(stopAndTurnOff.gameObject.AddComponent<EnterHideSpeechBubble>(), "speechBubble", speechBubble);
             EnterExitEmote emote = emoting.gameObject.AddComponent<EnterExitEmote>();
             EnterExitEvaluate evaluate = evaluating.gameObject.AddComponent<EnterExitEvaluate>();
             EnterTraderListen traderListen = evaluating.gameObject.AddComponent<EnterTraderListen>();
@@ -137,9 +160,44 @@ namespace Host.Scenes
             SceneTools.Set(customer, "enterExitEvaluate", evaluate);
             SceneTools.Set(customer, "rectTransform", go.GetComponent<RectTransform>());
             SceneTools.Set(customer, "enterScrollToFloorAndStayExitReleases", new EnterScrollToFloorAndStayExitRelease[0]);
-            MainScene.Button("Accept", bubble.transform, "mission_accept").onClick.AddListener(customer.AcceptMission);
-            MainScene.Button("Decline", bubble.transform, "mission_decline").onClick.AddListener(customer.DeclineMission);
+            MainScene.Button("Accept", mission.transform, "mission_accept").onClick.AddListener(customer.AcceptMission);
+            MainScene.Button("Decline", mission.transform, "mission_decline").onClick.AddListener(customer.DeclineMission);
             return customer;
+        }
+
+        /// <summary>A speech bubble, faded out, with its balloon that the content windows go in.</summary>
+        private static SpeechBubble.SpeechBubble BuildSpeechBubble(Transform figure)
+        {
+            GameObject go = SceneTools.UI("SpeechBubble", figure, typeof(CanvasGroup), typeof(CanvasGroupFader), typeof(SpeechBubble.LimitsKeeper), typeof(SpeechBubble.Sizer));
+            RectTransform balloon = SceneTools.UI("Balloon", go.transform).GetComponent<RectTransform>();
+            SceneTools.Set(go.GetComponent<CanvasGroupFader>(), "canvasGroup", go.GetComponent<CanvasGroup>());
+            SceneTools.Set(go.GetComponent<SpeechBubble.LimitsKeeper>(), "balloonRectTransform", balloon);
+            SceneTools.Set(go.GetComponent<SpeechBubble.Sizer>(), "balloonRectTransform", balloon);
+            SpeechBubble.SpeechBubble speechBubble = go.AddComponent<SpeechBubble.SpeechBubble>();
+            SceneTools.Set(speechBubble, "limitsKeeper", go.GetComponent<SpeechBubble.LimitsKeeper>());
+            SceneTools.Set(speechBubble, "sizer", go.GetComponent<SpeechBubble.Sizer>());
+            go.AddComponent<CustomerSpeechBubble>();
+            SceneTools.Set(go.GetComponent<CustomerSpeechBubble>(), "speechBubble", speechBubble);
+            return speechBubble;
+        }
+
+        /// <summary>A content window of a speech bubble, inactive and faded out until the bubble shows it.</summary>
+        private static SpeechBubble.ContentWindow Window(string name, Transform balloon)
+        {
+            GameObject go = SceneTools.UI(name, balloon, typeof(CanvasGroup), typeof(CanvasGroupFader), typeof(SpeechBubble.ContentWindow));
+            go.SetActive(false);
+            SceneTools.Set(go.GetComponent<CanvasGroupFader>(), "canvasGroup", go.GetComponent<CanvasGroup>());
+            SceneTools.Set(go.GetComponent<SpeechBubble.ContentWindow>(), "rectTransform", go.GetComponent<RectTransform>());
+            SceneTools.Set(go.GetComponent<SpeechBubble.ContentWindow>(), "canvasGroupFader", go.GetComponent<CanvasGroupFader>());
+            return go.GetComponent<SpeechBubble.ContentWindow>();
+        }
+
+        private static CustomerSpeechBubbleContentWindowPair Pair(SpeechBubble.ContentWindow minimized, SpeechBubble.ContentWindow maximized)
+        {
+            CustomerSpeechBubbleContentWindowPair pair = new CustomerSpeechBubbleContentWindowPair();
+            SceneTools.Set(pair, "minimized", minimized);
+            SceneTools.Set(pair, "maximized", maximized);
+            return pair;
         }
 
         private static WalkToRange Walk(string name, Transform states, StateSwitcher switcher, GameObject figure)
@@ -158,9 +216,9 @@ namespace Host.Scenes
             state.StatesToSwitchTo = new State[] { next };
         }
 
-        private static MissionBubble BuildMissionBubble(Transform figure)
+        private static MissionBubble BuildMissionBubble(Transform window)
         {
-            GameObject go = SceneTools.UI("MissionBubble", figure, typeof(MissionBubble));
+            GameObject go = SceneTools.UI("MissionBubble", window, typeof(MissionBubble));
             MissionBubble bubble = go.GetComponent<MissionBubble>();
             foreach (string field in new string[] { "customerName", "customerMessage", "investment", "goalLimit", "goalFee" })
             {
