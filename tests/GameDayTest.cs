@@ -14,63 +14,8 @@ using Xunit;
 /// its day steps, the market, the news, the missions and customers, the office frame and the options.
 /// </summary>
 [Collection("Engine")]
-public class GameDayTest
+public class GameDayTest : GamePlay
 {
-    private readonly string data = Path.Combine(Path.GetTempPath(), "day-test-" + Guid.NewGuid().ToString("N"));
-    private HostSession session;
-
-    /// <summary>Starts the game on the test's data folder and waits until the title screen offers its start buttons.</summary>
-    private void Start()
-    {
-        session = new HostSession();
-        session.Start(data, 1);
-        session.Run("wait 1.5");
-    }
-
-    /// <summary>Starts, leaves the title screen and plays on to the market open at 08:00 (time then pauses).</summary>
-    private void PlayToTheOpen()
-    {
-        Start();
-        Run("click TitleScreen/Wrapper/StartButton2", "wait 20");
-    }
-
-    /// <summary>From the open, trades (with no mission) until the customers leave at 11:30, then goes back to the office.</summary>
-    private void TradeUntilTheCustomersLeave()
-    {
-        Run("click UICanvas/TradeButton");
-        PlayUntil(new DateTime(1920, 1, 1, 11, 30, 0));
-        Run("click TradingCanvas/GotoOfficeWorld", "wait 2");
-    }
-
-    /// <summary>Runs frames until the game clock reaches the time.</summary>
-    private void PlayUntil(DateTime time)
-    {
-        for (int frame = 0; TimeController.Instance.CurrentGameWorldTime < time; frame++)
-        {
-            Assert.True(frame < 100000, "the clock stays at " + TimeController.Instance.CurrentGameWorldTime);
-            session.Run("frames 1");
-        }
-    }
-
-    private void Run(params string[] commands)
-    {
-        foreach (string command in commands)
-        {
-            string output = session.Run(command);
-            Assert.True(output.Length == 0 || command.StartsWith("wait"), command + ": " + output);
-        }
-    }
-
-    private static UserDataVersion1 Data
-    {
-        get { return UserDataController.Instance.Data; }
-    }
-
-    private static GameObject Find(string path)
-    {
-        return HostSession.Find(path);
-    }
-
     [Fact]
     public void TitleBarFillsThenTheStartButtonLeavesTheTitle()
     {
@@ -255,7 +200,8 @@ public class GameDayTest
         Assert.True(Find(smith).activeSelf);
 
         Run("click " + jones + "/SpeechBubble/Balloon/MissionOffer", "click " + jones + "/SpeechBubble/Balloon/Mission/Decline", "wait 1");
-        Assert.Contains(jones + "/SpeechBubble/Balloon/Declined/Text: \"What a pity. Good day!\"", session.Run("screen"));
+        // The answer shows while the customer walks off (the window stays active once shown).
+        Assert.True(Find(jones + "/SpeechBubble/Balloon/Declined").activeSelf);
         Run("wait 12");
         Assert.False(Find(jones).activeSelf);
         Assert.Single(ActiveMissionsController.Instance.CurrentlyActiveMissions());

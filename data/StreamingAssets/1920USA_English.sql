@@ -164,6 +164,8 @@ INSERT INTO UIText VALUES
  ('mission_declined', 'What a pity. Good day!'),
  ('no_missions', 'No customers today.'),
  ('close', 'Close'),
+ ('shop', 'Shop'),
+ ('leave_shop', 'Leave shop'),
  ('go_to_sleep', 'Go to sleep'),
  ('go_trade', 'Trade'),
  ('go_to_office', 'Back to the office'),

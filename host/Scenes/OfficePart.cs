@@ -53,7 +53,9 @@ namespace Host.Scenes
             go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, level * 100f);
             FloorPivots pivots = go.AddComponent<FloorPivots>();
             SceneTools.Set(pivots, "door", Pivot("Door", go.transform, -80f));
-            SceneTools.Set(pivots, "walkingRange", SceneTools.UI("WalkingRange", go.transform).GetComponent<RectTransform>());
+            RectTransform walkingRange = SceneTools.UI("WalkingRange", go.transform).GetComponent<RectTransform>();
+            walkingRange.sizeDelta = new Vector2(160f, 0f);
+            SceneTools.Set(pivots, "walkingRange", walkingRange);
             SceneTools.Set(pivots, "customerChair", Pivot("CustomerChair", go.transform, 40f));
 
             GameObject shopButton = SceneTools.UI("EnterItemEmployeeShopButton", go.transform, typeof(Button), typeof(EnterItemEmployeeShopButton));
@@ -71,6 +73,7 @@ namespace Host.Scenes
         {
             GameObject go = SceneTools.UI(name, floor, typeof(DirectionalPivot));
             go.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0f);
+            go.GetComponent<RectTransform>().sizeDelta = new Vector2(20f, 0f);
             return go.GetComponent<DirectionalPivot>();
         }
 

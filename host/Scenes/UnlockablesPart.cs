@@ -219,8 +219,8 @@ namespace Host.Scenes
                 floor.transform.Find("EnterItemEmployeeShopButton").GetComponent<Button>().onClick.AddListener(() => itemEmployeeShop.Show(floor));
             }
 
-            Button enter = Button("EnterShopButton", ui, "Shop");
-            Button exit = Button("ExitShopButton", ui, "Leave shop");
+            Button enter = MainScene.Button("EnterShopButton", ui, "shop");
+            Button exit = MainScene.Button("ExitShopButton", ui, "leave_shop");
             exit.gameObject.SetActive(false);
             enter.onClick.AddListener(floorsController.EnterShoppingMode);
             enter.onClick.AddListener(() => { exit.gameObject.SetActive(true); enter.gameObject.SetActive(false); });
@@ -239,14 +239,6 @@ namespace Host.Scenes
             SceneTools.Set(screen.GetComponent<FeatureUnlockedScreen>(), "featureNameText", SceneTools.UI("FeatureName", window.transform, typeof(Text)).GetComponent<Text>());
             MainScene.Button("Close", window.transform, "close").onClick.AddListener(() => window.SetActive(false));
             SceneTools.Set(parts.Controllers.GetComponent<UnlocksController>(), "featureUnlockedScreen", screen.GetComponent<FeatureUnlockedScreen>());
-        }
-
-        /// <summary>A button with a plain label (the UI texts have no key for it).</summary>
-        private static Button Button(string name, Transform parent, string label)
-        {
-            GameObject go = SceneTools.UI(name, parent, typeof(Button));
-            SceneTools.UI("Text", go.transform, typeof(Text)).GetComponent<Text>().text = label;
-            return go.GetComponent<Button>();
         }
     }
 }

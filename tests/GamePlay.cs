@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Plays the game as Host.exe does, on a data folder of the test's own: starts, runs typed commands, plays on to a time.
+/// </summary>
+public abstract class GamePlay
+{
+    protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    protected HostSession session;
+
+    /// <summary>Starts the game on the test's data folder and waits until the title screen offers its start buttons.</summary>
+    protected void Start()
+    {
+        session = new HostSession();
+        session.Start(data, 1);
+        session.Run("wait 1.5");
+    }
+
+    /// <summary>Starts, leaves the title screen and plays on to the market open at 08:00 (time then pauses).</summary>
+    protected void PlayToTheOpen()
+    {
+        Start();
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20");
+    }
+
+    /// <summary>From the open, trades (with no mission) until the customers leave at 11:30, then goes back to the office.</summary>
+    protected void TradeUntilTheCustomersLeave()
+    {
+        Run("click UICanvas/TradeButton");
+        PlayUntil(new DateTime(1920, 1, 1, 11, 30, 0));
+        Run("click TradingCanvas/GotoOfficeWorld", "wait 2");
+    }
+
+    /// <summary>Runs frames until the game clock reaches the time.</summary>
+    protected void PlayUntil(DateTime time)
+    {
+        for (int frame = 0; TimeController.Instance.CurrentGameWorldTime < time; frame++)
+        {
+            Assert.True(frame < 100000, "the clock stays at " + TimeController.Instance.CurrentGameWorldTime);
+            session.Run("frames 1");
+        }
+    }
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            string output = session.Run(command);
+            Assert.True(output.Length == 0 || command.StartsWith("wait"), command + ": " + output);
+        }
+    }
+
+    protected static UserDataVersion1 Data
+    {
+        get { return UserDataController.Instance.Data; }
+    }
+
+    protected static GameObject Find(string path)
+    {
+        return HostSession.Find(path);
+    }
+}
