@@ -6,7 +6,7 @@ namespace Host.Scenes
     /// <summary>
     /// What the game day shows and needs in scene "main": the clocks, the day-cycle tint (its object inactive until
     /// the game starts), the night tint, the dollars, reputation and level displays, the badge, the market-open offer,
-    /// and the trading canvas's shell that the trading updates at every tick reach.
+    /// and the buttons of the office.
     /// </summary>
     public static class DayPart
     {
@@ -48,7 +48,6 @@ namespace Host.Scenes
             SceneTools.Set(controllers.AddComponent<DayNewsContainer>(), "newsSourceInfo", newsSources);
             controllers.AddComponent<ConversionActivator>();
             BuildReputation(parts);
-            BuildTradingShell(parts);
 
             UIButton sleep = TitleScreenPart.Button("GoToSleepButton", ui, "go_to_sleep", controllers.GetComponent<GoToSleepButton>().GoToSleep);
             sleep.GetComponent<Button>().enabled = true;
@@ -140,41 +139,6 @@ namespace Host.Scenes
             }
             SceneTools.Set(go.GetComponent<ImageParticleSystem>(), "imageParticlePrefab", EngineHost.GetPrefab("ImageParticle"));
             return go.GetComponent<ImageParticleSystem>();
-        }
-
-        /// <summary>
-        /// The trading canvas with its session bucket, breaking news and out-of-time screen, as the trading updates
-        /// and the market close reach them.
-        /// </summary>
-        private static void BuildTradingShell(MainScene.Parts parts)
-        {
-            GameObject canvas = SceneTools.UI("TradingCanvas", null, typeof(Canvas));
-            SelectionController selection = canvas.AddComponent<SelectionController>();
-            TradingSessionUIsBucket bucket = canvas.AddComponent<TradingSessionUIsBucket>();
-            SceneTools.Set(bucket, "selectionController", selection);
-
-            GameObject shower = SceneTools.UI("BreakingNews", canvas.transform, typeof(BreakingNewsShower), typeof(Image), typeof(ImageAnimation.Player));
-            SceneTools.Set(shower.GetComponent<ImageAnimation.Player>(), "image", shower.GetComponent<Image>());
-            SceneTools.Set(shower.GetComponent<BreakingNewsShower>(), "breakingNewsWindow", shower.GetComponent<RectTransform>());
-            SceneTools.Set(shower.GetComponent<BreakingNewsShower>(), "headline", SceneTools.UI("Headline", shower.transform, typeof(Text)).GetComponent<Text>());
-            SceneTools.Set(shower.GetComponent<BreakingNewsShower>(), "player", shower.GetComponent<ImageAnimation.Player>());
-            BreakingNewsController breakingNews = canvas.AddComponent<BreakingNewsController>();
-            SceneTools.Set(breakingNews, "breakingNewsShower", shower.GetComponent<BreakingNewsShower>());
-            foreach (string sequence in new string[] { "paperboySequence", "psychicSequence", "spySequence" })
-            {
-                SceneTools.Set(breakingNews, sequence, SceneTools.BlankSequence());
-            }
-            MainScene.Button("GotoOfficeWorld", canvas.transform, "go_to_office").onClick.AddListener(canvas.AddComponent<ButtonGotoOfficeWorld>().GotoOfficeWorld);
-            GameObject outOfTime = SceneTools.UI("OutOfTimeScreen", canvas.transform, typeof(OutOfTimeScreen));
-            outOfTime.SetActive(false);
-
-            TradingSessionController controller = canvas.AddComponent<TradingSessionController>();
-            SceneTools.Set(controller, "tradingSessionUIsBucket", bucket);
-            SceneTools.Set(controller, "selectionController", selection);
-            SceneTools.Set(controller, "canvas", canvas.GetComponent<Canvas>());
-            SceneTools.Set(controller, "breakingNewsController", breakingNews);
-            SceneTools.Set(controller, "outOfTimeScreen", outOfTime.GetComponent<OutOfTimeScreen>());
-            SceneTools.Set(controller, "tabBorder", SceneTools.UI("TabBorder", canvas.transform, typeof(Image)).GetComponent<Image>());
         }
     }
 }

@@ -39,6 +39,7 @@ namespace Host.Scenes
             TitleScreenPart.Build(parts);
             DayPart.Build(parts);
             OfficePart.Build(parts);
+            TradingPart.Build(parts);
             OptionsPart.Build(parts);
             UnlockablesPart.Build(parts);
             NewspaperPart.Build(parts);
