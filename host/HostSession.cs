@@ -306,7 +306,10 @@ namespace Host
 
         #region click / type
 
-        /// <summary>Pointer down, up and click; each goes to the nearest object, from the target up, with a handler for it.</summary>
+        /// <summary>
+        /// Pointer down, up and click; each goes to the nearest object, from the target up, with a handler for it. An
+        /// object whose picture (Graphic) is switched off, or under a CanvasGroup that blocks no raycasts, is not hit.
+        /// </summary>
         private static string Click(string path)
         {
             GameObject go = Find(path);
@@ -317,6 +320,20 @@ namespace Host
             if (!go.activeInHierarchy)
             {
                 return "inactive: " + path + "\n";
+            }
+            // A click hits what a raycast hits: not a picture that is switched off, nor what a CanvasGroup lets through.
+            Graphic graphic = go.GetComponent<Graphic>();
+            if (graphic != null && !graphic.enabled)
+            {
+                return "not shown: " + path + "\n";
+            }
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && !group.blocksRaycasts)
+                {
+                    return "not shown: " + path + "\n";
+                }
             }
             PointerEventData data = new PointerEventData(EventSystem.current);
             Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));

@@ -199,7 +199,7 @@ public class GameDayTest : GamePlay
         Assert.DoesNotContain(smith, session.Run("screen"));
         Assert.True(Find(smith).activeSelf);
 
-        Run("click " + jones + "/SpeechBubble/Balloon/MissionOffer", "click " + jones + "/SpeechBubble/Balloon/Mission/Decline", "wait 1");
+        Run("click " + jones + "/SpeechBubble/Balloon/MissionOffer", "wait 1", "click " + jones + "/SpeechBubble/Balloon/Mission/Decline", "wait 1");
         // The answer shows while the customer walks off (the window stays active once shown).
         Assert.True(Find(jones + "/SpeechBubble/Balloon/Declined").activeSelf);
         Run("wait 12");

@@ -52,6 +52,7 @@ namespace Host.Scenes
             UIButton sleep = TitleScreenPart.Button("GoToSleepButton", ui, "go_to_sleep", controllers.GetComponent<GoToSleepButton>().GoToSleep);
             sleep.GetComponent<Button>().enabled = true;
             SceneTools.Set(controllers.GetComponent<GoToSleepButton>(), "uiButton", sleep);
+            SceneTools.UI("FastForwardButton", ui, typeof(Button), typeof(Image), typeof(FastForwardButton));
             UIButton trade = TitleScreenPart.Button("TradeButton", ui, "go_trade", parts.Game.EnterTrading);
             SceneTools.Set(controllers.GetComponent<OfficeWorldUIController>(), "uiButtons", new UIButton[] { trade });
             GameObject noMissions = SceneTools.UI("NoMissionsScreen", ui, typeof(NoMissionsScreen));

@@ -102,6 +102,18 @@ namespace Host.Scenes
             MissionBubble bubble = BuildMissionBubble(mission.transform);
             SpeechBubble.ContentWindow declined = Window("Declined", balloon);
             TitleScreenPart.Label(declined.transform, "mission_declined");
+            HeadStateSwitcher head = HeadPart.Build("Head", figure.transform);
+            Player goldRain = Overlay("GoldRain", figure.transform);
+            Player tears = Overlay("TearsFalling", figure.transform);
+            SpeechBubble.ContentWindow miniHappy = Window("MiniHappy", balloon);
+            SpeechBubble.ContentWindow miniSad = Window("MiniSad", balloon);
+            Dictionary<OutcomeType, SpeechBubble.ContentWindow> evaluations = new Dictionary<OutcomeType, SpeechBubble.ContentWindow>();
+            Dictionary<OutcomeType, EvaluationBubble> evaluationBubbles = new Dictionary<OutcomeType, EvaluationBubble>();
+            foreach (OutcomeType outcome in new[] { OutcomeType.WinBonus, OutcomeType.Win, OutcomeType.Failure, OutcomeType.FailureTotal })
+            {
+                evaluations[outcome] = Window("Evaluation" + outcome, balloon);
+                evaluationBubbles[outcome] = BuildEvaluationBubble(evaluations[outcome].transform);
+            }
             SceneTools.Set(customerBubble, "missionNotDecided", Pair(offer, mission));
             SceneTools.Set(customerBubble, "missionDeclined", Pair(declined, declined));
             offerButton.onClick.AddListener(customerBubble.MissionModeNotDecided);
@@ -137,7 +149,24 @@ namespace Host.Scenes
             SceneTools.Set(stopAndTurnOff, "target", figure);
             SceneTools.Set(stopAndTurnOff.gameObject.AddComponent<EnterHideSpeechBubble>(), "speechBubble", speechBubble);
             EnterExitEmote emote = emoting.gameObject.AddComponent<EnterExitEmote>();
+            SceneTools.Set(emote, "sequenceStanding", SceneTools.BlankSequence());
+            SceneTools.Set(emote, "sequenceGoldrain", SceneTools.BlankSequence());
+            SceneTools.Set(emote, "player", figure.GetComponent<Player>());
+            SceneTools.Set(emote, "speechBubble", speechBubble);
+            SceneTools.Set(emote, "contentWindowMiniHappy", miniHappy);
+            SceneTools.Set(emote, "contentWindowMiniSad", miniSad);
+            SceneTools.Set(emote, "headStateSwitcher", head);
+            SceneTools.Set(emote, "overlayGoldRain", goldRain);
+            SceneTools.Set(emote, "overlayTearsFalling", tears);
             EnterExitEvaluate evaluate = evaluating.gameObject.AddComponent<EnterExitEvaluate>();
+            SceneTools.Set(evaluate, "speechBubble", speechBubble);
+            SceneTools.Set(evaluate, "contentWindowVeryHappy", evaluations[OutcomeType.WinBonus]);
+            SceneTools.Set(evaluate, "contentWindowHappy", evaluations[OutcomeType.Win]);
+            SceneTools.Set(evaluate, "contentWindowSad", evaluations[OutcomeType.Failure]);
+            SceneTools.Set(evaluate, "contentWindowVerySad", evaluations[OutcomeType.FailureTotal]);
+            SceneTools.Set(evaluate, "headStateSwitcher", head);
+            SceneTools.Set(evaluate, "overlayGoldRain", goldRain);
+            SceneTools.Set(evaluate, "overlayTearsFalling", tears);
             EnterTraderListen traderListen = evaluating.gameObject.AddComponent<EnterTraderListen>();
 
             OfficeWorldCustomer customer = go.AddComponent<OfficeWorldCustomer>();
@@ -159,12 +188,26 @@ namespace Host.Scenes
             SceneTools.Set(customer, "enterSetMirroringTowardsTraders", new EnterSetMirroringTowardsTarget[0]);
             SceneTools.Set(customer, "walkToRangeDoor", departing);
             SceneTools.Set(customer, "missionBubble", bubble);
+            SceneTools.Set(customer, "evaluationBubbleVeryHappy", evaluationBubbles[OutcomeType.WinBonus]);
+            SceneTools.Set(customer, "evaluationBubbleHappy", evaluationBubbles[OutcomeType.Win]);
+            SceneTools.Set(customer, "evaluationBubbleSad", evaluationBubbles[OutcomeType.Failure]);
+            SceneTools.Set(customer, "evaluationBubbleVerySad", evaluationBubbles[OutcomeType.FailureTotal]);
             SceneTools.Set(customer, "enterExitEmote", emote);
             SceneTools.Set(customer, "enterExitEvaluate", evaluate);
             SceneTools.Set(customer, "rectTransform", go.GetComponent<RectTransform>());
             SceneTools.Set(customer, "enterScrollToFloorAndStayExitReleases", new EnterScrollToFloorAndStayExitRelease[0]);
             MainScene.Button("Accept", mission.transform, "mission_accept").onClick.AddListener(customer.AcceptMission);
             MainScene.Button("Decline", mission.transform, "mission_decline").onClick.AddListener(customer.DeclineMission);
+            // After trading, the customer's mood asks to be heard; the evaluation is paid when the customer leaves.
+            foreach (SpeechBubble.ContentWindow mini in new[] { miniHappy, miniSad })
+            {
+                TitleScreenPart.Label(mini.transform, "evaluation_ask");
+                mini.gameObject.AddComponent<Button>().onClick.AddListener(customer.Evaluate);
+            }
+            foreach (SpeechBubble.ContentWindow evaluation in evaluations.Values)
+            {
+                MainScene.Button("Ok", evaluation.transform, "ok").onClick.AddListener(customer.Depart);
+            }
             return customer;
         }
 
@@ -193,6 +236,26 @@ namespace Host.Scenes
             SceneTools.Set(go.GetComponent<SpeechBubble.ContentWindow>(), "rectTransform", go.GetComponent<RectTransform>());
             SceneTools.Set(go.GetComponent<SpeechBubble.ContentWindow>(), "canvasGroupFader", go.GetComponent<CanvasGroupFader>());
             return go.GetComponent<SpeechBubble.ContentWindow>();
+        }
+
+        /// <summary>An image animation over the figure (gold rain, tears), hidden until played.</summary>
+        private static Player Overlay(string name, Transform figure)
+        {
+            GameObject go = SceneTools.UI(name, figure, typeof(Image), typeof(Player));
+            go.GetComponent<Image>().enabled = false;
+            SceneTools.Set(go.GetComponent<Player>(), "image", go.GetComponent<Image>());
+            SceneTools.Set(go.GetComponent<Player>(), "sequence", SceneTools.BlankSequence());
+            return go.GetComponent<Player>();
+        }
+
+        private static EvaluationBubble BuildEvaluationBubble(Transform window)
+        {
+            GameObject go = SceneTools.UI("EvaluationBubble", window, typeof(EvaluationBubble));
+            foreach (string field in new string[] { "customerName", "customerMessage", "investment", "goalLimit", "endBalance", "outcomeOfficeWorldDollarsChange", "outcomeReputationChange" })
+            {
+                SceneTools.Set(go.GetComponent<EvaluationBubble>(), field, SceneTools.UI(char.ToUpperInvariant(field[0]) + field.Substring(1), go.transform, typeof(Text)).GetComponent<Text>());
+            }
+            return go.GetComponent<EvaluationBubble>();
         }
 
         private static CustomerSpeechBubbleContentWindowPair Pair(SpeechBubble.ContentWindow minimized, SpeechBubble.ContentWindow maximized)

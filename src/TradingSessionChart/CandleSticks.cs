@@ -198,11 +198,11 @@ namespace TradingSessionChart
         }
 
         /// <summary>
-        /// Converts the revealed count into the index of the newest revealed price.
+        /// The index of the newest revealed price.
         /// </summary>
         private int ModifyRevealedAmount()
         {
-            return tradingSessionChart.CurrentRevealedAmount - 1;
+            return tradingSessionChart.CurrentRevealedAmount;
         }
 
         private void AddCandleStick(int i, float min, float max, float opening, float closing)

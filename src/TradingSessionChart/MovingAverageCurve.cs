@@ -17,8 +17,7 @@ namespace TradingSessionChart
 
         protected override void AddNewItems()
         {
-            // CurrentRevealedAmount is used directly as the index, so the point added is the one
-            // just past the last revealed index used by the candles.
+            // CurrentRevealedAmount is the index of the newest revealed price, the point added.
             int index = tradingSessionChart.CurrentRevealedAmount;
             if (tradingSessionChart.CurrentStockPrices != null)
             {

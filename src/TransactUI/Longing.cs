@@ -3,7 +3,7 @@ using UnityEngine;
 namespace TransactUI
 {
     /// <summary>
-    /// Button set while holding a long position: buy more or sell, no shorting.
+    /// Button set while holding a long position: buy more, sell one or all, no shorting.
     /// </summary>
     public class Longing : MStates.State
     {
@@ -16,12 +16,20 @@ namespace TransactUI
         [SerializeField]
         private LongSell longSell = null;
 
+        [SerializeField]
+        private ShortBuyAll shortBuyAll = null;
+        [SerializeField]
+        private LongSellAll longSellAll = null;
+
         public override void Enter()
         {
             longBuy.Show();
             shortBuy.Hide();
             shortSell.Hide();
             longSell.Show();
+
+            longSellAll.Show();
+            shortBuyAll.Hide();
         }
     }
 }

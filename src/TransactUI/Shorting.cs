@@ -3,7 +3,7 @@ using UnityEngine;
 namespace TransactUI
 {
     /// <summary>
-    /// Button set while short: add to the short or buy back, no long trades.
+    /// Button set while short: add to the short or buy back one or all, no long trades.
     /// </summary>
     public class Shorting : MStates.State
     {
@@ -16,12 +16,20 @@ namespace TransactUI
         [SerializeField]
         private LongSell longSell = null;
 
+        [SerializeField]
+        private ShortBuyAll shortBuyAll = null;
+        [SerializeField]
+        private LongSellAll longSellAll = null;
+
         public override void Enter()
         {
             longBuy.Hide();
             shortBuy.Show();
             shortSell.Show();
             longSell.Hide();
+
+            shortBuyAll.Show();
+            longSellAll.Hide();
         }
     }
 }
