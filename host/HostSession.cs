@@ -248,7 +248,7 @@ namespace Host
 
         /// <summary>
         /// The hierarchy under path (all roots without one): names, inactive marks, components (off: disabled), the alpha of a
-        /// faded graphic and a slider's value.
+        /// faded graphic, a slider's value and a chart line's points.
         /// </summary>
         private static string Tree(string path)
         {
@@ -288,8 +288,10 @@ namespace Host
                 string name = b != null && !b.enabled ? c.GetType().Name + "(off)" : c.GetType().Name;
                 Graphic g = c as Graphic;
                 Slider slider = c as Slider;
+                Vectrosity.VectorObject2D line = c as Vectrosity.VectorObject2D;
                 names.Add(g != null && g.color.a < 1f ? name + "(alpha " + g.color.a.ToString("0.00") + ")"
-                    : slider != null ? name + "(value " + slider.value.ToString("0.00") + ")" : name);
+                    : slider != null ? name + "(value " + slider.value.ToString("0.00") + ")"
+                    : line != null ? name + "(points " + line.vectorLine.points2.Count + ", drawn to " + line.vectorLine.drawEnd + ")" : name);
             }
             if (names.Count > 0)
             {

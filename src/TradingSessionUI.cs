@@ -31,6 +31,8 @@ public class TradingSessionUI : MonoBehaviour
 
     [SerializeField]
     private TotalBalance totalBalance = null;
+    [SerializeField]
+    private CurrentHowCloseToGoalO currentHowCloseToGoalO = null;
 
     //--------------
 
@@ -147,6 +149,7 @@ public class TradingSessionUI : MonoBehaviour
         else
         {
             totalBalance.SetGoalAndInitialInvestment(((GameMission)mission).GoalLimit, mission.Investment);
+            currentHowCloseToGoalO.SetGoal(((GameMission)mission).GoalLimit);
         }
 
         // Must run before the finance getters below, which read mission.SessionID.
@@ -168,9 +171,10 @@ public class TradingSessionUI : MonoBehaviour
 
     public void Show()
     {
-        tradingSessionChart.Show();
-
+        // Active first: the chart's show starts the profit area's fade, which needs an active object.
         gameObject.SetActive(true);
+
+        tradingSessionChart.Show();
     }
 
     public void SetBGColor(Color color)
@@ -193,6 +197,7 @@ public class TradingSessionUI : MonoBehaviour
         Debug.Log("StockTransacted");
 
         totalBalance.UpdateOutput(tradingSessionFinance.GetCurrentBalance());
+        currentHowCloseToGoalO.UpdateOutput(tradingSessionFinance.GetCurrentBalance());
         moneyAvailable.UpdateOutput(tradingSessionFinance.GetCurrentAvailableIngameMoney());
         currentStockAmountO.UpdateText(tradingSessionFinance.GetCurrentStockAmount(currentlySelectedStock));
         selectionButtonGenerator.UpdateBalances();
@@ -214,6 +219,7 @@ public class TradingSessionUI : MonoBehaviour
         Debug.Log("TradingSessionUpdated");
         tradingSessionChart.OnUpdateTradingSessionUI(mission);
         totalBalance.UpdateOutput(tradingSessionFinance.GetCurrentBalance());
+        currentHowCloseToGoalO.UpdateOutput(tradingSessionFinance.GetCurrentBalance());
         moneyAvailable.UpdateOutput(tradingSessionFinance.GetCurrentAvailableIngameMoney());
         currentStockAmountO.UpdateText(tradingSessionFinance.GetCurrentStockAmount(currentlySelectedStock));
         selectionButtonGenerator.UpdateBalances();

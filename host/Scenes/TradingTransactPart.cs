@@ -36,6 +36,7 @@ namespace Host.Scenes
             SceneTools.Set(howClose.GetComponent<CurrentHowCloseToGoalO>(), "defaultUIId", "goal_left");
             SceneTools.Set(howClose.GetComponent<CurrentHowCloseToGoalO>(), "successUIId", "goal_reached");
             SceneTools.Set(howClose.GetComponent<CurrentHowCloseToGoalO>(), "text", howClose.GetComponent<Text>());
+            SceneTools.Set(sessionUI.GetComponent<TradingSessionUI>(), "currentHowCloseToGoalO", howClose.GetComponent<CurrentHowCloseToGoalO>());
 
             SceneTools.Set(ui, "transactButtonController", Buttons(sessionUI.transform, ui));
 

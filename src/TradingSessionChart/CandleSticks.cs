@@ -79,7 +79,9 @@ namespace TradingSessionChart
 
         protected override void OnTimeUpdate()
         {
-            UpdateLast();
+            // All groups, not only the last: a new candle goes to the end of the list, so the first
+            // revealed price must not make the newest group's candle before the older ones.
+            ReCalc();
             ReDraw();
         }
 

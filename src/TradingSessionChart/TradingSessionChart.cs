@@ -103,9 +103,11 @@ namespace TradingSessionChart{
                 rsiCurve.Hide();
             }
 
-            transactionUI.Show();
+            // The area is shown before the transactions redraw, which fade it in: no fade starts on
+            // an inactive object.
             if (profitArea != null)
                 profitArea.Show();
+            transactionUI.Show();
 
             if (OptionsController.Instance.ShouldTechUnlockBeVisualized(OptionType.Candlesticks))
             {

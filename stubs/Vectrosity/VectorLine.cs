@@ -19,8 +19,16 @@ namespace Vectrosity
     }
 
     /// <summary>
+    /// The component on a line's GameObject that holds its line.
+    /// </summary>
+    public class VectorObject2D : MonoBehaviour
+    {
+        public VectorLine vectorLine;
+    }
+
+    /// <summary>
     /// A 2D line: its points list (the one passed in), width, settings and a GameObject with a
-    /// RectTransform under the shared "VectorCanvas" object.
+    /// RectTransform and a VectorObject2D under the shared "VectorCanvas" object.
     /// </summary>
     public class VectorLine
     {
@@ -61,6 +69,7 @@ namespace Vectrosity
             }
             m_rectTransform = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
             m_rectTransform.SetParent(vectorCanvas.transform, false);
+            m_rectTransform.gameObject.AddComponent<VectorObject2D>().vectorLine = this;
         }
 
         #region Settings
