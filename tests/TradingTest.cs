@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using dk.Taltalio.Welteza.MarketSimulator;
 using Host;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -12,6 +14,184 @@ using Xunit;
 [Collection("Engine")]
 public class TradingTest : GamePlay
 {
+    private const string Office = "Canvas/OfficeWorld/Building/";
+    private const string Smith = Office + "Floor1/Customer1/Figure/SpeechBubble/Balloon/";
+    private const string Jones = Office + "Floor3/Customer2/Figure/SpeechBubble/Balloon/";
+    private const string Session = "TradingCanvas/Sessions/TradingSessionUI(Clone)";
+
+    /// <summary>From the open, accepts the missions of these customers' bubbles and enters trading.</summary>
+    private void AcceptAndTrade(params string[] bubbles)
+    {
+        PlayToTheOpen();
+        foreach (string bubble in bubbles)
+        {
+            Run("click " + bubble + "MissionOffer", "wait 1", "click " + bubble + "Mission/Accept");
+        }
+        Run("click UICanvas/TradeButton", "frames 1");
+    }
+
+    private static TradingSessionUI Shown
+    {
+        get { return TradingSessionController.Instance.GetComponent<TradingSessionUIsBucket>().TradingSessionUIs.Find(t => t.gameObject.activeSelf); }
+    }
+
+    [Fact]
+    public void EachMissionHasATabAndItsStocksAsButtons()
+    {
+        AcceptAndTrade(Smith, Jones);
+        Assert.Equal(2, TradingSessionController.Instance.GetComponent<TradingSessionUIsBucket>().TradingSessionUIs.Count);
+        Assert.Equal("Mrs. Jones", Shown.Mission.Owner.FullName);
+        string screen = session.Run("screen");
+        Assert.Contains("TradingCanvas/Tabs/TabButton(Clone)[1]/Name: \"Jones\"", screen);
+        Assert.Contains(Session + "[1]/StockButtons/Oilfield Company/Balance: \"0.00\"", screen);
+        Assert.Contains(Session + "[1]/CurrentStockName: \"ELECTRIC LIGHT\"", screen);
+
+        Run("click TradingCanvas/Tabs/TabButton(Clone)");
+        Assert.Equal("Mr. Smith", Shown.Mission.Owner.FullName);
+        Assert.False(Find(Session + "[1]").activeSelf);
+        Run("click " + Session + "/StockButtons/Maple Motors");
+        Assert.Equal("ma", Shown.CurrentlySelectedStock.StockData.id);
+        Assert.Contains(Session + "/CurrentStockName: \"MAPLE MOTORS\"", session.Run("screen"));
+    }
+
+    [Fact]
+    public void LongTradesTakeThePriceAndABuyWithoutTheMoneyIsRefused()
+    {
+        AcceptAndTrade(Smith);
+        TradingSessionUI ui = Shown;
+        TradingSessionFinance finance = ui.TradingSessionFinance;
+        float investment = ui.Mission.Investment;
+        float price = ui.CurrentlySelectedStockSimulation.GetGameTimeBuyPrice();
+        Assert.False(Find(Session + "/TransactButtons/ShortSell").activeSelf);
+
+        Run("click " + Session + "/TransactButtons/LongBuy", "click " + Session + "/TransactButtons/LongBuy", "click " + Session + "/TransactButtons/LongSell");
+        Assert.Equal(1, finance.GetCurrentStockAmount(ui.CurrentlySelectedStock));
+        Assert.Equal(investment - price, finance.GetCurrentAvailableIngameMoney(), 2);
+        Assert.Equal(investment, finance.GetCurrentBalance(), 2);
+        Assert.Contains(Session + "/StockAmount/Amount: \"1\"", session.Run("screen"));
+
+        int bought = 1;
+        while (Find(Session + "/TransactButtons/LongBuy").activeSelf)
+        {
+            Run("click " + Session + "/TransactButtons/LongBuy");
+            bought++;
+        }
+        // The buy that takes the money below zero still goes through; then buying is refused.
+        Assert.Equal(Mathf.FloorToInt(investment / price) + 1, bought);
+        Assert.True(Find(Session + "/TransactButtons/LongBuyOutOfFunds").activeSelf);
+        Assert.Contains(Session + "/MoneyAvailable/Text: \"0.00\"", session.Run("screen"));
+        Assert.StartsWith("inactive", session.Run("click " + Session + "/TransactButtons/LongBuy"));
+
+        Run("click " + Session + "/TransactButtons/LongSellAll");
+        Assert.Equal(0, finance.GetCurrentStockAmount(ui.CurrentlySelectedStock));
+        Assert.Equal(investment, finance.GetCurrentAvailableIngameMoney(), 2);
+    }
+
+    [Fact]
+    public void ShortTradesOnceShortingIsOn()
+    {
+        Start();
+        Data.Shorting = true;
+        Run("frames 1");
+        AcceptAndTrade(Smith);
+        TradingSessionUI ui = Shown;
+        float investment = ui.Mission.Investment;
+        float price = ui.CurrentlySelectedStockSimulation.GetGameTimeSellPrice();
+
+        Run("click " + Session + "/TransactButtons/ShortSell", "click " + Session + "/TransactButtons/ShortSell");
+        Assert.Equal(-2, ui.TradingSessionFinance.GetCurrentStockAmount(ui.CurrentlySelectedStock));
+        Assert.Equal(investment - 2 * price, ui.TradingSessionFinance.GetCurrentAvailableIngameMoney(), 2);
+        Assert.False(Find(Session + "/TransactButtons/LongBuy").activeSelf);
+        Assert.Contains(Session + "/StockAmount/Text: \"shares shorted\"", session.Run("screen"));
+
+        Run("click " + Session + "/TransactButtons/ShortBuy", "click " + Session + "/TransactButtons/ShortBuyAll");
+        Assert.Equal(0, ui.TradingSessionFinance.GetCurrentStockAmount(ui.CurrentlySelectedStock));
+        Assert.Equal(investment, ui.TradingSessionFinance.GetCurrentBalance(), 2);
+        Assert.True(Find(Session + "/TransactButtons/LongBuy").activeSelf);
+    }
+
+    [Fact]
+    public void ChartRevealsAPriceEveryTickAndTheOptionsSwitchItsLines()
+    {
+        AcceptAndTrade(Smith);
+        Vectrosity.VectorObject2D price = Find("VectorCanvas/buyLine").GetComponent<Vectrosity.VectorObject2D>();
+        int drawn = price.vectorLine.drawEnd;
+        PlayUntil(TimeController.Instance.CurrentGameWorldTime.AddMinutes(10));
+        Assert.Equal(drawn + 2, price.vectorLine.drawEnd);
+        Assert.True(price.vectorLine.points2.Count > price.vectorLine.drawEnd);
+        Assert.False(Find("VectorCanvas/maLine").activeSelf);
+
+        // The options, set in the office, take effect when the chart is shown.
+        Run("click TradingCanvas/GotoOfficeWorld", "click UICanvas/Options/Graph/Off", "click UICanvas/TradeButton");
+        Assert.False(Find("VectorCanvas/buyLine").activeSelf);
+    }
+
+    [Fact]
+    public void MovingAverageAndRsiFollowTheLastPrices()
+    {
+        AcceptAndTrade(Smith);
+        string stock = Shown.CurrentlySelectedStock.StockData.id;
+        DateTime at = new DateTime(1920, 1, 1, 11, 0, 0);
+        PriceInfo price = MarketController.Instance.GetStockPrice(Data.SessionID, stock, at, 5, new List<TechUnlockType> { TechUnlockType.movingAverageIndicator, TechUnlockType.rsi });
+
+        // The mean of the opening prices of the ten 5-minute steps up to this one.
+        List<PriceInfo> ten = MarketController.Instance.GetStockPrices(Data.SessionID, stock, at.AddMinutes(-45), at.AddMinutes(5), 5, null);
+        Assert.Equal(10, ten.Count);
+        Assert.Equal(ten.ConvertAll(p => p.parameterValues[EPriceParameterType.openingPrice]).ToArray().Average(), price.parameterValues[EPriceParameterType.movingAveragePrice], 3);
+
+        // Rises against falls of the closing prices over the fourteen steps up to this one.
+        List<PriceInfo> fourteen = MarketController.Instance.GetStockPrices(Data.SessionID, stock, at.AddMinutes(-65), at.AddMinutes(5), 5, null);
+        float rises = 0, falls = 0;
+        for (int i = 1; i < fourteen.Count; i++)
+        {
+            float change = fourteen[i].parameterValues[EPriceParameterType.closingPrice] - fourteen[i - 1].parameterValues[EPriceParameterType.closingPrice];
+            rises += Math.Max(change, 0);
+            falls += Math.Max(-change, 0);
+        }
+        Assert.Equal(100f * rises / (rises + falls), price.parameterValues[EPriceParameterType.rsi], 2);
+    }
+
+    [Fact]
+    public void BreakingNewsPopsUpAtItsTimeForAnUnlockedSource()
+    {
+        Start();
+        Data.TechUnlockIDs.Add((int)TechUnlockType.paperboy);
+        UserDataController.Instance.Save(true);
+        AcceptAndTrade(Smith);
+        ANewsEvent news = MarketController.Instance.DayNews(Data.SessionID).Find(n => n.NewsSourceType == NewsSourceType.Paperboy);
+        PlayUntil(news.RaiseTime);
+        Run("frames 1");
+        Assert.Contains("TradingCanvas/BreakingNews/Headline: \"" + news.Text + "\"", session.Run("screen"));
+    }
+
+    [Fact]
+    public void MissionEndsAtTheCloseAndItsOutcomeIsPaidInTheOffice()
+    {
+        AcceptAndTrade(Smith);
+        AMission mission = Shown.Mission;
+        Assert.Contains(Session + "/HowCloseToGoal: \"To the goal: $ " + (((GameMission)mission).GoalLimit - mission.Investment).ToString("n2") + "!\"", session.Run("screen"));
+        PlayUntil(new DateTime(1920, 1, 1, 16, 0, 0));
+        Assert.True(Find("TradingCanvas/OutOfTimeScreen").activeSelf);
+        Assert.Same(RealTimeUpdateDuration.Paused, TimeController.Instance.RealTimeUpdateDuration);
+
+        // No trade: the balance is the investment, short of the goal.
+        Run("click TradingCanvas/GotoOfficeWorld", "wait 2");
+        Assert.Empty(ActiveMissionsController.Instance.CurrentlyActiveMissions());
+        Assert.Equal(OutcomeType.Failure, MissionOutcomesController.Instance.MissionOutcomes[mission].OutcomeType);
+        Assert.Contains(Smith + "MiniSad/Text: \"Well, how did it go?\"", session.Run("screen"));
+        Assert.False(Find("UICanvas/GoToSleepButton").GetComponent<Button>().enabled);
+
+        Run("click " + Smith + "MiniSad", "wait 1");
+        string screen = session.Run("screen");
+        Assert.Contains(Smith + "EvaluationFailure/EvaluationBubble/CustomerMessage: \"That is a pity.\"", screen);
+        Assert.Contains(Smith + "EvaluationFailure/EvaluationBubble/OutcomeReputationChange: \"-1\"", screen);
+        Run("click " + Smith + "EvaluationFailure/Ok", "wait 10");
+        Assert.Equal(-1, Data.Reputation);
+        Assert.Equal(0, Data.OfficeWorldDollars);
+        Assert.Contains(1, Data.StoryMissionIDs);
+        Assert.False(Find(Office + "Floor1/Customer1/Figure").activeSelf);
+        Assert.True(Find("UICanvas/GoToSleepButton").GetComponent<Button>().enabled);
+    }
     [Fact]
     public void OutcomeBandsPayByTheEndBalance()
     {

@@ -165,6 +165,7 @@ INSERT INTO UIText VALUES
  ('no_missions', 'No customers today.'),
  ('evaluation_ask', 'Well, how did it go?'),
  ('ok', 'OK'),
+ ('out_of_time', 'The market has closed!'),
  ('leave_mission', 'Leave'),
  ('stay_in_mission', 'Stay'),
  ('close', 'Close'),

@@ -31,6 +31,7 @@ namespace Host.Scenes
             MainScene.Button("GotoOfficeWorld", canvas.transform, "go_to_office").onClick.AddListener(canvas.AddComponent<ButtonGotoOfficeWorld>().GotoOfficeWorld);
             GameObject outOfTime = SceneTools.UI("OutOfTimeScreen", canvas.transform, typeof(OutOfTimeScreen));
             outOfTime.SetActive(false);
+            TitleScreenPart.Label(outOfTime.transform, "out_of_time");
 
             TradingSessionController controller = canvas.AddComponent<TradingSessionController>();
             SceneTools.Set(controller, "tradingSessionUIsBucket", bucket);

@@ -38,6 +38,11 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // What a script still holds of the old player compares equal to null, as after a restart.
+            foreach (GameObject go in s_Roots.ToArray())
+            {
+                MarkDestroyed(go);
+            }
             s_DeferDepth = 0;
             s_PendingActivation.Clear();
             s_Roots.Clear();
