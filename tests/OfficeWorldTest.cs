@@ -50,11 +50,11 @@ public class OfficeWorldTest : GamePlay
         Assert.False(Find("Canvas/OfficeWorld/Building/Floor1/EnterItemEmployeeShopButton").activeSelf);
         Run("click " + Floor0 + "/EnterItemEmployeeShopButton");
         Assert.Contains(Row("Right drawer") + "/statusText: \"Buyable\"", session.Run("screen"));
-        Assert.Contains(Row("Paperboy") + "/statusText: \"Unaffordable\"", session.Run("screen"));
+        Assert.Contains(Row("Receptionist") + "/statusText: \"Unaffordable\"", session.Run("screen"));
 
-        Run("click " + Row("Paperboy"));
+        Run("click " + Row("Receptionist"));
         Assert.Equal(35, Data.OfficeWorldDollars);
-        Assert.DoesNotContain(20, Data.UnlockIDs);
+        Assert.DoesNotContain(23, Data.UnlockIDs);
 
         Run("click " + Row("Right drawer"), "wait 1");
         Assert.Equal(15, Data.OfficeWorldDollars);

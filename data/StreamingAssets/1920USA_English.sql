@@ -131,7 +131,7 @@ INSERT INTO Unlock VALUES
  (105, '', 0, 0, 'Chairs', 0, 'Item', 'Chairs for your customers.', 1),
  (7, '', 0, 1, 'Left drawer', 0, 'Item', 'A drawer for your papers.', 1),
  (8, '7', 0, 2, 'Right drawer', 20, 'Item', 'Another drawer.', 2),
- (20, '', 0, 3, 'Paperboy', 50, 'Employee', 'Brings you the morning news.', 3),
+ (20, '', 0, 3, 'Paperboy', 0, 'Employee', 'Brings you the morning news.', 3),
  (21, '105', 1, 0, 'Chart book', 40, 'Item', 'Teaches you candlestick charts.', 2),
  (22, '', 0, 4, 'Clear the boxes', 10, 'Item', 'Room to walk.', 1),
  (23, '', 0, 5, 'Receptionist', 60, 'Employee', 'Greets your customers.', 3),
