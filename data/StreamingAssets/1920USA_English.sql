@@ -147,6 +147,8 @@ CREATE TABLE TechUnlock (ID INTEGER PRIMARY KEY, UnlockID INTEGER, TechUnlockNam
 INSERT INTO TechUnlock VALUES
  (0, 21, 'Candlesticks'),
  (1, 30, 'Moving average'),
+ (2, 42, 'RSI'),
+ (5, 40, 'Shorting'),
  (7, 20, 'Paperboy'),
  (8, 31, 'Spy'),
  (9, 43, 'Psychic');
