@@ -8,6 +8,19 @@ public class CurrentLanguageImage : MonoBehaviour {
 	[SerializeField]
 	private Image flagImage;
 
+	/// <summary>
+	/// The flag follows the language whenever the country (and with it the language) is set.
+	/// </summary>
+	private void Awake()
+	{
+		LocalizationController.Instance.OnCountrySet += LoadLanguageFlagFromGameProgression;
+	}
+
+	private void OnDestroy()
+	{
+		LocalizationController.Instance.OnCountrySet -= LoadLanguageFlagFromGameProgression;
+	}
+
 	public void LoadLanguageFlagFromGameProgression()
 	{
 		// An unset language falls back to English before the flag lookup.

@@ -91,6 +91,7 @@ public class LittleTradersGame : MonoBehaviour
 		// Player data is initialized first because every later step reads
 		// UserDataController.Instance.Data.
 		UserDataController.Instance.Initialize();
+		LocalizationController.Instance.Initialize();
 
 		TutorialController.Instance.Initialize();
 

@@ -41,6 +41,8 @@ public class UITextElement : MonoBehaviour
 		if(textElement != null)
 		{            
             if(UserDataController.Instance != null && UserDataController.Instance.Data != null){
+                // A text still waiting from an earlier call would overwrite this newer one.
+                StopAllCoroutines();
                 // Arabic text is passed through ArabicFixer before display; the raw string is not
                 // shown.
                 if(UserDataController.Instance.Data.Language == "Arabic")

@@ -167,6 +167,7 @@ INSERT INTO UIText VALUES
  ('no_missions', 'No customers today.'),
  ('evaluation_ask', 'Well, how did it go?'),
  ('ok', 'OK'),
+ ('language', 'Language'),
  ('out_of_time', 'The market has closed!'),
  ('leave_mission', 'Leave'),
  ('stay_in_mission', 'Stay'),

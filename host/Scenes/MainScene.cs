@@ -43,6 +43,7 @@ namespace Host.Scenes
             OptionsPart.Build(parts);
             UnlockablesPart.Build(parts);
             NewspaperPart.Build(parts);
+            LanguagePart.Build(parts);
         }
 
         /// <summary>A button labelled from the UI texts of the current language (uiID).</summary>

@@ -114,6 +114,9 @@ namespace OfficeWorld
             // Waits one frame so that other database change handlers run first and the missions
             // already hold the new language texts.
             yield return null;
+            // Before the day's missions exist (a language set at the first start) there is no list.
+            if (MissionController.Instance.AvailableMissions(UserDataController.Instance.Data.SessionID) == null)
+                yield break;
             foreach (AMission m in MissionController.Instance.AvailableMissions(UserDataController.Instance.Data.SessionID))
             {
                 OfficeWorldCustomersController.Instance.OfficeWorldCustomers[m.Owner.AvatarID].UpdateText(m);
