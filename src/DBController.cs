@@ -14,7 +14,17 @@ public class DBController : MonoBehaviour
     /// The scenario database in the player's language, or English when none is set or the
     /// language's database is missing. It follows language changes.
     /// </summary>
-    public IDBConnector DBConnectorWorld { get; private set; }
+    public IDBConnector DBConnectorWorld
+    {
+        get
+        {
+            // The language may have been loaded with the profile after Awake connected.
+            OnDatabaseChange();
+            return dbConnectorWorld;
+        }
+    }
+
+    private IDBConnector dbConnectorWorld;
 
     /// <summary>
     /// The market database, where the market simulator keeps each session's Price and RaisedNews
@@ -49,24 +59,24 @@ public class DBController : MonoBehaviour
             scenarioDatabaseName = SessionData.scenarioID + "_" + UserDataController.Instance.Data.Language;
         }
 
-        if (DBConnectorWorld == null || DBConnectorWorld.DBName != scenarioDatabaseName)
+        if (dbConnectorWorld == null || dbConnectorWorld.DBName != scenarioDatabaseName)
         {
             IDBConnector connector = DBFactory.GetConnector(false, true, DBType.SQLite, scenarioDatabaseName);
             if (connector.IsInitialised())
             {
-                DBConnectorWorld = connector;
+                dbConnectorWorld = connector;
             }
             else
             {
                 Debug.LogWarning("Database " + scenarioDatabaseName + " not found.");
 
                 // Not every language database is deployed; English is the fallback.
-                if (DBConnectorWorld == null && scenarioDatabaseName != SessionData.scenarioID + "_" + Language.English)
+                if (dbConnectorWorld == null && scenarioDatabaseName != SessionData.scenarioID + "_" + Language.English)
                 {
                     connector = DBFactory.GetConnector(false, true, DBType.SQLite, SessionData.scenarioID + "_" + Language.English);
                     if (connector.IsInitialised())
                     {
-                        DBConnectorWorld = connector;
+                        dbConnectorWorld = connector;
                     }
                 }
             }

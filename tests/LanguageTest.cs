@@ -41,6 +41,7 @@ public class LanguageTest : GamePlay, IDisposable
         StartIn("US");
         Assert.Equal("DE", Data.Country);
         Assert.Equal("Anmelden", TextOf(Login));
+        Assert.Equal("1920USA_German", DBController.Instance.DBConnectorWorld.DBName);
     }
 
     [Theory]
