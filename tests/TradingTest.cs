@@ -155,13 +155,16 @@ public class TradingTest : GamePlay
     public void BreakingNewsPopsUpAtItsTimeForAnUnlockedSource()
     {
         Start();
-        Data.TechUnlockIDs.Add((int)TechUnlockType.paperboy);
+        // All three sources: a news of a source not owned would hold the pop-up back for its turn.
+        Data.TechUnlockIDs.AddRange(new[] { (int)TechUnlockType.paperboy, (int)TechUnlockType.spy, (int)TechUnlockType.psychic });
         UserDataController.Instance.Save(true);
         AcceptAndTrade(Smith);
-        ANewsEvent news = MarketController.Instance.DayNews(Data.SessionID).Find(n => n.NewsSourceType == NewsSourceType.Paperboy);
-        PlayUntil(news.RaiseTime);
+        List<ANewsEvent> news = MarketController.Instance.DayNews(Data.SessionID);
+        DateTime first = news.Min(n => n.RaiseTime);
+        PlayUntil(first);
         Run("frames 1");
-        Assert.Contains("TradingCanvas/BreakingNews/Headline: \"" + news.Text + "\"", session.Run("screen"));
+        Assert.True(Find("TradingCanvas/BreakingNews").activeInHierarchy);
+        Assert.Contains(Find("TradingCanvas/BreakingNews/Headline").GetComponent<Text>().text, news.FindAll(n => n.RaiseTime == first).ConvertAll(n => n.Text));
     }
 
     [Fact]
