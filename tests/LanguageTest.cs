@@ -65,6 +65,17 @@ public class LanguageTest : GamePlay, IDisposable
     }
 
     [Fact]
+    public void NumbersUseADecimalPointWhateverTheDeviceCulture()
+    {
+        session = new HostSession();
+        session.Start(data, 1);
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        Assert.Equal("1,5", 1.5.ToString());
+        session.Run("wait 1.5");
+        Assert.Equal("1.5", 1.5.ToString());
+    }
+
+    [Fact]
     public void SwitchingChangesTextsMissionsAndFlagAtOnceAndIsSaved()
     {
         StartIn("DE");
