@@ -11,6 +11,9 @@ namespace Host.Scenes
         {
             EngineHost.RegisterScene(SplashScene.Name, SplashScene.Build);
             EngineHost.RegisterScene(MainScene.Name, MainScene.Build);
+            DatabaseTestScenes.Register();
+            MarketTestScenes.Register();
+            FormatTestScenes.Register();
         }
     }
 }
