@@ -38,9 +38,10 @@ namespace Host
             // A new player process starts with no open databases; an earlier start in this process (a test) may have
             // left its connectors in the game's cache.
             dk.Taltalio.Welteza.DB.DBFactory.CleanUp();
-            // Nor has it the game's static listeners and UI text container of an earlier start.
+            // Nor has it the game's static listeners, UI text container and session data of an earlier start.
             typeof(dk.Taltalio.Welteza.DB.DBFactory).GetField("OnDatabaseChange", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             typeof(UITextContainer).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(SessionData).TypeInitializer.Invoke(null, null);
             // CodeBase, not Location: a test runner may load the assembly from a shadow copy without the data beside it.
             string baseDir = Path.GetDirectoryName(new Uri(typeof(HostSession).Assembly.CodeBase).LocalPath);
             EngineHost.PersistentDataPath = Path.GetFullPath(dataDir);

@@ -29,5 +29,6 @@ public class TestCandleStick : MonoBehaviour
     public void AddCandle(int index, float opening, float closing, float max, float min)
     {
         candles.Add(new Candle() { Index = index, Opening = opening, Closing = closing, Max = max, Min = min });
+        Debug.Log("Candle " + index + ": opening " + opening + ", closing " + closing + ", max " + max + ", min " + min);
     }
 }

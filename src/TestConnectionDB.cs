@@ -19,7 +19,7 @@ public class TestConnectionDB : MonoBehaviour
   {
     string dbName = "MarketState";
 
-    sqliteDatabase = new SqliteDatabase(dbName + ".db", false, false);
+    sqliteDatabase = new SqliteDatabase(SessionData.scenarioID + "_" + Language.English + ".db", false, false);
 
     // A connector is made only when none exists or it points to another database.
     if (dbConnector == null || dbConnector.DBName != dbName)
@@ -48,12 +48,13 @@ public class TestConnectionDB : MonoBehaviour
 
   public float GetPrice()
   {
-    // The read price is only logged; the method always returns 10.
+    // Logs and returns the read price; 10 when there is none.
     string queryString = "SELECT OpeningPrice FROM Price WHERE StockID == 'el' AND SessionID == '' ORDER BY Time DESC LIMIT 1;";
     List<PriceTableData> priceData = PriceTableData.StringDictionaryToTableData(dbConnector.SendQuery(queryString), false);
     if (priceData != null && priceData.Count > 0)
     {
       Debug.Log(priceData[0].openingPrice);
+      return priceData[0].openingPrice;
     }
 
     return 10f;
@@ -77,8 +78,8 @@ public class TestConnectionDB : MonoBehaviour
     string queryInsertInto = "SELECT * FROM Stock WHERE ID == 'el';";
     var infoAdd = sqliteDatabase.ExecuteQuery(queryInsertInto);
 
-    // Queries go through sqliteDatabase, but it is dbConnector that gets disconnected, and this
-    // fails if no connector was made.
+    // Queries go through sqliteDatabase (the scenario database), but it is dbConnector that gets
+    // disconnected, and this fails if no connector was made.
     dbConnector.Disconnect();
   }
 

@@ -124,6 +124,7 @@ public class TestMarketSimulator : MonoBehaviour {
 
         // The market object is recreated for every day instead of being reused across days.
         market = MarketFactory.GetMarket(EMarketType.USA1920, SessionData.sessionID, 8);
+        market.OpenMarket(date, 0.5f, null);
 
         List<TechUnlockType> unlocks = new List<TechUnlockType>();
 
@@ -152,6 +153,7 @@ public class TestMarketSimulator : MonoBehaviour {
                     candleStickDrawingRoot.AddCandle(i, price.parameterValues[EPriceParameterType.openingPrice], price.parameterValues[EPriceParameterType.closingPrice], price.parameterValues[EPriceParameterType.maxPrice], price.parameterValues[EPriceParameterType.minPrice]);
                 }
                 AddPointToOLGraph(i, price.parameterValues[EPriceParameterType.closingPrice]);
+                Debug.Log("bo " + price.from.ToString(SessionData.dateFormat) + " closing price " + price.parameterValues[EPriceParameterType.closingPrice]);
 
                 // RSI and moving average are only present once enough samples have built up, so
                 // the key is checked before it is read.
@@ -177,6 +179,7 @@ public class TestMarketSimulator : MonoBehaviour {
                     candleStickDrawingRoot.AddCandle(i, price.parameterValues[EPriceParameterType.openingPrice], price.parameterValues[EPriceParameterType.closingPrice], price.parameterValues[EPriceParameterType.maxPrice], price.parameterValues[EPriceParameterType.minPrice]);
                 }
                 AddPointToFIGraph(i, price.parameterValues[EPriceParameterType.closingPrice]);
+                Debug.Log("ma " + price.from.ToString(SessionData.dateFormat) + " closing price " + price.parameterValues[EPriceParameterType.closingPrice]);
 
                 if (price.parameterValues.ContainsKey(EPriceParameterType.movingAveragePrice) && drawMovingAverage) {
                     AddPointToFIMAGraph(i, price.parameterValues[EPriceParameterType.movingAveragePrice]);

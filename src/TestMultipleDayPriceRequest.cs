@@ -59,8 +59,9 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
         // only happen on the first day.
         for (int i = 0; i < previousDays; i++) {
             market = MarketFactory.GetMarket(EMarketType.USA1920, SessionData.sessionID, 8);
+            market.OpenMarket(currentDate, 0.5f, null);
             if (i == 0) {
-                market.RaiseNewsEvent("positive", "blah", "bo", 5, 50, Convert.ToDateTime("1920-01-01 10:00:00"), currentDate);
+                market.RaiseNewsEvent("Positive", "blah", "bo", 5, 50, Convert.ToDateTime("1920-01-01 10:00:00"), currentDate);
 
                 market.NPCBuyStocks("bo", 50, Convert.ToDateTime("1920-01-01 16:00:00"));
 
@@ -79,6 +80,10 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
         }
 
         yield return new WaitForSeconds(5);
+
+        // Closing clears the influencers' day data, so the market is opened on the day after the
+        // simulated ones before the requests below.
+        market.OpenMarket(currentDate, 0.5f, null);
 
         DateTime startTime = DateTime.Now;
 
@@ -104,6 +109,7 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
         for (int i = 0; i < prices.Count; i++) {
             AddPointToOLGraph(i, prices[i].parameterValues[EPriceParameterType.closingPrice]);
             AddPointToFIGraph(i, firstDay[i].parameterValues[EPriceParameterType.closingPrice]);
+            Debug.Log("bo " + prices[i].from.ToString(SessionData.dateFormat) + " closing price " + prices[i].parameterValues[EPriceParameterType.closingPrice] + ", on the first day " + firstDay[i].parameterValues[EPriceParameterType.closingPrice]);
         }
     }
 
