@@ -7,18 +7,8 @@ using dk.Taltalio.Welteza.DB;
 /// Builds generic missions for known customers, their message made of the sentence parts of the
 /// scenario database.
 /// </summary>
-public class ProceduralGenericMissionGenerator
+public class ProceduralGenericMissionGenerator : ProceduralSentenceGenerator
 {
-    private IDBConnector dbConnector;
-
-    public ProceduralGenericMissionGenerator()
-    {
-        // Subscribed before any mission is made, so on a language change this connection moves
-        // first and the missions regenerate their messages from the new database.
-        DBFactory.OnDatabaseChange += OnDatabaseChange;
-        OnDatabaseChange();
-    }
-
     /// <summary>
     /// A generic mission of this customer for the player's current session.
     /// </summary>
@@ -40,46 +30,5 @@ public class ProceduralGenericMissionGenerator
         // The investment is a percentage of the highest stock price within the customer's range;
         // the mission works its bonus limit out from the goal limit, so none is passed.
         return new GenericMission(missionID, UserDataController.Instance.Data.SessionID, customerID, GenerateSentence(partIDs), UnityEngine.Random.Range(customer.investmentMin, customer.investmentMax), customer.goalLimit, customer.goalFee, 0f, customer.bonusFee, partIDs, this);
-    }
-
-    /// <summary>
-    /// The customer message made of these sentence parts, in the current database's language.
-    /// </summary>
-    public string GenerateSentence(List<int> partIDs)
-    {
-        return string.Join(" ", partIDs.ConvertAll(id => GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE ID == ?", id.ToString()), true)[0].text).ToArray());
-    }
-
-    /// <summary>
-    /// Connects to the scenario database in the user's language, falling back to English when no
-    /// connection exists yet.
-    /// </summary>
-    private void OnDatabaseChange()
-    {
-        string scenarioDatabaseName = SessionData.scenarioID + "_" + Language.English;
-        if (UserDataController.Instance != null && UserDataController.Instance.Data != null
-            && UserDataController.Instance.Data.Language != "notset")
-        {
-            scenarioDatabaseName = SessionData.scenarioID + "_" + UserDataController.Instance.Data.Language;
-        }
-
-        if (dbConnector == null || dbConnector.DBName != scenarioDatabaseName)
-        {
-            IDBConnector connector = DBFactory.GetConnector(false, true, DBType.SQLite, scenarioDatabaseName);
-            if (connector.IsInitialised())
-            {
-                dbConnector = connector;
-            }
-            else
-            {
-                Debug.LogWarning("Database " + scenarioDatabaseName + " not found.");
-                if (dbConnector == null && scenarioDatabaseName != SessionData.scenarioID + "_" + Language.English)
-                {
-                    connector = DBFactory.GetConnector(false, true, DBType.SQLite, SessionData.scenarioID + "_" + Language.English);
-                    if (connector.IsInitialised())
-                        dbConnector = connector;
-                }
-            }
-        }
     }
 }

@@ -8,18 +8,8 @@ using dk.Taltalio.Welteza.MarketSimulator;
 /// Builds generic news events and their headlines from the sentence parts of the scenario
 /// database.
 /// </summary>
-public class ProceduralNewsGenerator
+public class ProceduralNewsGenerator : ProceduralSentenceGenerator
 {
-    private IDBConnector dbConnector;
-
-    public ProceduralNewsGenerator()
-    {
-        // Subscribed before any news event is made, so on a language change this connection
-        // moves first and the events regenerate their headlines from the new database.
-        DBFactory.OnDatabaseChange += OnDatabaseChange;
-        OnDatabaseChange();
-    }
-
     /// <summary>
     /// One news event from this source for the day; relevantNewsSelectionProbability is the chance
     /// that it concerns the given stock, noNewsInIndustry tells that the stock's industry has no
@@ -60,14 +50,6 @@ public class ProceduralNewsGenerator
     }
 
     /// <summary>
-    /// The headline made of these sentence parts, in the current database's language.
-    /// </summary>
-    public string GenerateSentence(List<int> partIDs)
-    {
-        return string.Join(" ", partIDs.ConvertAll(id => GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE ID == ?", id.ToString()), true)[0].text).ToArray());
-    }
-
-    /// <summary>
     /// Fits the headline to the stock; affectedStockID is the stock the news is about.
     /// </summary>
     public string ModifyHeadline(StockTableData stock, string text, out string affectedStockID)
@@ -81,38 +63,5 @@ public class ProceduralNewsGenerator
             text = text.Replace("[INDUSTRY]", industry[0].name);
         }
         return text.Replace("[STOCK]", stock.name).Replace("[PRODUCT]", stock.productSg).Replace("[PRODUCTS]", stock.productPl);
-    }
-
-    /// <summary>
-    /// Connects to the scenario database in the user's language, falling back to English when no
-    /// connection exists yet.
-    /// </summary>
-    private void OnDatabaseChange()
-    {
-        string scenarioDatabaseName = SessionData.scenarioID + "_" + Language.English;
-        if (UserDataController.Instance != null && UserDataController.Instance.Data != null
-            && UserDataController.Instance.Data.Language != "notset")
-        {
-            scenarioDatabaseName = SessionData.scenarioID + "_" + UserDataController.Instance.Data.Language;
-        }
-
-        if (dbConnector == null || dbConnector.DBName != scenarioDatabaseName)
-        {
-            IDBConnector connector = DBFactory.GetConnector(false, true, DBType.SQLite, scenarioDatabaseName);
-            if (connector.IsInitialised())
-            {
-                dbConnector = connector;
-            }
-            else
-            {
-                Debug.LogWarning("Database " + scenarioDatabaseName + " not found.");
-                if (dbConnector == null && scenarioDatabaseName != SessionData.scenarioID + "_" + Language.English)
-                {
-                    connector = DBFactory.GetConnector(false, true, DBType.SQLite, SessionData.scenarioID + "_" + Language.English);
-                    if (connector.IsInitialised())
-                        dbConnector = connector;
-                }
-            }
-        }
     }
 }
