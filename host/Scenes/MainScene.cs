@@ -44,6 +44,9 @@ namespace Host.Scenes
             UnlockablesPart.Build(parts);
             NewspaperPart.Build(parts);
             LanguagePart.Build(parts);
+            CMPart.Build(parts);
+            ConversionPart.Build(parts);
+            TutorialPart.Build(parts);
         }
 
         /// <summary>A button labelled from the UI texts of the current language (uiID).</summary>

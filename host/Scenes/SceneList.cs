@@ -14,6 +14,8 @@ namespace Host.Scenes
             DatabaseTestScenes.Register();
             MarketTestScenes.Register();
             FormatTestScenes.Register();
+            BackendTestScenes.Register();
+            PartnerTestScenes.Register();
         }
     }
 }
