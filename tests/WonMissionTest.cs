@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// The README's trading example on the shipped example profile (data/examples/trader): a mission won in trading is paid
+/// in the office (30 dollars on the profile's 30), counted up on screen, and its reputation takes the player to the next floor.
+/// </summary>
+[Collection("Engine")]
+public class WonMissionTest : GamePlay
+{
+    private const string Office = "Canvas/OfficeWorld/Building/";
+    private const string Jones = Office + "Floor3/Customer2/Figure/SpeechBubble/Balloon/";
+    private const string Buy = "click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongBuy";
+
+    [Fact]
+    public void AWonMissionPaysItsFeesAndItsReputationRaisesTheLevel()
+    {
+        string examples = AppDomain.CurrentDomain.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(examples, "data/examples/trader")))
+        {
+            examples = Path.GetDirectoryName(examples);
+        }
+        Directory.CreateDirectory(data);
+        foreach (string file in Directory.GetFiles(Path.Combine(examples, "data/examples/trader")))
+        {
+            File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+        }
+        Start();
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20", "click " + Jones + "MissionOffer", "wait 1", "click " + Jones + "Mission/Accept", "click UICanvas/TradeButton", "wait 1");
+        Run(Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy);
+        Run("wait 340", "click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongSellAll", "wait 70", "click TradingCanvas/GotoOfficeWorld", "wait 3");
+        Run("click " + Jones + "MiniHappy", "wait 1", "click " + Jones + "EvaluationWinBonus/Ok", "wait 4");
+
+        Assert.Equal(60, Data.OfficeWorldDollars);
+        Assert.Equal(2, Data.Level);
+        string screen = session.Run("screen");
+        Assert.Contains("UICanvas/OfficeWorldDollars: \"60\"", screen);
+        Assert.Contains("UICanvas/LevelUpScreen/Window/floorName: \"Floor 2\"", screen);
+    }
+}
