@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -13,8 +14,8 @@ public class WonMissionTest : GamePlay
     private const string Jones = Office + "Floor3/Customer2/Figure/SpeechBubble/Balloon/";
     private const string Buy = "click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongBuy";
 
-    [Fact]
-    public void AWonMissionPaysItsFeesAndItsReputationRaisesTheLevel()
+    /// <summary>Starts on a copy of the example profile.</summary>
+    private void StartOnTheExampleProfile()
     {
         string examples = AppDomain.CurrentDomain.BaseDirectory;
         while (!Directory.Exists(Path.Combine(examples, "data/examples/trader")))
@@ -27,6 +28,12 @@ public class WonMissionTest : GamePlay
             File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
         }
         Start();
+    }
+
+    [Fact]
+    public void AWonMissionPaysItsFeesAndItsReputationRaisesTheLevel()
+    {
+        StartOnTheExampleProfile();
         Run("click TitleScreen/Wrapper/StartButton2", "wait 20", "click " + Jones + "MissionOffer", "wait 1", "click " + Jones + "Mission/Accept", "click UICanvas/TradeButton", "wait 1");
         Run(Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy);
         Run("wait 340", "click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongSellAll", "wait 70", "click TradingCanvas/GotoOfficeWorld", "wait 3");
@@ -37,5 +44,27 @@ public class WonMissionTest : GamePlay
         string screen = session.Run("screen");
         Assert.Contains("UICanvas/OfficeWorldDollars: \"60\"", screen);
         Assert.Contains("UICanvas/LevelUpScreen/Window/floorName: \"Floor 2\"", screen);
+    }
+
+    [Fact]
+    public void AHappyCustomerMayLeaveAndTheMissionEndsWithItsResult()
+    {
+        StartOnTheExampleProfile();
+        string smith = Office + "Floor1/Customer1/Figure/SpeechBubble/Balloon/";
+        string buy = "click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongBuy";
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20", "click " + smith + "MissionOffer", "wait 1", "click " + smith + "Mission/Accept", "click UICanvas/TradeButton", "wait 1");
+        Run("click TradingCanvas/Sessions/TradingSessionUI(Clone)/StockButtons/Maple Motors", buy, buy, buy, buy, buy, buy, buy, buy, buy, buy, buy);
+        // When he is happy depends on the day's news, which the order of the drawn story missions picks.
+        for (int second = 0; !Find("TradingCanvas/Tabs/TabButton(Clone)/LeaveMenu").activeInHierarchy; second++)
+        {
+            Assert.True(second < 400, "Smith is never happy");
+            Run("wait 1");
+        }
+
+        Run("click TradingCanvas/Tabs/TabButton(Clone)/LeaveMenu/Leave", "wait 1");
+        Assert.Equal(OutcomeType.Win, MissionOutcomesController.Instance.MissionOutcomes.Values.Single().OutcomeType);
+        Assert.Null(Find("TradingCanvas/Tabs/TabButton(Clone)"));
+        Run("click TradingCanvas/GotoOfficeWorld", "wait 3");
+        Assert.Contains(smith + "MiniHappy/Text: \"Well, how did it go?\"", session.Run("screen"));
     }
 }
