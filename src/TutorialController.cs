@@ -172,6 +172,8 @@ public class TutorialController: MonoBehaviour
         }
 
         UserDataController.Instance.Data.CompletedTutorialIDs.Add(tutorial.name);
+        // Adding to the list does not save by itself; the last step's ID must reach the save.
+        UserDataController.Instance.Save();
         // Terminate runs before Destroy so handlers still see a live object.
         tutorial.Terminate();
         Destroy(tutorial.gameObject);

@@ -193,3 +193,31 @@ INSERT INTO UIText VALUES
  ('option_on', 'On'),
  ('option_off', 'Off'),
  ('newspaper', 'Newspaper');
+
+-- tutorial
+INSERT INTO UIText VALUES
+ ('tutorial_next', 'Next'),
+ ('tutorial_1', 'Welcome to your office! I will show you around. First pick your language.'),
+ ('tutorial_2', 'It is early morning. The market opens at 8 o''clock; let us wait for it.'),
+ ('tutorial_3', 'The market is open! Before the customers come, a look at the office.'),
+ ('tutorial_4', 'This is your building. Each floor you earn makes room for more customers.'),
+ ('tutorial_5', 'Customers give you money to trade with. Reach their goal and they pay you.'),
+ ('tutorial_6', 'With your pay you buy furniture and staff for the office.'),
+ ('tutorial_7', 'Happy customers raise your reputation, and reputation opens new floors.'),
+ ('tutorial_8', 'Let us go shopping first.'),
+ ('tutorial_9', 'Click the shop button.'),
+ ('tutorial_10', 'In the shop every floor has its counter of furniture and staff.'),
+ ('tutorial_11', 'Some things only look nice; others help you trade, like the paperboy and his news.'),
+ ('tutorial_12', 'You have nothing to spend yet. Come back after your first jobs.'),
+ ('tutorial_13', 'Now let us meet the customers.'),
+ ('tutorial_14', 'Leave the shop.'),
+ ('tutorial_15', 'Here come today''s customers. Wait until one sits down.'),
+ ('tutorial_16', 'Click the speech bubble to hear the offer, then accept the job.'),
+ ('tutorial_17', 'Now click Trade to trade for your customer.'),
+ ('tutorial_18', 'This is your customer''s trading screen: the money to trade with, the goal and the stocks.'),
+ ('tutorial_19', 'Pick a stock and buy a share.'),
+ ('tutorial_20', 'Well done! When the price of your share rises, sell it at a profit.'),
+ ('tutorial_21', 'Select another stock to see its price line.'),
+ ('tutorial_22', 'When the market closes at 16:00, go back to the office.'),
+ ('tutorial_23', 'Your customer wants to hear how it went. Click the speech bubble.'),
+ ('tutorial_24', 'That was your first day! Go to sleep, and a new day begins.');

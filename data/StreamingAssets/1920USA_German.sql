@@ -174,3 +174,31 @@ INSERT INTO UIText VALUES
  ('option_on', 'An'),
  ('option_off', 'Aus'),
  ('newspaper', 'Zeitung');
+
+-- tutorial
+INSERT INTO UIText VALUES
+ ('tutorial_next', 'Weiter'),
+ ('tutorial_1', 'Willkommen in Ihrem Büro! Ich zeige Ihnen alles. Wählen Sie zuerst Ihre Sprache.'),
+ ('tutorial_2', 'Es ist früh am Morgen. Die Börse öffnet um 8 Uhr; warten wir darauf.'),
+ ('tutorial_3', 'Die Börse ist offen! Bevor die Kunden kommen, ein Blick ins Büro.'),
+ ('tutorial_4', 'Das ist Ihr Haus. Jede neue Etage bietet Platz für mehr Kunden.'),
+ ('tutorial_5', 'Kunden geben Ihnen Geld zum Handeln. Erreichen Sie ihr Ziel, zahlen sie Ihnen.'),
+ ('tutorial_6', 'Mit Ihrem Lohn kaufen Sie Möbel und Personal für das Büro.'),
+ ('tutorial_7', 'Zufriedene Kunden heben Ihren Ruf, und der Ruf öffnet neue Etagen.'),
+ ('tutorial_8', 'Gehen wir zuerst einkaufen.'),
+ ('tutorial_9', 'Klicken Sie auf den Laden.'),
+ ('tutorial_10', 'Im Laden hat jede Etage ihre Theke mit Möbeln und Personal.'),
+ ('tutorial_11', 'Manches ist nur schön; anderes hilft beim Handeln, wie der Zeitungsjunge mit seinen Nachrichten.'),
+ ('tutorial_12', 'Sie haben noch nichts auszugeben. Kommen Sie nach den ersten Aufträgen wieder.'),
+ ('tutorial_13', 'Jetzt lernen wir die Kunden kennen.'),
+ ('tutorial_14', 'Verlassen Sie den Laden.'),
+ ('tutorial_15', 'Da kommen die Kunden des Tages. Warten Sie, bis einer sich setzt.'),
+ ('tutorial_16', 'Klicken Sie auf die Sprechblase, hören Sie das Angebot und nehmen Sie den Auftrag an.'),
+ ('tutorial_17', 'Klicken Sie jetzt auf Handeln, um für Ihren Kunden zu handeln.'),
+ ('tutorial_18', 'Das ist der Handelsbildschirm Ihres Kunden: das Geld zum Handeln, das Ziel und die Aktien.'),
+ ('tutorial_19', 'Wählen Sie eine Aktie und kaufen Sie eine.'),
+ ('tutorial_20', 'Gut gemacht! Steigt der Kurs Ihrer Aktie, verkaufen Sie sie mit Gewinn.'),
+ ('tutorial_21', 'Wählen Sie eine andere Aktie, um ihre Kurslinie zu sehen.'),
+ ('tutorial_22', 'Wenn die Börse um 16:00 schließt, gehen Sie zurück ins Büro.'),
+ ('tutorial_23', 'Ihr Kunde möchte hören, wie es lief. Klicken Sie auf die Sprechblase.'),
+ ('tutorial_24', 'Das war Ihr erster Tag! Gehen Sie schlafen, dann beginnt ein neuer Tag.');

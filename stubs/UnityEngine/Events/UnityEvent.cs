@@ -20,6 +20,11 @@ namespace UnityEngine.Events
         internal Object m_Target;
         [SerializeField]
         internal string m_MethodName;
+        /// <summary>The string the scene gives a one-string method (the editor's string argument).</summary>
+        [SerializeField]
+        internal bool m_HasStringArgument;
+        [SerializeField]
+        internal string m_StringArgument;
     }
 
     /// <summary>
@@ -41,6 +46,13 @@ namespace UnityEngine.Events
                 throw new ArgumentException("A persistent listener must be a method of an engine object.");
             }
             m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = call.Method.Name });
+        }
+
+        internal void SetLastStringArgument(string argument)
+        {
+            PersistentCall call = m_PersistentCalls[m_PersistentCalls.Count - 1];
+            call.m_HasStringArgument = true;
+            call.m_StringArgument = argument;
         }
 
         internal void AddDelegate(Delegate call)
@@ -67,14 +79,14 @@ namespace UnityEngine.Events
                 {
                     continue;
                 }
-                MethodInfo method = FindMethod(call.m_Target.GetType(), call.m_MethodName, parameterTypes);
+                MethodInfo method = FindMethod(call.m_Target.GetType(), call.m_MethodName, call.m_HasStringArgument ? new[] { typeof(string) } : parameterTypes);
                 if (method == null)
                 {
                     continue;
                 }
                 try
                 {
-                    method.Invoke(call.m_Target, args);
+                    method.Invoke(call.m_Target, call.m_HasStringArgument ? new object[] { call.m_StringArgument } : args);
                 }
                 catch (TargetInvocationException e)
                 {
@@ -159,6 +171,13 @@ namespace UnityEngine.Events
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call)
         {
             unityEvent.AddPersistent(call);
+        }
+
+        /// <summary>A persistent call of a one-string method with the string the scene gives it.</summary>
+        public static void AddStringPersistentListener(UnityEventBase unityEvent, UnityAction<string> call, string argument)
+        {
+            unityEvent.AddPersistent(call);
+            unityEvent.SetLastStringArgument(argument);
         }
     }
 }
