@@ -17,7 +17,9 @@ public class DayRulesTest
 
     public DayRulesTest()
     {
-        session.Start(Path.Combine(Path.GetTempPath(), "day-rules-" + Guid.NewGuid().ToString("N")), 1);
+        string data = Path.Combine(Path.GetTempPath(), "day-rules-" + Guid.NewGuid().ToString("N"));
+        GamePlay.HasDoneTheTutorial(data);
+        session.Start(data, 1);
         session.Run("wait 1.5");
     }
 

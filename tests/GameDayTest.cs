@@ -67,7 +67,7 @@ public class GameDayTest : GamePlay
             OfficeWorldDollars = 75, Level = 2, Reputation = 5, UnlockIDs = new List<int> { 105, 7, 8 },
             TechUnlockIDs = new List<int>(), StoryMissionIDs = new List<int> { 1 }, SpecialMissionIDs = new List<int>(),
             CustomersIDs = new List<int> { 1 }, DateTime = new DateTime(1920, 3, 4), SessionID = "beta-session",
-            CompletedTutorialIDs = new List<string>(), DeviceIDs = new List<string> { "device" }, Email = "a@b.c",
+            CompletedTutorialIDs = new List<string> { "IntroTutorial24" }, DeviceIDs = new List<string> { "device" }, Email = "a@b.c",
             Country = "US", Music = false, Sound = true, Language = "notset"
         };
         using (FileStream file = File.Create(Path.Combine(data, "gameProgress.dat")))

@@ -12,9 +12,19 @@ public abstract class GamePlay
     protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     protected HostSession session;
 
-    /// <summary>Starts the game on the test's data folder and waits until the title screen offers its start buttons.</summary>
+    /// <summary>Set by a test of the tutorial itself: its player starts with no profile at all.</summary>
+    protected bool playsTheTutorial;
+
+    /// <summary>
+    /// Starts the game on the test's data folder and waits until the title screen offers its start buttons. A first
+    /// start finds a new player's profile that has come through the tutorial (unless the test plays it).
+    /// </summary>
     protected void Start()
     {
+        if (!playsTheTutorial && !Directory.Exists(data))
+        {
+            HasDoneTheTutorial(data);
+        }
         session = new HostSession();
         session.Start(data, 1);
         session.Run("wait 1.5");
@@ -33,6 +43,19 @@ public abstract class GamePlay
         Run("click UICanvas/TradeButton");
         PlayUntil(new DateTime(1920, 1, 1, 11, 30, 0));
         Run("click TradingCanvas/GotoOfficeWorld", "wait 2");
+    }
+
+    /// <summary>
+    /// Saves, as the game saves it, a new player's profile whose tutorial is completed (its last step, IntroTutorial24,
+    /// taken), so that the tutorial neither shows nor resets the profile.
+    /// </summary>
+    internal static void HasDoneTheTutorial(string dataDir)
+    {
+        EngineHost.PersistentDataPath = Path.GetFullPath(dataDir);
+        Directory.CreateDirectory(dataDir);
+        UserDataVersion1 profile = new UserDataVersion1();
+        profile.CompletedTutorialIDs.Add("IntroTutorial24");
+        PersistentData.SaveFile(profile, "UserDataVersion1");
     }
 
     /// <summary>Runs frames until the game clock reaches the time.</summary>
