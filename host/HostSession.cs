@@ -84,6 +84,8 @@ namespace Host
                     return Click(rest);
                 case "type":
                     return TypeText(rest);
+                case "message":
+                    return Message(rest);
                 case "key":
                     KeyCode key;
                     if (!Enum.TryParse(rest, true, out key))
@@ -294,7 +296,9 @@ namespace Host
                 Graphic g = c as Graphic;
                 Slider slider = c as Slider;
                 Vectrosity.VectorObject2D line = c as Vectrosity.VectorObject2D;
-                names.Add(g != null && g.color.a < 1f ? name + "(alpha " + g.color.a.ToString("0.00") + ")"
+                UniWebView view = c as UniWebView;
+                names.Add(view != null ? name + "(" + (view.IsShowing ? "showing " : "hidden ") + view.url + ")"
+                    : g != null && g.color.a < 1f ? name + "(alpha " + g.color.a.ToString("0.00") + ")"
                     : slider != null ? name + "(value " + slider.value.ToString("0.00") + ")"
                     : line != null ? name + "(points " + line.vectorLine.points2.Count + ", drawn to " + line.vectorLine.drawEnd + ")" : name);
             }
@@ -420,6 +424,31 @@ namespace Host
             catch (Exception e)
             {
                 UnityEngine.Debug.LogException(e);
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// "message PATH TEXT": the page in the web view on that object sends TEXT (e.g. "uniwebview://answer"), which
+        /// the plugin's native side hands to the UniWebView component, as a page's message comes in.
+        /// </summary>
+        private static string Message(string rest)
+        {
+            int space = rest.IndexOf(' ');
+            string path = space < 0 ? rest : rest.Substring(0, space);
+            GameObject go = Find(path);
+            UniWebView view = go == null ? null : go.GetComponent<UniWebView>();
+            if (view == null || !view.IsShowing)
+            {
+                return "no web view shown: " + path + "\n";
+            }
+            try
+            {
+                typeof(UniWebView).GetMethod("ReceivedMessage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { space < 0 ? "" : rest.Substring(space + 1) });
+            }
+            catch (TargetInvocationException e)
+            {
+                UnityEngine.Debug.LogException(e.InnerException);
             }
             return "";
         }

@@ -25,7 +25,7 @@ public class JalranoConversionController : MonoBehaviour {
 
     void Start() {
 
-        string dbName = "MarkerState";
+        string dbName = "MarketState";
         // Connects only when there is no connector yet or it points at a different database name.
         if ( dbConnectorMarket == null || dbConnectorMarket.DBName != dbName ) {
 
@@ -37,7 +37,7 @@ public class JalranoConversionController : MonoBehaviour {
 
                 // Try with default database 
                 if ( dbConnectorMarket == null && dbName != SessionData.scenarioID + "_" + Language.English ) {
-                    dbName = "MarkerState";
+                    dbName = "MarketState";
                     dbConnector = DBFactory.GetConnector(false, true, DBType.SQLite, dbName);
                     if ( dbConnector.IsInitialised() ) {
                         dbConnectorMarket = dbConnector;

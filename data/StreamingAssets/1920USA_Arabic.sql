@@ -174,3 +174,19 @@ INSERT INTO UIText VALUES
  ('option_on', 'تشغيل'),
  ('option_off', 'إيقاف'),
  ('newspaper', 'الصحيفة');
+
+-- partner offer
+INSERT INTO UIText VALUES
+ ('conversionTouchMe', 'لدى شريكنا عمل لك.'),
+ ('conversionFormTitle', 'بريدك الإلكتروني وتاريخ ميلادك (سنة-شهر-يوم) وبلدك'),
+ ('conversionContact', 'يمكن لشريكنا التواصل معي'),
+ ('conversionSubmit', 'إرسال'),
+ ('conversionMissingField', 'يرجى ملء كل الحقول.'),
+ ('conversionBadEmail', 'عنوان البريد الإلكتروني غير صالح.'),
+ ('conversionBadBirthday', 'يرجى كتابة تاريخ ميلادك بصيغة سنة-شهر-يوم.'),
+ ('conversionVisitWelteza', 'زر شريكنا لترى مهامه.'),
+ ('conversionGo', 'اذهب'),
+ ('conversionChooseMission', 'اختر مهمة من شريكنا:'),
+ ('conversionRewardTitle', 'يدفع لك شريكنا مقابل مهمة منجزة:'),
+ ('conversionReward_coins', 'دولار'),
+ ('conversionReward_reputation', 'سمعة');

@@ -193,3 +193,19 @@ INSERT INTO UIText VALUES
  ('option_on', 'On'),
  ('option_off', 'Off'),
  ('newspaper', 'Newspaper');
+
+-- partner offer
+INSERT INTO UIText VALUES
+ ('conversionTouchMe', 'Psst! Our partner has work for you.'),
+ ('conversionFormTitle', 'Your e-mail, birthday (year-month-day) and country'),
+ ('conversionContact', 'Our partner may contact me'),
+ ('conversionSubmit', 'Send'),
+ ('conversionMissingField', 'Please fill in every field.'),
+ ('conversionBadEmail', 'That e-mail address is not valid.'),
+ ('conversionBadBirthday', 'Please give your birthday as year-month-day.'),
+ ('conversionVisitWelteza', 'Visit our partner to see its missions.'),
+ ('conversionGo', 'Go'),
+ ('conversionChooseMission', 'Pick a mission from our partner:'),
+ ('conversionRewardTitle', 'Our partner pays you for a finished mission:'),
+ ('conversionReward_coins', 'dollars'),
+ ('conversionReward_reputation', 'reputation');

@@ -174,3 +174,19 @@ INSERT INTO UIText VALUES
  ('option_on', 'An'),
  ('option_off', 'Aus'),
  ('newspaper', 'Zeitung');
+
+-- partner offer
+INSERT INTO UIText VALUES
+ ('conversionTouchMe', 'Pssst! Unser Partner hat Arbeit für Sie.'),
+ ('conversionFormTitle', 'Ihre E-Mail, Ihr Geburtstag (Jahr-Monat-Tag) und Ihr Land'),
+ ('conversionContact', 'Unser Partner darf mich kontaktieren'),
+ ('conversionSubmit', 'Senden'),
+ ('conversionMissingField', 'Bitte füllen Sie jedes Feld aus.'),
+ ('conversionBadEmail', 'Diese E-Mail-Adresse ist ungültig.'),
+ ('conversionBadBirthday', 'Bitte geben Sie Ihren Geburtstag als Jahr-Monat-Tag an.'),
+ ('conversionVisitWelteza', 'Besuchen Sie unseren Partner, um seine Aufträge zu sehen.'),
+ ('conversionGo', 'Los'),
+ ('conversionChooseMission', 'Wählen Sie einen Auftrag unseres Partners:'),
+ ('conversionRewardTitle', 'Unser Partner zahlt Ihnen für einen erledigten Auftrag:'),
+ ('conversionReward_coins', 'Dollar'),
+ ('conversionReward_reputation', 'Ansehen');
