@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading;
+using dk.Taltalio.Welteza.DB;
+using dk.Taltalio.WeltezaServers;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The partner offer in scene "main", on the partner server's stand-in, which the tests start on the loopback port
+/// of serverConfig.xml: the offer at the second market open, the sign-up form and captcha, the offers, the start of
+/// one and its reward; and the request signing the stand-in checks.
+/// </summary>
+[Collection("Engine")]
+public class PartnerOfferTest : GamePlay
+{
+    private const string Character = "UICanvas/ConversionCharacter/";
+    private const string Form = Character + "ConversionForm/";
+
+    private static WeltezaServer.PartnerServer server;
+
+    public PartnerOfferTest()
+    {
+        if (server == null)
+        {
+            string bin = Path.GetDirectoryName(new Uri(typeof(PartnerOfferTest).Assembly.CodeBase).LocalPath);
+            server = new WeltezaServer.PartnerServer(Path.Combine(bin, "Resources", "serverConfig.xml"),
+                Path.Combine(Path.GetTempPath(), "partner-store-" + Guid.NewGuid().ToString("N")), Path.Combine(bin, "missions.json"));
+            server.Start();
+        }
+    }
+
+    /// <summary>Plays a new player's first day to the close, sleeps, and plays on to the second day's open.</summary>
+    private void PlayToTheSecondOpen()
+    {
+        PlayToTheOpen();
+        Assert.False(Find(Character + "TouchMe").activeInHierarchy);
+        TradeUntilTheCustomersLeave();
+        Run("click UICanvas/GoToSleepButton");
+        PlayUntil(new DateTime(1920, 1, 2, 8, 0, 0));
+        Run("wait 1");
+    }
+
+    /// <summary>From the offer: the form filled and sent, the character touched, the partner visited (captcha shown).</summary>
+    private void SignUp()
+    {
+        Run("click " + Character + "TouchMe", "type " + Form + "Email player@mail.example", "type " + Form + "Birthday 1990-05-10",
+            "click " + Form + "Submit", "click " + Character + "TouchMe", "click " + Character + "VisitWelteza/Go", "frames 2");
+    }
+
+    [Fact]
+    public void TheCorporateCustomerOffersAtTheSecondMarketOpen()
+    {
+        PlayToTheSecondOpen();
+        Assert.Contains(Character + "TouchMe/Text: \"Psst! Our partner has work for you.\"", session.Run("screen"));
+        Run("click " + Character + "TouchMe");
+        Assert.True(Find(Form + "Email").activeInHierarchy);
+        Assert.Equal("US", Find(Form + "Country").GetComponent<InputField>().text);
+    }
+
+    [Fact]
+    public void TheFormRefusesABadEmailOrAMissingFieldAndTheServerARefusedCaptcha()
+    {
+        PlayToTheSecondOpen();
+        Run("click " + Character + "TouchMe", "type " + Form + "Email player@mail", "click " + Form + "Submit");
+        Assert.Equal("Please fill in every field.", Find(Form + "Error").GetComponent<Text>().text);
+        Run("type " + Form + "Birthday 1990-05-10", "click " + Form + "Submit");
+        Assert.Equal("That e-mail address is not valid.", Find(Form + "Error").GetComponent<Text>().text);
+        Assert.Equal("notentered", Data.ConversionEmail);
+
+        Run("type " + Form + "Email player@mail.example", "click " + Form + "Submit", "click " + Character + "TouchMe",
+            "click " + Character + "VisitWelteza/Go", "frames 2", "message UICanvas/ReCaptcha uniwebview://", "wait 1");
+        Assert.Equal("player@mail.example", Data.ConversionEmail);
+        Assert.False(Data.IsRegistered);
+        Assert.False(Find(Character + "Offers").activeInHierarchy);
+    }
+
+    [Fact]
+    public void TheCaptchaRegistersTheOffersShowAndAStartedMissionPaysItsRewardOnce()
+    {
+        PlayToTheSecondOpen();
+        SignUp();
+        Assert.True(Find("UICanvas/ReCaptcha").GetComponent<UniWebView>().IsShowing);
+        Run("message UICanvas/ReCaptcha uniwebview://answer", "wait 1");
+        Assert.True(Data.IsRegistered && Data.KeyExpiration > DateTime.Now);
+        Run("click " + Character + "TouchMe");
+        string screen = session.Run("screen");
+        Assert.Contains("Offers/Buttons/ConversionOfferButton(Clone)/Title: \"Open a trading account\"", screen);
+        Assert.Contains("Offers/Buttons/ConversionOfferButton(Clone)[1]/Reward: \"10\"", screen);
+
+        Run("click " + Character + "Offers/Buttons/ConversionOfferButton(Clone)", "wait 1");
+        Assert.Contains("&mission_id=m1&Auth-Signature=", EngineHost.OpenedUrls[0]);
+        IDBConnector market = DBFactory.GetConnector(false, false, DBType.SQLite, "MarketState");
+        Assert.Single(market.SendQuery("SELECT * FROM WeltezaMission WHERE ID == 'm1'"));
+        int dollars = Data.OfficeWorldDollars;
+        Run("wait 61");
+        Assert.Equal(dollars, Data.OfficeWorldDollars);
+
+        new WebClient().DownloadString(server.Endpoint + "/admin/done?mission_id=m1&player_id=" + Data.DeviceHash);
+        Run("wait 60");
+        Assert.Equal(dollars + 50, Data.OfficeWorldDollars);
+        Assert.Contains("UICanvas/ConversionRewardScreen/Rewards: \"50 dollars\"", session.Run("screen"));
+        Assert.Empty(market.SendQuery("SELECT * FROM WeltezaReward"));
+        Run("wait 60");
+        Assert.Equal(dollars + 50, Data.OfficeWorldDollars);
+    }
+
+    /// <summary>The game's request classes against the stand-in, which checks each signature with the player's token.</summary>
+    [Fact]
+    public void SignedRequestsPassOnlyWithThePlayersToken()
+    {
+        Start();
+        string player = Guid.NewGuid().ToString("N");
+        RegisterResponse registered = (RegisterResponse)Send(new RegisterRequest(player, "a@mail.example", true, "DK", player, null, false), ERequestDataType.register, ERequestType.POST);
+        Assert.Equal("401 Unauthorized", Error(new RegisterRequest(player, "a@mail.example", true, "DK", "other", null, false), ERequestType.POST));
+        Assert.Equal("403 Forbidden", Error(new AuthRequest(player, player), ERequestType.POST));
+
+        Assert.True(((ScoreResponse)Send(new ScoreRequest(player, 1, 2, 3, registered.Token), ERequestDataType.score, ERequestType.POST)).AvailableMissions);
+        Assert.Equal("401 Unauthorized", Error(new ScoreRequest(player, 1, 2, 3, "other"), ERequestType.POST));
+        Assert.Equal(2, ((MissionResponse)Send(new MissionRequest(player, registered.Token), ERequestDataType.mission, ERequestType.GET)).Missions.Count);
+        Assert.Equal("401 Unauthorized", Error(new StartRequest(player, "m2", "other"), ERequestType.GET));
+        Assert.Null(Error(new StartRequest(player, "m2", registered.Token), ERequestType.GET));
+        List<RewardContainer> rewards = ((RewardResponse)Send(new RewardRequest(player, "m1,m2,", registered.Token), ERequestDataType.reward, ERequestType.GET)).Rewards;
+        Assert.Equal("m2 STARTED", Assert.Single(rewards).missionID + " " + rewards[0].missionStatus);
+    }
+
+    private static AResponse Send(ARequest request, ERequestDataType dataType, ERequestType type)
+    {
+        WWW www = request.FormatRequest(type);
+        Assert.Null(Wait(www).error);
+        return AResponse.FormatResponse(www, dataType);
+    }
+
+    private static string Error(ARequest request, ERequestType type)
+    {
+        return Wait(request.FormatRequest(type)).error;
+    }
+
+    private static WWW Wait(WWW www)
+    {
+        while (!www.isDone)
+        {
+            Thread.Sleep(5);
+        }
+        return www;
+    }
+}
