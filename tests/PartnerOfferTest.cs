@@ -12,7 +12,7 @@ using Xunit;
 /// <summary>
 /// The partner offer in scene "main", on the partner server's stand-in, which the tests start on the loopback port
 /// of serverConfig.xml: the offer at the second market open, the sign-up form and captcha, the offers, the start of
-/// one and its reward; and the request signing the stand-in checks.
+/// one and its reward; the request signing the stand-in checks; the partner's developer test scenes.
 /// </summary>
 [Collection("Engine")]
 public class PartnerOfferTest : GamePlay
@@ -125,6 +125,43 @@ public class PartnerOfferTest : GamePlay
         Assert.Null(Error(new StartRequest(player, "m2", registered.Token), ERequestType.GET));
         List<RewardContainer> rewards = ((RewardResponse)Send(new RewardRequest(player, "m1,m2,", registered.Token), ERequestDataType.reward, ERequestType.GET)).Rewards;
         Assert.Equal("m2 STARTED", Assert.Single(rewards).missionID + " " + rewards[0].missionStatus);
+    }
+
+    [Fact]
+    public void TestWeltezaServersConnectionWalksTheWholeChain()
+    {
+        string log = Log(() => Run("scene TestWeltezaServersConnection", "frames 10"));
+        Assert.Contains("Received missions response 2", log);
+        Assert.Contains("received reward m1 STARTED", log);
+    }
+
+    /// <summary>The older flow's test UI: its ping reaches the stand-in (the scene's proxy); a new profile's register
+    /// stops at the code's e-mail check, which the placeholder address fails.</summary>
+    [Fact]
+    public void ConcersionDummyUIRunsTheOlderFlowToItsRegisterStep()
+    {
+        Start();
+        Run("scene ConcersionDummyUI", "wait 1.5", "click TitleScreen/Wrapper/StartButton2", "wait 1", "click DummyCanvas/Start", "frames 2");
+        Assert.Contains("DummyCanvas/MainPanel/Text: \"Generating capthcha\"", session.Run("screen"));
+        Run("click DummyCanvas/MainPanel/Continue", "frames 2", "click DummyCanvas/MainPanel/Continue", "frames 2");
+        Assert.Contains("DummyCanvas/MainPanel/Text: \"Error id incorrectEmail\"", session.Run("screen"));
+    }
+
+    private string Log(Action play)
+    {
+        TextWriter console = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            Start();
+            play();
+        }
+        finally
+        {
+            Console.SetError(console);
+        }
+        return log.ToString();
     }
 
     private static AResponse Send(ARequest request, ERequestDataType dataType, ERequestType type)

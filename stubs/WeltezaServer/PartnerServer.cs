@@ -23,6 +23,7 @@ namespace WeltezaServer
     /// scores and started missions are kept in store.json in the store folder; the offered missions come from the
     /// missions file. A signed request (Auth-Signature, HMAC-SHA1 keyed with the player's token) must carry the
     /// signature of what it sends; GET /admin/done?mission_id=ID[&amp;player_id=P] marks a started mission completed.
+    /// GET /ping answers "pong".
     /// </summary>
     public class PartnerServer
     {
@@ -159,6 +160,12 @@ namespace WeltezaServer
 
             string[] parts = requestLine.Split(' ');
             string target = parts.Length > 1 ? parts[1] : "/";
+            // As the proxy of a run whose setting sends outside addresses here: the path of an absolute URL is served,
+            // a tunnel (CONNECT) is refused.
+            if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            {
+                target = new Uri(target).PathAndQuery;
+            }
             int question = target.IndexOf('?');
             string path = question < 0 ? target : target.Substring(0, question);
             string query = question < 0 ? "" : target.Substring(question + 1);
@@ -221,7 +228,9 @@ namespace WeltezaServer
             if (path == config["Missions"] && method == "GET") return Missions(query, signature);
             if (path == config["Start"] && method == "GET") return StartMission(query);
             if (path == config["Rewards"] && method == "GET") return Rewards(query, signature);
+            if (method == "CONNECT") return Error("403 Forbidden", "no tunnels here");
             if (path == "/admin/done") return Done(HttpUtility.ParseQueryString(query));
+            if (path == "/ping") return new Reply { ContentType = "text/plain", Text = "pong" };
             if (path.StartsWith("/logos/")) return new Reply { ContentType = "image/png", Bytes = Logo };
             return Error("404 Not Found", "no such path: " + path);
         }
