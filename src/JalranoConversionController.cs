@@ -124,12 +124,11 @@ public class JalranoConversionController : MonoBehaviour {
                     rowInfo.Clear(); //Need to clear rowinfo because dictionary is instantiated outside this foreach-loop
                 }
 
-                // Quotes are doubled for SQL here, but the reward rows above store missionID and
-                // type unescaped.
-                rowInfo.Add("ID", new RowInfo(mission.missionID.GetType(), mission.missionID.Replace("'", "''")));
-                rowInfo.Add("LogoURL", new RowInfo(mission.logoURL.GetType(), mission.logoURL.Replace("'", "''")));
-                rowInfo.Add("Title", new RowInfo(mission.title.GetType(), mission.title.Replace("'", "''")));
-                rowInfo.Add("Description", new RowInfo(mission.description.GetType(), mission.description.Replace("'", "''")));
+                // InsertRow doubles the quotes for SQL, as for the reward rows above.
+                rowInfo.Add("ID", new RowInfo(mission.missionID.GetType(), mission.missionID));
+                rowInfo.Add("LogoURL", new RowInfo(mission.logoURL.GetType(), mission.logoURL));
+                rowInfo.Add("Title", new RowInfo(mission.title.GetType(), mission.title));
+                rowInfo.Add("Description", new RowInfo(mission.description.GetType(), mission.description));
                 rowInfo.Add("Expires", new RowInfo(mission.expires.GetType(), mission.expires.ToString()));
                 dbConnectorMarket.InsertRow("WeltezaMission", rowInfo);
             }

@@ -94,7 +94,7 @@ public class PartnerOfferTest : GamePlay
         Run("click " + Character + "Offers/Buttons/ConversionOfferButton(Clone)", "wait 1");
         Assert.Contains("&mission_id=m1&Auth-Signature=", EngineHost.OpenedUrls[0]);
         IDBConnector market = DBFactory.GetConnector(false, false, DBType.SQLite, "MarketState");
-        Assert.Single(market.SendQuery("SELECT * FROM WeltezaMission WHERE ID == 'm1'"));
+        Assert.Equal("Open a free practice account at our partner's bank.", Assert.Single(market.SendQuery("SELECT * FROM WeltezaMission WHERE ID == 'm1'"))["Description"]);
         int dollars = Data.OfficeWorldDollars;
         Run("wait 61");
         Assert.Equal(dollars, Data.OfficeWorldDollars);
