@@ -202,3 +202,19 @@ INSERT INTO UIText VALUES
  ('tutorial_22', 'عندما يغلق السوق في الساعة 16:00، عد إلى المكتب.'),
  ('tutorial_23', 'يريد زبونك أن يسمع كيف جرى الأمر. انقر على فقاعة الكلام.'),
  ('tutorial_24', 'كان هذا يومك الأول! اذهب إلى النوم، فيبدأ يوم جديد.');
+
+-- partner offer
+INSERT INTO UIText VALUES
+ ('conversionTouchMe', 'لدى شريكنا عمل لك.'),
+ ('conversionFormTitle', 'بريدك الإلكتروني وتاريخ ميلادك (سنة-شهر-يوم) وبلدك'),
+ ('conversionContact', 'يمكن لشريكنا التواصل معي'),
+ ('conversionSubmit', 'إرسال'),
+ ('conversionMissingField', 'يرجى ملء كل الحقول.'),
+ ('conversionBadEmail', 'عنوان البريد الإلكتروني غير صالح.'),
+ ('conversionBadBirthday', 'يرجى كتابة تاريخ ميلادك بصيغة سنة-شهر-يوم.'),
+ ('conversionVisitWelteza', 'زر شريكنا لترى مهامه.'),
+ ('conversionGo', 'اذهب'),
+ ('conversionChooseMission', 'اختر مهمة من شريكنا:'),
+ ('conversionRewardTitle', 'يدفع لك شريكنا مقابل مهمة منجزة:'),
+ ('conversionReward_coins', 'دولار'),
+ ('conversionReward_reputation', 'سمعة');

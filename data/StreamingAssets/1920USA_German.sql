@@ -202,3 +202,19 @@ INSERT INTO UIText VALUES
  ('tutorial_22', 'Wenn die Börse um 16:00 schließt, gehen Sie zurück ins Büro.'),
  ('tutorial_23', 'Ihr Kunde möchte hören, wie es lief. Klicken Sie auf die Sprechblase.'),
  ('tutorial_24', 'Das war Ihr erster Tag! Gehen Sie schlafen, dann beginnt ein neuer Tag.');
+
+-- partner offer
+INSERT INTO UIText VALUES
+ ('conversionTouchMe', 'Pssst! Unser Partner hat Arbeit für Sie.'),
+ ('conversionFormTitle', 'Ihre E-Mail, Ihr Geburtstag (Jahr-Monat-Tag) und Ihr Land'),
+ ('conversionContact', 'Unser Partner darf mich kontaktieren'),
+ ('conversionSubmit', 'Senden'),
+ ('conversionMissingField', 'Bitte füllen Sie jedes Feld aus.'),
+ ('conversionBadEmail', 'Diese E-Mail-Adresse ist ungültig.'),
+ ('conversionBadBirthday', 'Bitte geben Sie Ihren Geburtstag als Jahr-Monat-Tag an.'),
+ ('conversionVisitWelteza', 'Besuchen Sie unseren Partner, um seine Aufträge zu sehen.'),
+ ('conversionGo', 'Los'),
+ ('conversionChooseMission', 'Wählen Sie einen Auftrag unseres Partners:'),
+ ('conversionRewardTitle', 'Unser Partner zahlt Ihnen für einen erledigten Auftrag:'),
+ ('conversionReward_coins', 'Dollar'),
+ ('conversionReward_reputation', 'Ansehen');
