@@ -24,10 +24,11 @@ namespace Host
         public bool HasQuit { get; private set; }
 
         /// <summary>
-        /// Clears the engine, sets the paths (data: persistent data path), seeds Random, builds the databases and loads
-        /// the first scene.
+        /// Clears the engine, sets the paths (data: persistent data path; backend: the GameSparks stand-in's store, which
+        /// starts with other data folders may share, by default one of the data folder's own), seeds Random, builds the
+        /// databases and loads the first scene.
         /// </summary>
-        public void Start(string dataDir, int seed)
+        public void Start(string dataDir, int seed, string backendDir = null)
         {
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             Thread.CurrentThread.CurrentUICulture = CultureInfo.InvariantCulture;
@@ -46,6 +47,7 @@ namespace Host
             string baseDir = Path.GetDirectoryName(new Uri(typeof(HostSession).Assembly.CodeBase).LocalPath);
             EngineHost.PersistentDataPath = Path.GetFullPath(dataDir);
             Directory.CreateDirectory(EngineHost.PersistentDataPath);
+            GameSparks.Core.GSBackend.Instance.Open(Path.GetFullPath(backendDir ?? Path.Combine(dataDir, "backend")));
             EngineHost.StreamingAssetsPath = Path.Combine(baseDir, "StreamingAssets");
             EngineHost.ResourcesPath = Path.Combine(baseDir, "Resources");
             EngineHost.FrameTime = 0.02f;
@@ -94,6 +96,8 @@ namespace Host
                     return "";
                 case "scene":
                     return EngineHost.LoadScene(rest) ? "" : "no such scene: " + rest + "\n";
+                case "confirm-email":
+                    return GameSparks.Core.GSCloudScripts.ConfirmEmail(rest) ? "" : "no player waits for " + rest + "\n";
                 case "quit":
                     HasQuit = true;
                     return "";

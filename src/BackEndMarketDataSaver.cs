@@ -68,7 +68,7 @@ public class BackEndMarketDataSaver : MonoBehaviour
     /// </summary>
     private void DoSave()
     {
-        if (!UserDataController.Instance.Data.IsRegistered || !UserDataController.Instance.IsUserLoggedIn)
+        if (!UserDataController.Instance.IsUserRegistered || !UserDataController.Instance.IsUserLoggedIn)
         {
             isSaving = false;
             return;
@@ -127,7 +127,7 @@ public class BackEndMarketDataSaver : MonoBehaviour
         // Without the user controller no session ID is known, so an empty price list is sent.
         if (UserDataController.Instance != null)
         {
-           dbConnectorMarket.Execute("VACUUM Price");
+           dbConnectorMarket.Execute("VACUUM");
 
             // Paging starts at 1 because the first query already returned rows 0 to 49; with
             // offset 1 the next query is "LIMIT 50, 50", with offset 2 it is "LIMIT 100, 50".
@@ -176,7 +176,7 @@ public class BackEndMarketDataSaver : MonoBehaviour
         
         List<String> queries = new List<String>();
 
-        dbConnectorMarket.Execute("VACUUM RaisedNews");
+        dbConnectorMarket.Execute("VACUUM");
 
         // Same paging scheme as the price loop: the first chunk is rows 0 to 49, and each later
         // query skips offset * 50 rows.
@@ -227,7 +227,7 @@ public class BackEndMarketDataSaver : MonoBehaviour
 
         List<String> queries = new List<String>();
 
-        dbConnectorMarket.Execute("VACUUM WeltezaMission");
+        dbConnectorMarket.Execute("VACUUM");
 
         // Paging through missions, ordered by ID so the row order stays the same between chunks.
         int offset = 1;
@@ -272,7 +272,7 @@ public class BackEndMarketDataSaver : MonoBehaviour
 
         List<String> queries = new List<String>();
 
-        dbConnectorMarket.Execute("VACUUM WeltezaReward");
+        dbConnectorMarket.Execute("VACUUM");
 
         // Paging through rewards, ordered by MissionID.
         int offset = 1;

@@ -31,6 +31,10 @@ namespace Host.Scenes
             GameObject dollars = SceneTools.UI("OfficeWorldDollars", ui, typeof(Text));
             CurrentOfficeWorldDollarsO dollarsO = dollars.AddComponent<CurrentOfficeWorldDollarsO>();
             SceneTools.Set(dollarsO, "imageParticleSystem", Particles("Particles", dollars.transform));
+            Sound coin = ScriptableObject.CreateInstance<Sound>();
+            coin.name = "Coin";
+            coin.AudioClips = new AudioClip[] { AudioClip.Create("coin", 4410, 1, 44100, false) };
+            SceneTools.Set(dollarsO, "sound", coin);
             SceneTools.Set(controllers.AddComponent<OfficeWorldDollarsController>(), "currentOfficeWorldDollarsO", dollarsO);
 
             GameObject badge = SceneTools.UI("Badge", ui, typeof(PixelBadgeNumber));

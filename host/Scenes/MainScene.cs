@@ -93,8 +93,6 @@ namespace Host.Scenes
             music.clip = AudioClip.Create("music", 44100 * 600, 1, 44100, false);
             SceneTools.Set(c.AddComponent<MusicController>(), "audioSource", music);
 
-            SceneTools.Set(SceneTools.UI("CMScreens", parts.CMCanvas.transform).AddComponent<CMScreensController>(), "coinParticleSystem", DayPart.Particles("CoinParticles", parts.CMCanvas.transform));
-
             parts.Game = SceneTools.Object("LittleTradersGame", null).AddComponent<LittleTradersGame>();
             SceneTools.Set(parts.Game, "uiCanvas", parts.UICanvas);
             SceneTools.Set(parts.Game, "canvas", parts.Canvas);

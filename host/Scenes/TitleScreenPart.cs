@@ -19,6 +19,7 @@ namespace Host.Scenes
             UIButton startButton = Button("StartButton", wrapper, "title_start", controller.ExitTitleScreen);
             UIButton startButton2 = Button("StartButton2", wrapper, "title_start", controller.ExitTitleScreen);
             UIButton loginButton = Button("LoginButton", wrapper, "title_login", null);
+            SceneTools.Set(loginButton.gameObject.AddComponent<EnterCMButton>(), "fromTitleScreen", true);
             UIButton socials = Button("Socials", wrapper, null, null);
 
             SceneTools.Set(controller, "littleTradersGame", parts.Game);

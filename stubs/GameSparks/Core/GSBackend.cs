@@ -21,6 +21,7 @@ namespace GameSparks.Core
         private readonly Dictionary<string, Func<GSRequestData, GSData>> requestHandlers = new Dictionary<string, Func<GSRequestData, GSData>>();
         private readonly Dictionary<string, Func<GSRequestData, GSData>> eventHandlers = new Dictionary<string, Func<GSRequestData, GSData>>();
         private int requestCount;
+        private GSDelivery delivery;
 
         static GSBackend()
         {
@@ -32,6 +33,29 @@ namespace GameSparks.Core
         /// GS.Reset clears it.
         /// </summary>
         public string PlayerId { get; set; }
+
+        /// <summary>
+        /// The store the handlers keep their records in (Open sets it).
+        /// </summary>
+        public GSStore Store { get; private set; }
+
+        /// <summary>
+        /// This start of the game, among the starts that share the store.
+        /// </summary>
+        public string StartId { get; private set; }
+
+        /// <summary>
+        /// A new start of the game on the store in this folder, which starts with other data folders may share:
+        /// nobody is signed in yet, and the cloud scripts' handlers are set.
+        /// </summary>
+        public void Open(string storeFolder)
+        {
+            Store = new GSStore(storeFolder);
+            StartId = Guid.NewGuid().ToString("N");
+            PlayerId = null;
+            delivery = null;
+            GSCloudScripts.Install(this);
+        }
 
         /// <summary>
         /// Sets the handler for a request type, e.g. "AuthenticationRequest".
@@ -56,7 +80,7 @@ namespace GameSparks.Core
         {
             requestCount++;
             request.AddString("requestId", requestCount.ToString());
-            EngineHost.NextFrame(delegate {
+            Deliver(delegate {
                 onResponse(Answer(request));
             });
         }
@@ -67,12 +91,27 @@ namespace GameSparks.Core
         /// </summary>
         public void SendMessage(GSData message)
         {
-            EngineHost.NextFrame(delegate {
+            Deliver(delegate {
                 if (GSMessageHandler._AllMessages != null)
                 {
                     GSMessageHandler._AllMessages(new GSMessage(message));
                 }
             });
+        }
+
+        /// <summary>
+        /// Runs the action in the next frame's Update, as the SDK delivers its responses from its own object's
+        /// Update: after the Start of what a scene loaded meanwhile.
+        /// </summary>
+        private void Deliver(Action action)
+        {
+            if (delivery == null)
+            {
+                GameObject go = new GameObject("GameSparks");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                delivery = go.AddComponent<GSDelivery>();
+            }
+            delivery.Queue(action);
         }
 
         private GSData Answer(GSRequestData request)

@@ -1,0 +1,372 @@
+// Stand-in for the game's GameSparks cloud scripts: the handlers of the requests and log events the game sends,
+// answering from the request and the store (GSStore).
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using Newtonsoft.Json.Linq;
+
+namespace GameSparks.Core
+{
+    /// <summary>
+    /// The account: registration, authentication (with the scripts' "action"s), e-mail confirmation, the saved
+    /// profile and market data. A player is signed in by one start of the game at a time: while the start that
+    /// signed in last still runs, another start's authentication is refused ("Player already logged in!").
+    /// </summary>
+    public static class GSCloudScripts
+    {
+        private const string Players = "players";
+
+        private static GSBackend backend;
+
+        /// <summary>
+        /// Sets the handlers on the backend.
+        /// </summary>
+        public static void Install(GSBackend gsBackend)
+        {
+            backend = gsBackend;
+            backend.SetRequestHandler("RegistrationRequest", Registration);
+            backend.SetRequestHandler("AuthenticationRequest", Authentication);
+            backend.SetRequestHandler("PushRegistrationRequest", PushRegistration);
+            backend.SetEventHandler("CheckUniquiness", CheckUniquiness);
+            backend.SetEventHandler("ResendEmailConfirmation", ResendEmailConfirmation);
+            backend.SetEventHandler("IsEmailConfirmed", IsEmailConfirmed);
+            backend.SetEventHandler("SaveTradiProfile", SaveTradiProfile);
+            backend.SetEventHandler("SaveMarketData", SaveMarketData);
+            backend.SetEventHandler("MarketData", MarketData);
+            backend.SetEventHandler("TradiBattle", TradiBattle);
+            backend.SetEventHandler("NotificationsSeen", NotificationsSeen);
+        }
+
+        /// <summary>
+        /// What the link in the confirmation e-mail does: the player waiting for a confirmation of this address
+        /// has it confirmed. False when no player waits for it.
+        /// </summary>
+        public static bool ConfirmEmail(string email)
+        {
+            JObject player = backend.Store.Find(Players, "email", email, true);
+            if (player == null)
+            {
+                return false;
+            }
+            player["emailConfirmed"] = true;
+            backend.Store.Save(Players, player);
+            return true;
+        }
+
+        #region Requests
+
+        private static GSData Registration(GSRequestData request)
+        {
+            string userName = request.GetString("userName");
+            if (string.IsNullOrEmpty(request.GetString("password")))
+            {
+                return Error("password", "REQUIRED");
+            }
+            if (backend.Store.Find(Players, "userName", userName, false) != null)
+            {
+                return Error("USERNAME", "TAKEN");
+            }
+            JObject player = new JObject();
+            player["id"] = Guid.NewGuid().ToString("N").Substring(0, 24);
+            player["userName"] = userName;
+            player["displayName"] = request.GetString("displayName");
+            player["password"] = request.GetString("password");
+            player["email"] = null;
+            player["emailConfirmed"] = false;
+            player["profile"] = ProfileData(request);
+            SignIn(player);
+
+            GSData response = new GSData();
+            response.BaseData["userId"] = (string)player["id"];
+            response.BaseData["displayName"] = (string)player["displayName"];
+            response.BaseData["newPlayer"] = true;
+            return response;
+        }
+
+        private static GSData Authentication(GSRequestData request)
+        {
+            GSData scriptData = request.GetGSData("scriptData");
+            string action = scriptData == null ? null : scriptData.GetString("action");
+            if (action == "usernameRecoveryRequest")
+            {
+                return UserNameRecovery(scriptData.GetString("email"));
+            }
+            if (action == "startConfirmEmail")
+            {
+                return StartConfirmEmail(request.GetString("userName"), scriptData);
+            }
+
+            JObject player = backend.Store.Find(Players, "userName", request.GetString("userName"), false);
+            if (string.IsNullOrEmpty(request.GetString("password")))
+            {
+                return Error("password", "REQUIRED");
+            }
+            if (player == null)
+            {
+                return Error("DETAILS", "Player not found!");
+            }
+            if ((string)player["password"] != request.GetString("password"))
+            {
+                return Error("DETAILS", "UNRECOGNISED");
+            }
+            if (IsSignedInElsewhere(player))
+            {
+                return Error("DETAILS", "Player already logged in!");
+            }
+            SignIn(player);
+
+            GSData response = ScriptData("responseData", GSStore.ToData(player["profile"]));
+            response.BaseData["userId"] = (string)player["id"];
+            response.BaseData["displayName"] = (string)player["displayName"];
+            return response;
+        }
+
+        /// <summary>
+        /// The user name of the player with this e-mail. The request's empty credentials sign nobody in.
+        /// </summary>
+        private static GSData UserNameRecovery(string email)
+        {
+            JObject player = backend.Store.Find(Players, "email", email, true);
+            GSData response = Error("DETAILS", "UNRECOGNISED");
+            if (player != null)
+            {
+                response.BaseData["scriptData"] = new Dictionary<string, object>() { { "userName", (string)player["userName"] } };
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// Sets the player's e-mail (unconfirmed) and profile, and sends the confirmation e-mail, which here is
+        /// a line in the log. The request's empty password signs nobody in.
+        /// </summary>
+        private static GSData StartConfirmEmail(string userName, GSData scriptData)
+        {
+            string email = scriptData.GetString("email");
+            JObject player = backend.Store.Find(Players, "userName", userName, false);
+            if (player == null)
+            {
+                return Error("DETAILS", "Player not found!");
+            }
+            JObject owner = backend.Store.Find(Players, "email", email, true);
+            if (owner != null && (string)owner["id"] != (string)player["id"])
+            {
+                return Error("email", "Email is not unique!");
+            }
+            player["email"] = email;
+            player["emailConfirmed"] = false;
+            player["profile"] = ProfileData(scriptData);
+            backend.Store.Save(Players, player);
+            SendConfirmationEmail(player);
+
+            GSData response = Error("DETAILS", "UNRECOGNISED");
+            response.BaseData["scriptData"] = new Dictionary<string, object>() { { "status", "confirmation sent to " + email } };
+            return response;
+        }
+
+        private static GSData PushRegistration(GSRequestData request)
+        {
+            JObject player = SignedInPlayer();
+            if (player == null)
+            {
+                return NotAuthorized();
+            }
+            player["pushId"] = request.GetString("pushId");
+            backend.Store.Save(Players, player);
+            GSData response = new GSData();
+            response.BaseData["registrationId"] = (string)player["id"];
+            return response;
+        }
+
+        #endregion
+
+        #region Log events
+
+        /// <summary>
+        /// uniqueness: no other player has this user name (or e-mail, whatever its case).
+        /// </summary>
+        private static GSData CheckUniquiness(GSRequestData request)
+        {
+            string field = request.GetString("uniqueFieldName");
+            JObject player = backend.Store.Find(Players, field, request.GetString("fieldValue"), field == "email");
+            return ScriptData("uniqueness", player == null || (string)player["id"] == backend.PlayerId);
+        }
+
+        private static GSData ResendEmailConfirmation(GSRequestData request)
+        {
+            JObject player = SignedInPlayer();
+            if (player == null)
+            {
+                return NotAuthorized();
+            }
+            if (string.IsNullOrEmpty((string)player["email"]))
+            {
+                return Error("email", "REQUIRED");
+            }
+            SendConfirmationEmail(player);
+            return ScriptData("status", "confirmation sent to " + (string)player["email"]);
+        }
+
+        private static GSData IsEmailConfirmed(GSRequestData request)
+        {
+            JObject player = SignedInPlayer();
+            return player == null ? NotAuthorized() : ScriptData("isConfirmed", (bool)player["emailConfirmed"]);
+        }
+
+        private static GSData SaveTradiProfile(GSRequestData request)
+        {
+            JObject player = SignedInPlayer();
+            if (player == null)
+            {
+                return NotAuthorized();
+            }
+            if (string.IsNullOrEmpty(request.GetString("tradiProfile")))
+            {
+                return Error("tradiProfile", "REQUIRED");
+            }
+            player["profile"] = GSStore.Parse(request.GetString("tradiProfile"));
+            backend.Store.Save(Players, player);
+            return ScriptData("status", "saved");
+        }
+
+        /// <summary>
+        /// Keeps the market data (the table rows as text lines) as the game sent it.
+        /// </summary>
+        private static GSData SaveMarketData(GSRequestData request)
+        {
+            JObject player = SignedInPlayer();
+            if (player == null)
+            {
+                return NotAuthorized();
+            }
+            player["marketData"] = GSStore.Parse(request.GetString("marketData"));
+            backend.Store.Save(Players, player);
+            return ScriptData("status", "saved");
+        }
+
+        /// <summary>
+        /// The market data last saved (each table's lines; none before the first save).
+        /// </summary>
+        private static GSData MarketData(GSRequestData request)
+        {
+            JObject player = SignedInPlayer();
+            if (player == null)
+            {
+                return NotAuthorized();
+            }
+            JObject marketData = player["marketData"] as JObject ?? new JObject();
+            Dictionary<string, object> responseData = new Dictionary<string, object>();
+            foreach (string table in new string[] { "price", "raisedNews", "weltezaMission", "weltezaReward" })
+            {
+                responseData[table] = GSStore.ToData(marketData[table] ?? new JArray());
+            }
+            return ScriptData("responseData", responseData);
+        }
+
+        /// <summary>
+        /// The battles the player owns or is challenged to (the store's "battles").
+        /// </summary>
+        private static GSData TradiBattle(GSRequestData request)
+        {
+            JObject player = SignedInPlayer();
+            if (player == null)
+            {
+                return NotAuthorized();
+            }
+            List<object> battles = new List<object>();
+            foreach (JObject battle in backend.Store.All("battles"))
+            {
+                if ((string)battle["ownerID"] == backend.PlayerId || (string)battle["challengerID"] == backend.PlayerId)
+                {
+                    battles.Add(GSStore.ToData(battle));
+                }
+            }
+            return ScriptData("responseData", battles);
+        }
+
+        private static GSData NotificationsSeen(GSRequestData request)
+        {
+            return SignedInPlayer() == null ? NotAuthorized() : ScriptData("status", "seen");
+        }
+
+        #endregion
+
+        #region Sessions
+
+        /// <summary>
+        /// This start of the game now signs the player in.
+        /// </summary>
+        private static void SignIn(JObject player)
+        {
+            Process process = Process.GetCurrentProcess();
+            player["session"] = new JObject(
+                new JProperty("start", backend.StartId),
+                new JProperty("pid", process.Id),
+                new JProperty("processStarted", process.StartTime.Ticks));
+            backend.Store.Save(Players, player);
+            backend.PlayerId = (string)player["id"];
+        }
+
+        /// <summary>
+        /// The player's session belongs to another start of the game that still runs (a start in this process
+        /// other than this one has ended).
+        /// </summary>
+        private static bool IsSignedInElsewhere(JObject player)
+        {
+            JObject session = player["session"] as JObject;
+            if (session == null || (string)session["start"] == backend.StartId || (int)session["pid"] == Process.GetCurrentProcess().Id)
+            {
+                return false;
+            }
+            try
+            {
+                Process process = Process.GetProcessById((int)session["pid"]);
+                return !process.HasExited && process.StartTime.Ticks == (long)session["processStarted"];
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        private static JObject SignedInPlayer()
+        {
+            return backend.Store.Get(Players, backend.PlayerId);
+        }
+
+        #endregion
+
+        private static void SendConfirmationEmail(JObject player)
+        {
+            UnityEngine.Debug.Log("GSBackend: confirmation e-mail to " + (string)player["email"] + " (the host's confirm-email command follows its link)");
+        }
+
+        /// <summary>
+        /// The profile the request's script data carries as JSON text ("profileData"), or null.
+        /// </summary>
+        private static JToken ProfileData(GSData scriptData)
+        {
+            GSData data = scriptData.GetGSData("scriptData") ?? scriptData;
+            string profileData = data.GetString("profileData");
+            return string.IsNullOrEmpty(profileData) ? null : GSStore.Parse(profileData);
+        }
+
+        private static GSData ScriptData(string key, object value)
+        {
+            GSData response = new GSData();
+            response.BaseData["scriptData"] = new Dictionary<string, object>() { { key, value } };
+            return response;
+        }
+
+        private static GSData Error(string key, string message)
+        {
+            GSData response = new GSData();
+            response.BaseData["error"] = new Dictionary<string, object>() { { key, message } };
+            return response;
+        }
+
+        private static GSData NotAuthorized()
+        {
+            return Error("authentication", "NOTAUTHORIZED");
+        }
+    }
+}
