@@ -320,7 +320,9 @@ namespace GameSparks.Core
             try
             {
                 Process process = Process.GetProcessById((int)session["pid"]);
-                return !process.HasExited && process.StartTime.Ticks == (long)session["processStarted"];
+                // The start time is worked out from the machine's uptime, so it varies by milliseconds between
+                // readings; a process with another start time took the number of one that has ended.
+                return !process.HasExited && Math.Abs(process.StartTime.Ticks - (long)session["processStarted"]) < TimeSpan.TicksPerSecond;
             }
             catch (ArgumentException)
             {
