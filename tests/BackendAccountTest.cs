@@ -82,8 +82,9 @@ public class BackendAccountTest : GamePlay
         Assert.Equal(StepReachedInGameSparksRegistration.UserNameAndPasswordRegistred, Data.StepReachedInGameSparksRegistration);
         Run("type " + Screens + "RegAvatar/Email alice@", "click " + Screens + "RegAvatar/Submit", "frames 2");
         Assert.True(Shown("RegAvatar/InvalidEmailWarning"));
-        Run("type " + Screens + "RegAvatar/Email alice@mail.example", "click " + Screens + "RegAvatar/Submit", "wait 0.5");
+        Run("click " + Screens + "RegAvatar/Avatars/3", "type " + Screens + "RegAvatar/Email alice@mail.example", "click " + Screens + "RegAvatar/Submit", "wait 0.5");
         Assert.True(Shown("RegDone"));
+        Assert.Equal(3, Data.AvatarIndex);
         Run("click " + Screens + "RegDone/OK");
         Assert.True(Find("TitleScreen/Wrapper/StartButton").GetComponent<Button>().enabled);
 
@@ -219,6 +220,16 @@ public class BackendAccountTest : GamePlay
         LogIn("alice@mail.example");
         Assert.Equal("alice", Data.GameSparksUserName);
         Assert.False(Find("CMCanvas/LoggedInOnOtherDeviceError").activeInHierarchy);
+    }
+
+    [Fact]
+    public void TestGameSparksSceneRegistersAndAuthenticatesItsTester()
+    {
+        session = new HostSession();
+        session.Start(data, 1, backend);
+        Run("scene TestGameSparksController", "frames 1", "click Canvas/Register", "frames 3", "click Canvas/Authenticate", "frames 2", "click Canvas/Register", "frames 2");
+        Assert.Equal(new string[] { "Email registered: confirmation sent to tester@mail.example", "Logged in as tester (" + StoredPlayer("tester")["id"] + ")",
+            "ERROR: Error Registering Player. GameSpark error message: {\"USERNAME\":\"TAKEN\"}" }, Find("Canvas/Log").GetComponent<Text>().text.Split('\n'));
     }
 
     [Fact]

@@ -35,6 +35,8 @@ namespace GameSparks.Core
             backend.SetEventHandler("MarketData", MarketData);
             backend.SetEventHandler("TradiBattle", TradiBattle);
             backend.SetEventHandler("NotificationsSeen", NotificationsSeen);
+            backend.SetEventHandler("SyncTradiProfile", request => Sync(request, "profile", "profileData"));
+            backend.SetEventHandler("SyncMarketData", request => Sync(request, "marketData", "marketData"));
         }
 
         /// <summary>
@@ -286,6 +288,45 @@ namespace GameSparks.Core
         private static GSData NotificationsSeen(GSRequestData request)
         {
             return SignedInPlayer() == null ? NotAuthorized() : ScriptData("status", "seen");
+        }
+
+        /// <summary>
+        /// The newer of the game's data (the attribute) and the stored one, by their "lastTimeSaved" (a date as a
+        /// list of numbers); the game's data is stored when it is not older.
+        /// </summary>
+        private static GSData Sync(GSRequestData request, string field, string attribute)
+        {
+            JObject player = SignedInPlayer();
+            if (player == null)
+            {
+                return NotAuthorized();
+            }
+            if (string.IsNullOrEmpty(request.GetString(attribute)))
+            {
+                return Error(attribute, "REQUIRED");
+            }
+            JObject sent = GSStore.Parse(request.GetString(attribute));
+            JObject stored = player[field] as JObject;
+            if (stored == null || CompareDates(sent["lastTimeSaved"] as JArray, stored["lastTimeSaved"] as JArray) >= 0)
+            {
+                player[field] = sent;
+                backend.Store.Save(Players, player);
+                stored = sent;
+            }
+            return ScriptData("responseData", GSStore.ToData(stored));
+        }
+
+        private static int CompareDates(JArray a, JArray b)
+        {
+            for (int i = 0; i < Math.Min(a == null ? 0 : a.Count, b == null ? 0 : b.Count); i++)
+            {
+                int difference = ((long)a[i]).CompareTo((long)b[i]);
+                if (difference != 0)
+                {
+                    return difference;
+                }
+            }
+            return (a == null ? 0 : a.Count).CompareTo(b == null ? 0 : b.Count);
         }
 
         #endregion
