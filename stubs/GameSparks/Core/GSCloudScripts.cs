@@ -34,6 +34,7 @@ namespace GameSparks.Core
             backend.SetEventHandler("SaveMarketData", SaveMarketData);
             backend.SetEventHandler("MarketData", MarketData);
             backend.SetEventHandler("TradiBattle", TradiBattle);
+            backend.SetEventHandler("TradiProfile", TradiProfile);
             backend.SetEventHandler("NotificationsSeen", NotificationsSeen);
             backend.SetEventHandler("SyncTradiProfile", request => Sync(request, "profile", "profileData"));
             backend.SetEventHandler("SyncMarketData", request => Sync(request, "marketData", "marketData"));
@@ -283,6 +284,74 @@ namespace GameSparks.Core
                 }
             }
             return ScriptData("responseData", battles);
+        }
+
+        /// <summary>
+        /// Profiles in responseData: with isFriends "true" the players who share a battle with the player, else the
+        /// player with this playerID, user name or e-mail (the first one given). "short" gives each one's name, id,
+        /// avatar and whether a battle is shared; "long" the whole saved profile.
+        /// </summary>
+        private static GSData TradiProfile(GSRequestData request)
+        {
+            JObject player = SignedInPlayer();
+            if (player == null)
+            {
+                return NotAuthorized();
+            }
+            List<string> friendIDs = new List<string>();
+            foreach (JObject battle in backend.Store.All("battles"))
+            {
+                foreach (string[] sides in new string[][] { new string[] { "ownerID", "challengerID" }, new string[] { "challengerID", "ownerID" } })
+                {
+                    if ((string)battle[sides[0]] == backend.PlayerId && !string.IsNullOrEmpty((string)battle[sides[1]]))
+                    {
+                        friendIDs.Add((string)battle[sides[1]]);
+                    }
+                }
+            }
+
+            List<JObject> found = new List<JObject>();
+            if (request.GetString("isFriends") == "true")
+            {
+                foreach (string id in friendIDs)
+                {
+                    JObject friend = backend.Store.Get(Players, id);
+                    if (friend != null && !found.Exists(f => (string)f["id"] == id))
+                    {
+                        found.Add(friend);
+                    }
+                }
+            }
+            else
+            {
+                JObject one = !string.IsNullOrEmpty(request.GetString("playerID")) ? backend.Store.Get(Players, request.GetString("playerID"))
+                    : !string.IsNullOrEmpty(request.GetString("userName")) ? backend.Store.Find(Players, "userName", request.GetString("userName"), false)
+                    : backend.Store.Find(Players, "email", request.GetString("email"), true);
+                if (one == null)
+                {
+                    return Error("DETAILS", "Player(-s) not found!");
+                }
+                found.Add(one);
+            }
+
+            List<object> profiles = new List<object>();
+            foreach (JObject profile in found)
+            {
+                if (request.GetString("type") == "long")
+                {
+                    profiles.Add(GSStore.ToData(profile["profile"]));
+                    continue;
+                }
+                JToken avatarIndex = profile["profile"] == null ? null : profile["profile"]["avatarIndex"];
+                profiles.Add(new Dictionary<string, object>()
+                {
+                    { "gameSparksUserName", (string)profile["userName"] },
+                    { "isFriend", friendIDs.Contains((string)profile["id"]) },
+                    { "gameSparksID", (string)profile["id"] },
+                    { "avatarIndex", avatarIndex == null ? -1 : (long)avatarIndex }
+                });
+            }
+            return ScriptData("responseData", profiles);
         }
 
         private static GSData NotificationsSeen(GSRequestData request)
