@@ -4,9 +4,9 @@ using System.Globalization;
 namespace Host
 {
     /// <summary>
-    /// Host.exe [--data DIR] [--backend DIR] [--seed N]: starts the game and runs the commands read from standard input, one a line,
-    /// until quit or the end of input. Each command is echoed ("> command") before what it prints; the game's log goes
-    /// to standard error.
+    /// Host.exe [--data DIR] [--backend DIR] [--seed N]: starts the game and runs the commands read from standard
+    /// input, one a line, until quit or the end of input. Each command is echoed ("> command") before what it prints;
+    /// the game's log goes to standard error.
     /// </summary>
     public static class Program
     {

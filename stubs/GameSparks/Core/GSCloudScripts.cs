@@ -9,8 +9,9 @@ namespace GameSparks.Core
 {
     /// <summary>
     /// The account: registration, authentication (with the scripts' "action"s), e-mail confirmation, the saved
-    /// profile and market data. A player is signed in by one start of the game at a time: while the start that
-    /// signed in last still runs, another start's authentication is refused ("Player already logged in!").
+    /// profile and market data, and the battles and players' profiles as far as the account's screens ask for them.
+    /// A player is signed in by one start of the game at a time: while the start that signed in last still runs,
+    /// another start's authentication is refused ("Player already logged in!").
     /// </summary>
     public static class GSCloudScripts
     {
