@@ -21,6 +21,10 @@ public class BackendAccountTest : GamePlay
     /// <summary>Starts on the data folder and the test's store, and waits for the title's start buttons.</summary>
     private void StartOn(string dataDir)
     {
+        if (!Directory.Exists(dataDir))
+        {
+            HasDoneTheTutorial(dataDir);
+        }
         session = new HostSession();
         session.Start(dataDir, 1, backend);
         session.Run("wait 1.5");
