@@ -245,3 +245,41 @@ INSERT INTO UIText VALUES
  ('conversionRewardTitle', 'يدفع لك شريكنا مقابل مهمة منجزة:'),
  ('conversionReward_coins', 'دولار'),
  ('conversionReward_reputation', 'سمعة');
+
+-- battles: the stocks of a battle's market (BattleData), the battle screens' texts
+INSERT INTO Stock VALUES
+ ('ff', 'Farm Foods', 'كيس طحين', 'أكياس طحين', 'in', 'usd', 'ff', 18),
+ ('go', 'Gold Ore Mines', 'أونصة ذهب', 'أونصات ذهب', 'in', 'usd', 'go', 35),
+ ('tv', 'Television Laboratories', 'جهاز راديو', 'أجهزة راديو', 'en', 'usd', 'tv', 22);
+INSERT INTO UIText VALUES
+ ('cm_your_turn', 'دورك'),
+ ('cm_their_turn', 'في انتظار الآخرين'),
+ ('cm_invitation_sent', 'تمت الدعوة'),
+ ('cm_their_turn_line', 'دورهم'),
+ ('cm_declined', 'مرفوض'),
+ ('cm_expired', 'منتهي'),
+ ('cm_battle_friend', 'نافس صديقا'),
+ ('cm_battle_contact', 'نافس جهة اتصال'),
+ ('cm_battle_random', 'نافس تاجرا عشوائيا'),
+ ('cm_random_opponent', 'ابحث عن منافس'),
+ ('cm_no_available_players', 'لا يوجد لاعب متاح الآن.'),
+ ('cm_find_player', 'ابحث عن لاعب بالاسم أو البريد الإلكتروني'),
+ ('cm_player_not_found', 'لا يوجد لاعب بهذا الاسم.'),
+ ('cm_battle', 'نافس!'),
+ ('cm_email_not_found', 'لا يوجد لاعب بهذا البريد بعد. هل تدعوه إلى اللعبة؟'),
+ ('cm_invite', 'ادع'),
+ ('cm_invited_by_email', 'أرسلنا دعوة إلى [*[emailaddress]*].'),
+ ('cm_invite_contacts', 'ادع جهات اتصالك'),
+ ('cm_load_contacts', 'حمّل جهات الاتصال'),
+ ('cm_all_contacts_invited', 'تمت دعوة جميع جهات اتصالك.'),
+ ('cm_contacts_error', 'تعذر تحميل جهات اتصالك.'),
+ ('cm_battle_created', 'تم إنشاء المنافسة!'),
+ ('cm_start_battle', 'ابدأ'),
+ ('cm_cant_start_now', 'تبدأ المنافسات بين افتتاح السوق و11:30.'),
+ ('cm_enter_trading', 'تداول'),
+ ('cm_invitation_to_you', 'يدعوك إلى منافسة!'),
+ ('cm_accept', 'اقبل'),
+ ('cm_decline', 'ارفض'),
+ ('cm_you_won', 'لقد فزت في المنافسة!'),
+ ('cm_they_won', 'لقد خسرت المنافسة.'),
+ ('cm_get_bet', 'احصل على عملاتك');

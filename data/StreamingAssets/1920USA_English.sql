@@ -264,3 +264,41 @@ INSERT INTO UIText VALUES
  ('conversionRewardTitle', 'Our partner pays you for a finished mission:'),
  ('conversionReward_coins', 'dollars'),
  ('conversionReward_reputation', 'reputation');
+
+-- battles: the stocks of a battle's market (BattleData), the battle screens' texts
+INSERT INTO Stock VALUES
+ ('ff', 'Farm Foods', 'sack of flour', 'sacks of flour', 'in', 'usd', 'ff', 18),
+ ('go', 'Gold Ore Mines', 'ounce of gold', 'ounces of gold', 'in', 'usd', 'go', 35),
+ ('tv', 'Television Laboratories', 'radio set', 'radio sets', 'en', 'usd', 'tv', 22);
+INSERT INTO UIText VALUES
+ ('cm_your_turn', 'Your turn'),
+ ('cm_their_turn', 'Waiting for the others'),
+ ('cm_invitation_sent', 'Invited'),
+ ('cm_their_turn_line', 'Their turn'),
+ ('cm_declined', 'Declined'),
+ ('cm_expired', 'Expired'),
+ ('cm_battle_friend', 'Battle a friend'),
+ ('cm_battle_contact', 'Battle a contact'),
+ ('cm_battle_random', 'Battle a random trader'),
+ ('cm_random_opponent', 'Find an opponent'),
+ ('cm_no_available_players', 'No player is free for a battle now.'),
+ ('cm_find_player', 'Find a player by user name or e-mail'),
+ ('cm_player_not_found', 'No player has this name.'),
+ ('cm_battle', 'Battle!'),
+ ('cm_email_not_found', 'No player has this e-mail yet. Invite them to the game?'),
+ ('cm_invite', 'Invite'),
+ ('cm_invited_by_email', 'We sent an invitation to [*[emailaddress]*].'),
+ ('cm_invite_contacts', 'Invite your contacts'),
+ ('cm_load_contacts', 'Load contacts'),
+ ('cm_all_contacts_invited', 'All your contacts are invited.'),
+ ('cm_contacts_error', 'Your contacts could not be loaded.'),
+ ('cm_battle_created', 'Battle created!'),
+ ('cm_start_battle', 'Start'),
+ ('cm_cant_start_now', 'Battles start between the market open and 11:30.'),
+ ('cm_enter_trading', 'Trade'),
+ ('cm_invitation_to_you', 'invites you to a battle!'),
+ ('cm_accept', 'Accept'),
+ ('cm_decline', 'Decline'),
+ ('cm_you_won', 'You won the battle!'),
+ ('cm_they_won', 'You lost the battle.'),
+ ('cm_get_bet', 'Get your coins');

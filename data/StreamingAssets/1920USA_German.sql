@@ -245,3 +245,41 @@ INSERT INTO UIText VALUES
  ('conversionRewardTitle', 'Unser Partner zahlt Ihnen für einen erledigten Auftrag:'),
  ('conversionReward_coins', 'Dollar'),
  ('conversionReward_reputation', 'Ansehen');
+
+-- battles: the stocks of a battle's market (BattleData), the battle screens' texts
+INSERT INTO Stock VALUES
+ ('ff', 'Farm Foods', 'Sack Mehl', 'Säcke Mehl', 'in', 'usd', 'ff', 18),
+ ('go', 'Gold Ore Mines', 'Unze Gold', 'Unzen Gold', 'in', 'usd', 'go', 35),
+ ('tv', 'Television Laboratories', 'Radio', 'Radios', 'en', 'usd', 'tv', 22);
+INSERT INTO UIText VALUES
+ ('cm_your_turn', 'Du bist dran'),
+ ('cm_their_turn', 'Warten auf die anderen'),
+ ('cm_invitation_sent', 'Eingeladen'),
+ ('cm_their_turn_line', 'Sie sind dran'),
+ ('cm_declined', 'Abgelehnt'),
+ ('cm_expired', 'Abgelaufen'),
+ ('cm_battle_friend', 'Gegen einen Freund antreten'),
+ ('cm_battle_contact', 'Gegen einen Kontakt antreten'),
+ ('cm_battle_random', 'Gegen einen zufälligen Händler antreten'),
+ ('cm_random_opponent', 'Gegner finden'),
+ ('cm_no_available_players', 'Gerade ist kein Spieler frei.'),
+ ('cm_find_player', 'Spieler nach Name oder E-Mail suchen'),
+ ('cm_player_not_found', 'Kein Spieler hat diesen Namen.'),
+ ('cm_battle', 'Antreten!'),
+ ('cm_email_not_found', 'Noch kein Spieler hat diese E-Mail. Zum Spiel einladen?'),
+ ('cm_invite', 'Einladen'),
+ ('cm_invited_by_email', 'Wir haben [*[emailaddress]*] eingeladen.'),
+ ('cm_invite_contacts', 'Lade deine Kontakte ein'),
+ ('cm_load_contacts', 'Kontakte laden'),
+ ('cm_all_contacts_invited', 'Alle deine Kontakte sind eingeladen.'),
+ ('cm_contacts_error', 'Deine Kontakte konnten nicht geladen werden.'),
+ ('cm_battle_created', 'Duell erstellt!'),
+ ('cm_start_battle', 'Starten'),
+ ('cm_cant_start_now', 'Duelle beginnen zwischen Marktöffnung und 11:30.'),
+ ('cm_enter_trading', 'Handeln'),
+ ('cm_invitation_to_you', 'fordert dich zum Duell heraus!'),
+ ('cm_accept', 'Annehmen'),
+ ('cm_decline', 'Ablehnen'),
+ ('cm_you_won', 'Du hast das Duell gewonnen!'),
+ ('cm_they_won', 'Du hast das Duell verloren.'),
+ ('cm_get_bet', 'Münzen holen');

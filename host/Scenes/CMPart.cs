@@ -162,11 +162,29 @@ namespace Host.Scenes
             return screen;
         }
 
-        /// <summary>The battles' screen with its loading overlay; its battle panels are not part of the account.</summary>
+        /// <summary>
+        /// The battles' screen: its panels top-down (your turn; their turn, invitations to them, declined and expired;
+        /// new battle with a friend, a contact or a random opponent; find a player; invite the contacts), the loading
+        /// overlay and the dialogues' overlay (invitations to the player, results).
+        /// </summary>
         private static CMScreen MainScreen(Transform parent)
         {
             CMMainScreen screen = Screen<CMMainScreen>("MainScreen", parent);
-            MainScreenLoadingOverlay overlay = SceneTools.UI("MainScreenLoadingOverlay", screen.transform).AddComponent<MainScreenLoadingOverlay>();
+            Transform t = screen.transform;
+
+            SceneTools.Set(Panel<CMMSWYourTurn>("YourTurn", t, "cm_your_turn"), "cmUILineYourTurnPrefab", LinePrefab<CMUILineYourTurn>("CMUILineYourTurn", YourTurnLine));
+            CMMSWTheirTurn theirTurn = Panel<CMMSWTheirTurn>("TheirTurn", t, "cm_their_turn");
+            SceneTools.Set(theirTurn, "cmUILineInvitationToThemPrefab", LinePrefab<CMUILineInvitationToThem>("CMUILineInvitationToThem", line => Sign(line, "State", "cm_invitation_sent")));
+            SceneTools.Set(theirTurn, "cmUILineTheirTurnPrefab", LinePrefab<CMUILineTheirTurn>("CMUILineTheirTurn", line => Sign(line, "State", "cm_their_turn_line")));
+            SceneTools.Set(theirTurn, "cmUILineDeclinedPrefab", LinePrefab<CMUILine>("CMUILineDeclined", line => Sign(line, "State", "cm_declined")));
+            SceneTools.Set(theirTurn, "cmUILineExpiredPrefab", LinePrefab<CMUILine>("CMUILineExpired", line => Sign(line, "State", "cm_expired")));
+            SceneTools.Set(Panel<CMMSWNewBattleFriend>("NewBattleFriend", t, "cm_battle_friend"), "cmUILineFriendPrefab", FriendLinePrefab());
+            SceneTools.Set(Panel<CMMSWNewBattleContact>("NewBattleContact", t, "cm_battle_contact"), "cmUIContactLineFriendPrefab", ContactLinePrefab());
+            RandomOpponent(t);
+            FindPlayer(t);
+            ContactList(t);
+
+            MainScreenLoadingOverlay overlay = SceneTools.UI("MainScreenLoadingOverlay", t).AddComponent<MainScreenLoadingOverlay>();
             GameObject main = SceneTools.UI("Main", overlay.transform, typeof(CanvasGroup), typeof(Image), typeof(ImageAnimation.Player));
             TitleScreenPart.Label(main.transform, "cm_loading");
             main.SetActive(false);
@@ -174,8 +192,223 @@ namespace Host.Scenes
             SceneTools.Set(overlay, "mainCanvasGroup", main.GetComponent<CanvasGroup>());
             SceneTools.Set(overlay, "loadingAnimation", Animation(main));
             SceneTools.Set(screen, "mainScreenLoadingOverlay", overlay);
-            Exit(screen.transform, null);
+
+            CMOverlayDialogueShowersController dialogues = SceneTools.UI("Dialogues", t).AddComponent<CMOverlayDialogueShowersController>();
+            GameObject shown = SceneTools.UI("Overlay", dialogues.transform, typeof(CanvasGroup), typeof(Image));
+            shown.SetActive(false);
+            SceneTools.Set(dialogues, "mainGameObject", shown);
+            SceneTools.Set(dialogues, "mainCanvasGroup", shown.GetComponent<CanvasGroup>());
+            SceneTools.Set(dialogues, "cmodInvitationToYouPrefab", InvitationToYouPrefab());
+            SceneTools.Set(dialogues, "cmodYouWonPrefab", ResultPrefab<CMODYouWon>("CMODYouWon", "cm_you_won", "GetTradiCoins", "cm_get_bet"));
+            SceneTools.Set(dialogues, "cmodTheyWonPrefab", ResultPrefab<CMODTheyWon>("CMODTheyWon", "cm_they_won", "OK", "ok"));
+            Exit(t, null);
             return screen;
+        }
+
+        private static void RandomOpponent(Transform parent)
+        {
+            CMMSWNewBattleRandomOpponent panel = Panel<CMMSWNewBattleRandomOpponent>("NewBattleRandomOpponent", parent, "cm_battle_random");
+            UnityEventTools.AddPersistentListener(MainScene.Button("RandomOpponent", panel.transform, "cm_random_opponent").onClick, panel.InputRandomOpponent);
+            SceneTools.Set(panel, "noAvailableError", Warning("NoAvailableError", panel.transform, "cm_no_available_players"));
+            SceneTools.Set(panel, "connectionError", Warning("ConnectionError", panel.transform, "cm_connection_error"));
+            SceneTools.Set(panel, "genericError", Warning("GenericError", panel.transform, "cm_generic_error"));
+        }
+
+        /// <summary>The search field, its errors (found by these names) and its three answers.</summary>
+        private static void FindPlayer(Transform parent)
+        {
+            CMMSWFindPlayerUsernameOrEmail panel = Panel<CMMSWFindPlayerUsernameOrEmail>("FindPlayer", parent, "cm_find_player");
+            Transform t = panel.transform;
+            SceneTools.Set(panel, "nameOrEmailInputField", Field("NameOrEmail", t, panel.NameOrEmailFieldUpdated, panel.NameOrEmailFieldExited));
+            SceneTools.Set(panel, "errorUIs", new List<GameObject>
+            {
+                Warning("UserDoesntExistsError", t, "cm_player_not_found"),
+                Warning("ConnectionErrorArea", t, "cm_connection_error"),
+                Warning("GenericErrorArea", t, "cm_generic_error")
+            });
+
+            CMMSWFindPlayerUsernameOrEmailCreateBattleResponse create = Warning("CreateBattleResponse", t, null).AddComponent<CMMSWFindPlayerUsernameOrEmailCreateBattleResponse>();
+            SceneTools.Set(create, "userNameText", SceneTools.UI("UserName", create.transform, typeof(Text)).GetComponent<Text>());
+            SceneTools.Set(create, "badgeHeadPivot", SceneTools.UI("HeadPivot", create.transform).GetComponent<RectTransform>());
+            Button battle = MainScene.Button("Battle", create.transform, "cm_battle");
+            UnityEventTools.AddPersistentListener(battle.onClick, create.InputCreateBattle);
+            SceneTools.Set(create, "button", battle.gameObject);
+            SceneTools.Set(panel, "cmMSWFindPlayerUsernameOrEmailCreateBattleResponse", create);
+
+            CMMSWFindPlayerUsernameOrEmailInviteResponse invite = Warning("InviteResponse", t, "cm_email_not_found").AddComponent<CMMSWFindPlayerUsernameOrEmailInviteResponse>();
+            SceneTools.Set(invite, "cmMSWFindPlayerUsernameOrEmail", panel);
+            UnityEventTools.AddPersistentListener(MainScene.Button("SendInvite", invite.transform, "cm_invite").onClick, invite.InputSendInvite);
+            SceneTools.Set(panel, "cmMSWFindPlayerUsernameOrEmailInviteResponse", invite);
+
+            GameObject invited = SceneTools.UI("InvitedResponse", t);
+            Text invitedText = TitleScreenPart.Label(invited.transform, "cm_invited_by_email");
+            CMMSWFindPlayerUsernameOrEmailInvitedResponse invitedResponse = invited.AddComponent<CMMSWFindPlayerUsernameOrEmailInvitedResponse>();
+            SceneTools.Set(invitedResponse, "text", invitedText);
+            SceneTools.Set(invitedResponse, "uiTextElement", invitedText.GetComponent<UITextElement>());
+            invited.SetActive(false);
+            SceneTools.Set(panel, "cmMSWFindPlayerUsernameOrEmailInvitedResponse", invitedResponse);
+        }
+
+        private static void ContactList(Transform parent)
+        {
+            CMMSWFindPlayerContactList panel = Panel<CMMSWFindPlayerContactList>("ContactList", parent, "cm_invite_contacts");
+            UnityEventTools.AddPersistentListener(MainScene.Button("LoadContacts", panel.transform, "cm_load_contacts").onClick, panel.InputLoadContacts);
+            SceneTools.Set(panel, "allContactsAlreadyInvitedMess", Warning("AllContactsAlreadyInvited", panel.transform, "cm_all_contacts_invited"));
+            SceneTools.Set(panel, "couldLoadError", Warning("CouldLoadError", panel.transform, "cm_contacts_error"));
+            SceneTools.Set(panel, "connectionError", Warning("ConnectionError", panel.transform, "cm_connection_error"));
+            SceneTools.Set(panel, "cmUILineUserToInvitePrefab", UserToInviteLinePrefab());
+        }
+
+        #endregion
+
+        #region Lines and dialogues
+
+        /// <summary>A panel of the main screen with its title; its rows come after its first two children.</summary>
+        private static T Panel<T>(string name, Transform parent, string uiID) where T : Component
+        {
+            GameObject go = SceneTools.UI(name, parent);
+            TitleScreenPart.Label(go.transform, uiID);
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>A battle's row (registered as a prefab): the opponent's name and head, the hours since the last move.</summary>
+        private static GameObject LinePrefab<T>(string name, System.Action<T> more) where T : CMUILine
+        {
+            if (EngineHost.GetPrefab(name) == null)
+            {
+                GameObject go = SceneTools.UI(name, null, typeof(Image));
+                T line = go.AddComponent<T>();
+                SceneTools.Set(line, "bgImage", go.GetComponent<Image>());
+                SceneTools.Set(line, "userNameText", SceneTools.UI("UserName", go.transform, typeof(Text)).GetComponent<Text>());
+                SceneTools.Set(line, "hourSinceLastActionText", SceneTools.UI("HoursSinceLastAction", go.transform, typeof(Text)).GetComponent<Text>());
+                SceneTools.Set(line, "badgeHeadPivot", SceneTools.UI("HeadPivot", go.transform).GetComponent<RectTransform>());
+                more(line);
+                EngineHost.RegisterPrefab(name, go);
+            }
+            return EngineHost.GetPrefab(name);
+        }
+
+        private static void YourTurnLine(CMUILineYourTurn line)
+        {
+            Button start = MainScene.Button("StartBattle", line.transform, "cm_start_battle");
+            UnityEventTools.AddPersistentListener(start.onClick, line.InputStartBattle);
+            SceneTools.Set(line, "startBattleButton", start.gameObject);
+            SceneTools.Set(line, "cantStartBattleThisTimeOfDaySign", Sign(line, "CantStartThisTimeOfDay", "cm_cant_start_now"));
+            Button enter = MainScene.Button("EnterTrading", line.transform, "cm_enter_trading");
+            UnityEventTools.AddPersistentListener(enter.onClick, line.InputEnterTrading);
+            SceneTools.Set(line, "enterTradingButton", enter.gameObject);
+        }
+
+        private static GameObject Sign(Component line, string name, string uiID)
+        {
+            GameObject go = SceneTools.UI(name, line.transform);
+            TitleScreenPart.Label(go.transform, uiID);
+            return go;
+        }
+
+        private static GameObject FriendLinePrefab()
+        {
+            if (EngineHost.GetPrefab("CMUILineFriend") == null)
+            {
+                GameObject go = SceneTools.UI("CMUILineFriend", null, typeof(Image));
+                CMUILineFriend line = go.AddComponent<CMUILineFriend>();
+                SceneTools.Set(line, "bgImage", go.GetComponent<Image>());
+                SceneTools.Set(line, "userNameText", SceneTools.UI("UserName", go.transform, typeof(Text)).GetComponent<Text>());
+                SceneTools.Set(line, "badgeHeadPivot", SceneTools.UI("HeadPivot", go.transform).GetComponent<RectTransform>());
+                UnityEventTools.AddPersistentListener(MainScene.Button("Battle", go.transform, "cm_battle").onClick, line.InputCreateBattle);
+                EngineHost.RegisterPrefab("CMUILineFriend", go);
+            }
+            return EngineHost.GetPrefab("CMUILineFriend");
+        }
+
+        private static GameObject ContactLinePrefab()
+        {
+            if (EngineHost.GetPrefab("CMUIContactLineFriend") == null)
+            {
+                GameObject go = SceneTools.UI("CMUIContactLineFriend", null, typeof(Image), typeof(LayoutElement));
+                CMUIContactLineFriend line = go.AddComponent<CMUIContactLineFriend>();
+                SceneTools.Set(line, "bgImage", go.GetComponent<Image>());
+                SceneTools.Set(line, "layoutElement", go.GetComponent<LayoutElement>());
+                SceneTools.Set(line, "userNameText", SceneTools.UI("UserName", go.transform, typeof(Text)).GetComponent<Text>());
+                SceneTools.Set(line, "badgeHeadPivot", SceneTools.UI("HeadPivot", go.transform).GetComponent<RectTransform>());
+                Button battle = MainScene.Button("Battle", go.transform, "cm_battle");
+                UnityEventTools.AddPersistentListener(battle.onClick, line.InputCreateBattle);
+                SceneTools.Set(line, "button", battle.gameObject);
+                SceneTools.Set(line, "battleCreateddMess", Warning("BattleCreated", go.transform, "cm_battle_created"));
+                EngineHost.RegisterPrefab("CMUIContactLineFriend", go);
+            }
+            return EngineHost.GetPrefab("CMUIContactLineFriend");
+        }
+
+        private static GameObject UserToInviteLinePrefab()
+        {
+            if (EngineHost.GetPrefab("CMUILineUserToInvite") == null)
+            {
+                GameObject go = SceneTools.UI("CMUILineUserToInvite", null, typeof(Image), typeof(LayoutElement));
+                CMUILineUserToInvite line = go.AddComponent<CMUILineUserToInvite>();
+                SceneTools.Set(line, "bgImage", go.GetComponent<Image>());
+                SceneTools.Set(line, "layoutElement", go.GetComponent<LayoutElement>());
+                SceneTools.Set(line, "userNameText", SceneTools.UI("Email", go.transform, typeof(Text)).GetComponent<Text>());
+                Button invite = MainScene.Button("Invite", go.transform, "cm_invite");
+                UnityEventTools.AddPersistentListener(invite.onClick, line.InputInvite);
+                SceneTools.Set(line, "button", invite.gameObject);
+                SceneTools.Set(line, "invitedMess", Warning("Invited", go.transform, "cm_invitation_sent"));
+                EngineHost.RegisterPrefab("CMUILineUserToInvite", go);
+            }
+            return EngineHost.GetPrefab("CMUILineUserToInvite");
+        }
+
+        /// <summary>The invitation to the player (inactive until shown): both heads, the owner's name, accept and decline.</summary>
+        private static GameObject InvitationToYouPrefab()
+        {
+            if (EngineHost.GetPrefab("CMODInvitationToYou") == null)
+            {
+                GameObject go = SceneTools.UI("CMODInvitationToYou", null);
+                CMODInvitationToYou dialogue = go.AddComponent<CMODInvitationToYou>();
+                SceneTools.Set(dialogue, "badgeHeadPivotYou", SceneTools.UI("HeadPivotYou", go.transform).GetComponent<RectTransform>());
+                SceneTools.Set(dialogue, "badgeHeadPivotOpponent", SceneTools.UI("HeadPivotOpponent", go.transform).GetComponent<RectTransform>());
+                SceneTools.Set(dialogue, "opponentNameText", SceneTools.UI("OpponentName", go.transform, typeof(Text)).GetComponent<Text>());
+                TitleScreenPart.Label(go.transform, "cm_invitation_to_you");
+                UnityEventTools.AddPersistentListener(MainScene.Button("Accept", go.transform, "cm_accept").onClick, dialogue.InputAccept);
+                UnityEventTools.AddPersistentListener(MainScene.Button("Decline", go.transform, "cm_decline").onClick, dialogue.InputDecline);
+                go.SetActive(false);
+                EngineHost.RegisterPrefab("CMODInvitationToYou", go);
+            }
+            return EngineHost.GetPrefab("CMODInvitationToYou");
+        }
+
+        /// <summary>A result (inactive until shown): both heads, names and results, the reputation (and the reward), its button.</summary>
+        private static GameObject ResultPrefab<T>(string name, string uiID, string buttonName, string buttonUiID) where T : CMOverlayDialogue
+        {
+            if (EngineHost.GetPrefab(name) == null)
+            {
+                GameObject go = SceneTools.UI(name, null);
+                T dialogue = go.AddComponent<T>();
+                TitleScreenPart.Label(go.transform, uiID);
+                SceneTools.Set(dialogue, "badgeHeadPivotYou", SceneTools.UI("HeadPivotYou", go.transform).GetComponent<RectTransform>());
+                SceneTools.Set(dialogue, "badgeHeadPivotOpponent", SceneTools.UI("HeadPivotOpponent", go.transform).GetComponent<RectTransform>());
+                foreach (string field in new string[] { "nameYou", "resultYou", "nameOpponent", "resultOpponent" })
+                {
+                    SceneTools.Set(dialogue, field, SceneTools.UI(char.ToUpper(field[0]) + field.Substring(1), go.transform, typeof(Text)).GetComponent<Text>());
+                }
+                if (dialogue is CMODYouWon)
+                {
+                    SceneTools.Set(dialogue, "rewardAmount", SceneTools.UI("RewardAmount", go.transform, typeof(Text)).GetComponent<Text>());
+                }
+                SceneTools.Set(dialogue, "reputationAmount", SceneTools.UI("ReputationAmount", go.transform, typeof(Text)).GetComponent<Text>());
+                Button button = MainScene.Button(buttonName, go.transform, buttonUiID);
+                if (dialogue is CMODYouWon)
+                {
+                    UnityEventTools.AddPersistentListener(button.onClick, (dialogue as CMODYouWon).InputGetTradiCoins);
+                }
+                else
+                {
+                    UnityEventTools.AddPersistentListener(button.onClick, (dialogue as CMODTheyWon).InputOK);
+                }
+                go.SetActive(false);
+                EngineHost.RegisterPrefab(name, go);
+            }
+            return EngineHost.GetPrefab(name);
         }
 
         #endregion
@@ -202,7 +435,10 @@ namespace Host.Scenes
         private static GameObject Warning(string name, Transform parent, string uiID)
         {
             GameObject go = SceneTools.UI(name, parent);
-            TitleScreenPart.Label(go.transform, uiID);
+            if (uiID != null)
+            {
+                TitleScreenPart.Label(go.transform, uiID);
+            }
             go.SetActive(false);
             return go;
         }

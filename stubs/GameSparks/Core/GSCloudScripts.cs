@@ -39,6 +39,7 @@ namespace GameSparks.Core
             backend.SetEventHandler("NotificationsSeen", NotificationsSeen);
             backend.SetEventHandler("SyncTradiProfile", request => Sync(request, "profile", "profileData"));
             backend.SetEventHandler("SyncMarketData", request => Sync(request, "marketData", "marketData"));
+            GSBattleScripts.Install(backend);
         }
 
         /// <summary>
@@ -267,7 +268,7 @@ namespace GameSparks.Core
         }
 
         /// <summary>
-        /// The battles the player owns or is challenged to (the store's "battles").
+        /// The battles the player owns or is challenged to (GSBattleScripts).
         /// </summary>
         private static GSData TradiBattle(GSRequestData request)
         {
@@ -276,15 +277,7 @@ namespace GameSparks.Core
             {
                 return NotAuthorized();
             }
-            List<object> battles = new List<object>();
-            foreach (JObject battle in backend.Store.All("battles"))
-            {
-                if ((string)battle["ownerID"] == backend.PlayerId || (string)battle["challengerID"] == backend.PlayerId)
-                {
-                    battles.Add(GSStore.ToData(battle));
-                }
-            }
-            return ScriptData("responseData", battles);
+            return ScriptData("responseData", GSBattleScripts.BattlesOf(player).ConvertAll(battle => GSStore.ToData(battle)));
         }
 
         /// <summary>
@@ -299,17 +292,7 @@ namespace GameSparks.Core
             {
                 return NotAuthorized();
             }
-            List<string> friendIDs = new List<string>();
-            foreach (JObject battle in backend.Store.All("battles"))
-            {
-                foreach (string[] sides in new string[][] { new string[] { "ownerID", "challengerID" }, new string[] { "challengerID", "ownerID" } })
-                {
-                    if ((string)battle[sides[0]] == backend.PlayerId && !string.IsNullOrEmpty((string)battle[sides[1]]))
-                    {
-                        friendIDs.Add((string)battle[sides[1]]);
-                    }
-                }
-            }
+            List<string> friendIDs = FriendIDs();
 
             List<JObject> found = new List<JObject>();
             if (request.GetString("isFriends") == "true")
@@ -343,16 +326,43 @@ namespace GameSparks.Core
                     profiles.Add(GSStore.ToData(profile["profile"]));
                     continue;
                 }
-                JToken avatarIndex = profile["profile"] == null ? null : profile["profile"]["avatarIndex"];
-                profiles.Add(new Dictionary<string, object>()
-                {
-                    { "gameSparksUserName", (string)profile["userName"] },
-                    { "isFriend", friendIDs.Contains((string)profile["id"]) },
-                    { "gameSparksID", (string)profile["id"] },
-                    { "avatarIndex", avatarIndex == null ? -1 : (long)avatarIndex }
-                });
+                profiles.Add(ShortProfile(profile, friendIDs));
             }
             return ScriptData("responseData", profiles);
+        }
+
+        /// <summary>
+        /// The players who share a battle with the signed-in player.
+        /// </summary>
+        internal static List<string> FriendIDs()
+        {
+            List<string> friendIDs = new List<string>();
+            foreach (JObject battle in backend.Store.All("battles"))
+            {
+                foreach (string[] sides in new string[][] { new string[] { "ownerID", "challengerID" }, new string[] { "challengerID", "ownerID" } })
+                {
+                    if ((string)battle[sides[0]] == backend.PlayerId && !string.IsNullOrEmpty((string)battle[sides[1]]))
+                    {
+                        friendIDs.Add((string)battle[sides[1]]);
+                    }
+                }
+            }
+            return friendIDs;
+        }
+
+        /// <summary>
+        /// A player's name, id, avatar and whether a battle is shared with the signed-in player.
+        /// </summary>
+        internal static Dictionary<string, object> ShortProfile(JObject profile, List<string> friendIDs)
+        {
+            JToken avatarIndex = profile["profile"] == null ? null : profile["profile"]["avatarIndex"];
+            return new Dictionary<string, object>()
+            {
+                { "gameSparksUserName", (string)profile["userName"] },
+                { "isFriend", friendIDs.Contains((string)profile["id"]) },
+                { "gameSparksID", (string)profile["id"] },
+                { "avatarIndex", avatarIndex == null ? -1 : (long)avatarIndex }
+            };
         }
 
         private static GSData NotificationsSeen(GSRequestData request)
@@ -441,7 +451,7 @@ namespace GameSparks.Core
             }
         }
 
-        private static JObject SignedInPlayer()
+        internal static JObject SignedInPlayer()
         {
             return backend.Store.Get(Players, backend.PlayerId);
         }
@@ -463,21 +473,21 @@ namespace GameSparks.Core
             return string.IsNullOrEmpty(profileData) ? null : GSStore.Parse(profileData);
         }
 
-        private static GSData ScriptData(string key, object value)
+        internal static GSData ScriptData(string key, object value)
         {
             GSData response = new GSData();
             response.BaseData["scriptData"] = new Dictionary<string, object>() { { key, value } };
             return response;
         }
 
-        private static GSData Error(string key, string message)
+        internal static GSData Error(string key, string message)
         {
             GSData response = new GSData();
             response.BaseData["error"] = new Dictionary<string, object>() { { key, message } };
             return response;
         }
 
-        private static GSData NotAuthorized()
+        internal static GSData NotAuthorized()
         {
             return Error("authentication", "NOTAUTHORIZED");
         }

@@ -6,7 +6,8 @@ using UnityEngine;
 namespace GameSparks.Core
 {
     /// <summary>
-    /// Runs, in its Update, the deliveries queued in an earlier frame; it lasts across scene loads.
+    /// Runs, in its Update, the deliveries queued in an earlier frame; it lasts across scene loads. Once a second it
+    /// looks for messages the backend keeps for the signed-in player (other starts of the game send them).
     /// </summary>
     public class GSDelivery : MonoBehaviour
     {
@@ -19,6 +20,10 @@ namespace GameSparks.Core
 
         private void Update()
         {
+            if (EngineHost.FrameCount % 50 == 0 && GSBackend.Instance.PlayerId != null)
+            {
+                GSBattleScripts.DeliverMessages();
+            }
             List<KeyValuePair<int, Action>> due = queued.FindAll(item => item.Key < EngineHost.FrameCount);
             queued.RemoveAll(item => item.Key < EngineHost.FrameCount);
             foreach (KeyValuePair<int, Action> item in due)
