@@ -246,7 +246,8 @@ namespace GameSparks.Core
 
         /// <summary>
         /// The battles of the player: those they own or are challenged to, and the invitations by e-mail to the
-        /// player's address, which become theirs; each with the whole hours since its last change.
+        /// player's address, which become theirs (until then an invitation by e-mail is nobody's battle); each with
+        /// the whole hours since its last change.
         /// </summary>
         public static List<JObject> BattlesOf(JObject player)
         {
@@ -259,7 +260,8 @@ namespace GameSparks.Core
                     battle["challengerID"] = (string)player["id"];
                     backend.Store.Save(Battles, battle);
                 }
-                if ((string)battle["ownerID"] == (string)player["id"] || (string)battle["challengerID"] == (string)player["id"])
+                if (!string.IsNullOrEmpty((string)battle["challengerID"])
+                    && ((string)battle["ownerID"] == (string)player["id"] || (string)battle["challengerID"] == (string)player["id"]))
                 {
                     battle["hoursSinceLastAction"] = (int)TimeSpan.FromTicks(DateTime.UtcNow.Ticks - (long)battle["lastAction"]).TotalHours;
                     battles.Add(battle);
