@@ -22,8 +22,27 @@ public class GameSparkNotificationPool : MonoBehaviour
         ReadNotifications();
     }
 
+    /// <summary>
+    /// Takes the push notifications the device has received since the last read, and tells the
+    /// listeners about these new ones.
+    /// </summary>
     private void ReadNotifications()
     {
+        if (UnityEngine.iOS.NotificationServices.remoteNotificationCount == 0)
+        {
+            return;
+        }
+        List<GameSparkNotification> newMessages = new List<GameSparkNotification>();
+        foreach (UnityEngine.iOS.RemoteNotification notification in UnityEngine.iOS.NotificationServices.remoteNotifications)
+        {
+            newMessages.Add(new GameSparkNotification((string)notification.userInfo["messageId"], (string)notification.userInfo["title"], notification.alertBody));
+        }
+        UnityEngine.iOS.NotificationServices.ClearRemoteNotifications();
+        receivedMessages.AddRange(newMessages);
+        if (OnReivedMessagesUpdate != null)
+        {
+            OnReivedMessagesUpdate(newMessages);
+        }
     }
 
     public void ReleaseAll()

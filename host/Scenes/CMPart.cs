@@ -8,8 +8,9 @@ namespace Host.Scenes
     /// <summary>
     /// The challenge-mode canvas: its screens, overlays and dialogues (CMScreensController). The registration and login
     /// screens, each inactive until the controller shows it, their input fields wired as the scene wires them (value
-    /// changed, end edit), their warnings inactive; the loading overlays; the "logged in on another device" message.
-    /// The title screen's login button and the office's challenge button enter it.
+    /// changed, end edit), their warnings inactive; the loading overlays; the "logged in on another device" message;
+    /// the battles' main screen with its panels, and the prefabs of its lines and dialogues; the in-game notification
+    /// (faded out until a notice comes). The title screen's login button and the office's challenge button enter it.
     /// </summary>
     public static class CMPart
     {
@@ -46,6 +47,14 @@ namespace Host.Scenes
                 landing, RegUser(screens), RegAvatar(screens), RegDone(screens), WaitingForEmailConfirmation(screens),
                 EmailConfirmedReward(screens), LogIn(screens), MainScreen(screens)
             });
+
+            GameObject notification = SceneTools.UI("IngameNotification", canvas, typeof(CanvasGroup), typeof(Image), typeof(IngameNotificationsController));
+            notification.GetComponent<CanvasGroup>().alpha = 0f;
+            notification.GetComponent<Image>().raycastTarget = false;
+            SceneTools.Set(notification.GetComponent<IngameNotificationsController>(), "rectTransform", notification.GetComponent<RectTransform>());
+            SceneTools.Set(notification.GetComponent<IngameNotificationsController>(), "canvasGroup", notification.GetComponent<CanvasGroup>());
+            SceneTools.Set(notification.GetComponent<IngameNotificationsController>(), "image", notification.GetComponent<Image>());
+            SceneTools.Set(notification.GetComponent<IngameNotificationsController>(), "text", SceneTools.UI("Text", notification.transform, typeof(Text)).GetComponent<Text>());
 
             Button enter = MainScene.Button("ChallengeButton", parts.UICanvas.transform, "cm_challenge");
             enter.gameObject.AddComponent<EnterCMButton>();

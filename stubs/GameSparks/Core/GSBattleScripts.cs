@@ -33,6 +33,7 @@ namespace GameSparks.Core
             backend.SetEventHandler("MiddleResult", request => Move(request, MiddleResult));
             backend.SetEventHandler("FinishTradiBattleMove", request => Move(request, FinishTradiBattleMove));
             backend.SetEventHandler("SentInvitationsAndFriends", SentInvitationsAndFriends);
+            backend.SetEventHandler("Poke", Poke);
         }
 
         #region Log events
@@ -240,6 +241,24 @@ namespace GameSparks.Core
             return response;
         }
 
+        /// <summary>
+        /// The player with this playerID gets a message that the player pokes them.
+        /// </summary>
+        private static GSData Poke(GSRequestData request)
+        {
+            JObject player = GSCloudScripts.SignedInPlayer();
+            if (player == null)
+            {
+                return GSCloudScripts.NotAuthorized();
+            }
+            if (backend.Store.Get(Players, request.GetString("playerID")) == null)
+            {
+                return GSCloudScripts.Error("DETAILS", "Player(-s) not found!");
+            }
+            Notify(request.GetString("playerID"), (string)player["userName"] + " pokes you!");
+            return GSCloudScripts.ScriptData("status", "poked");
+        }
+
         #endregion
 
         #region Battles
@@ -388,7 +407,7 @@ namespace GameSparks.Core
 
         /// <summary>
         /// Hands the signed-in player the messages kept for them, each with the number of battles waiting for them
-        /// now, and forgets them in the store.
+        /// now, also as a push notification to the device, and forgets them in the store.
         /// </summary>
         public static void DeliverMessages()
         {
@@ -405,6 +424,11 @@ namespace GameSparks.Core
             {
                 message["data"]["events"] = events;
                 backend.SendMessage(new GSData((Dictionary<string, object>)GSStore.ToData(message)));
+                UnityEngine.iOS.NotificationServices.Receive(new UnityEngine.iOS.RemoteNotification()
+                {
+                    alertBody = (string)message["message"],
+                    userInfo = new Dictionary<string, object>() { { "messageId", (string)message["messageId"] }, { "title", (string)message["title"] } }
+                });
             }
         }
 
