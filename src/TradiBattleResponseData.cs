@@ -137,23 +137,27 @@ public class TradiBattleResponseData
 
     public string OpponentID => ownerID == UserDataController.Instance.Data.GameSparksID ? challengerID : ownerID;
     
+    /// <summary>
+    /// A local placeholder of an invitation (TradiBattlesController.AddToInvitationsToThem) has no battle
+    /// data, date or results yet; they are left empty.
+    /// </summary>
     public override string ToString()
     {
         string information = Utilities.Stringify("_id", _id);
         information += Utilities.Stringify("ownerID", ownerID);
         information += Utilities.Stringify("challengerID", challengerID);
         information += Utilities.Stringify("isExpired", isExpired);
-        information += Utilities.Stringify("battleData", battleData.ToString());
+        information += Utilities.Stringify("battleData", battleData?.ToString());
         information += Utilities.Stringify("seed", seed);
-        information += Utilities.StringifyList("date", date);
+        information += Utilities.StringifyList("date", date ?? new List<int>());
         information += Utilities.Stringify("turnOwner", turnOwner);
         information += Utilities.Stringify("turnsPlayed", turnsPlayed);
         information += Utilities.Stringify("daysPlayed", daysPlayed);
         information += Utilities.Stringify("isStarted", isStarted);
         information += Utilities.Stringify("isDeclined", isDeclined);
         information += Utilities.Stringify("isFinished", isFinished);
-        information += Utilities.Stringify("ownerResult", ownerResult.ToString());
-        information += Utilities.Stringify("challengerResult", challengerResult.ToString());
+        information += Utilities.Stringify("ownerResult", ownerResult?.ToString());
+        information += Utilities.Stringify("challengerResult", challengerResult?.ToString());
         information += Utilities.Stringify("ownerResultsSeen", ownerResultsSeen);
         information += Utilities.Stringify("challengerResultsSeen", challengerResultsSeen);
         information += Utilities.Stringify("hoursSinceLastAction", hoursSinceLastAction);
