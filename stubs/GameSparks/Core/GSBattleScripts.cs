@@ -11,7 +11,7 @@ namespace GameSparks.Core
     /// id, by e-mail or at random), the battle data the owner sent, the seed and date of the battle's market (the
     /// owner's game date), whose turn it is, the turns played, both results and whether each side has seen them.
     /// Whoever a change concerns gets a message (kept in the player's record until their start of the game picks it
-    /// up) whose "events" count the battles waiting for them.
+    /// up) whose "events" count the battles waiting for them; the player who moves gets their new count at once.
     /// </summary>
     public static class GSBattleScripts
     {
@@ -93,7 +93,8 @@ namespace GameSparks.Core
             battle["challengerEmail"] = challenger == null ? challengerEmail : (string)challenger["email"];
             battle["isExpired"] = false;
             battle["battleData"] = GSStore.Parse(request.GetString("battleData"));
-            battle["seed"] = Guid.NewGuid().ToString("N").Substring(0, 16);
+            // The game's seeded random numbers draw the market's seed, so that a run repeats.
+            battle["seed"] = UnityEngine.Random.Range(0, int.MaxValue).ToString("x8");
             battle["date"] = (player["profile"] != null ? player["profile"]["dateTime"] : null) ?? new JArray(1920, 1, 1, 0, 0, 0);
             battle["turnOwner"] = string.Empty;
             battle["turnsPlayed"] = 0;
@@ -340,6 +341,11 @@ namespace GameSparks.Core
             }
             battle["lastAction"] = DateTime.UtcNow.Ticks;
             backend.Store.Save(Battles, battle);
+            // The player's own count of the battles waiting for them changes with the move.
+            GSData count = new GSData();
+            count.BaseData["@class"] = ".ScriptMessage";
+            count.BaseData["data"] = new Dictionary<string, object>() { { "events", Events(player) } };
+            backend.SendMessage(count);
             return GSCloudScripts.ScriptData("status", "done");
         }
 
