@@ -9,7 +9,8 @@ namespace GameSparks.Core
 {
     /// <summary>
     /// The account: registration, authentication (with the scripts' "action"s), e-mail confirmation, the saved
-    /// profile and market data, and the battles and players' profiles as far as the account's screens ask for them.
+    /// profile and market data, the lists of a player's battles and the players' profiles; the battles' own handlers
+    /// are GSBattleScripts.
     /// A player is signed in by one start of the game at a time: while the start that signed in last still runs,
     /// another start's authentication is refused ("Player already logged in!").
     /// </summary>

@@ -8,8 +8,8 @@ using Newtonsoft.Json.Linq;
 namespace GameSparks.Core
 {
     /// <summary>
-    /// The backend's records, one JSON file each, in a folder per collection ("players", and later
-    /// "battles") under the store's folder. Every read goes to the files, so starts of the game that
+    /// The backend's records, one JSON file each, in a folder per collection ("players", "battles")
+    /// under the store's folder. Every read goes to the files, so starts of the game that
     /// share the folder see each other's writes.
     /// </summary>
     public class GSStore
