@@ -93,8 +93,8 @@ namespace GameSparks.Core
             battle["challengerEmail"] = challenger == null ? challengerEmail : (string)challenger["email"];
             battle["isExpired"] = false;
             battle["battleData"] = GSStore.Parse(request.GetString("battleData"));
-            // The game's seeded random numbers draw the market's seed, so that a run repeats.
-            battle["seed"] = UnityEngine.Random.Range(0, int.MaxValue).ToString("x8");
+            // The market's seed is the battle's number in the store, so that a run repeats.
+            battle["seed"] = (backend.Store.All(Battles).Count + 1).ToString("x8");
             battle["date"] = (player["profile"] != null ? player["profile"]["dateTime"] : null) ?? new JArray(1920, 1, 1, 0, 0, 0);
             battle["turnOwner"] = string.Empty;
             battle["turnsPlayed"] = 0;
