@@ -18,18 +18,6 @@ public class BackendAccountTest : GamePlay
     private const string Screens = "CMCanvas/CMScreens/";
     private readonly string backend = Path.Combine(Path.GetTempPath(), "backend-test-" + Guid.NewGuid().ToString("N"));
 
-    /// <summary>Starts on the data folder and the test's store, and waits for the title's start buttons.</summary>
-    private void StartOn(string dataDir)
-    {
-        if (!Directory.Exists(dataDir))
-        {
-            HasDoneTheTutorial(dataDir);
-        }
-        session = new HostSession();
-        session.Start(dataDir, 1, backend);
-        session.Run("wait 1.5");
-    }
-
     /// <summary>From the title: the user name and password, then the e-mail; ends on the RegDone screen.</summary>
     private void Register(string name, string email)
     {
@@ -60,7 +48,7 @@ public class BackendAccountTest : GamePlay
     [Fact]
     public void ChallengeScreensOpenOnTheLandingFromTheTitleAndTheOfficeAndClose()
     {
-        StartOn(data);
+        Start(data, backend);
         Run("click TitleScreen/Wrapper/LoginButton", "frames 1");
         Assert.True(Shown("Landing") && CMScreensController.Instance.IsActive);
         Run("click " + Screens + "Landing/LogIn", "frames 1");
@@ -75,7 +63,7 @@ public class BackendAccountTest : GamePlay
     [Fact]
     public void RegistrationRefusesAnEmptyOrShortPasswordABadEmailAndATakenName()
     {
-        StartOn(data);
+        Start(data, backend);
         Run("click TitleScreen/Wrapper/LoginButton", "frames 1", "click " + Screens + "Landing/Register", "frames 1",
             "type " + Screens + "RegUser/Name Alice", "click " + Screens + "RegUser/Submit", "frames 2");
         Assert.True(Shown("RegUser/PasswordEmptyWarning"));
@@ -99,7 +87,7 @@ public class BackendAccountTest : GamePlay
         Assert.Equal("UserDataVersion1", (string)alice["profile"]["version"]);
 
         // Another player on this machine can't take the name.
-        StartOn(data + "-other");
+        Start(data + "-other", backend);
         Run("click TitleScreen/Wrapper/LoginButton", "frames 1", "click " + Screens + "Landing/Register", "frames 1",
             "type " + Screens + "RegUser/Name alice", "frames 2");
         Assert.True(Shown("RegUser/NameInUseWarning"));
@@ -111,11 +99,11 @@ public class BackendAccountTest : GamePlay
     [Fact]
     public void ConfirmedEmailIsFoundAtTheDaysBeginAndPaysItsRewardOnce()
     {
-        StartOn(data);
+        Start(data, backend);
         Register("alice", "alice@mail.example");
         Run("click " + Screens + "RegDone/OK");
 
-        StartOn(data);
+        Start(data, backend);
         Run("click TitleScreen/Wrapper/StartButton", "wait 2", "click UICanvas/ChallengeButton", "frames 1");
         Assert.True(Shown("WaitingForEmailConfirmation"));
         Run("click " + Screens + "WaitingForEmailConfirmation/ResendEmail", "frames 2");
@@ -137,14 +125,14 @@ public class BackendAccountTest : GamePlay
     [Fact]
     public void RestartSignsInAgainAndALoginByEmailElsewhereRestoresTheProfileAndMarket()
     {
-        StartOn(data);
+        Start(data, backend);
         Register("alice", "alice@mail.example");
         Run("click " + Screens + "RegDone/OK", "click TitleScreen/Wrapper/StartButton", "wait 20");
         OfficeWorldDollarsController.Instance.AddToOfficeWorldDollars(40, false);
         Run("frames 2");
         string sessionID = Data.SessionID;
 
-        StartOn(data);
+        Start(data, backend);
         Assert.True(UserDataController.Instance.IsUserLoggedIn);
         Assert.True(Find("TitleScreen/Wrapper/StartButton").GetComponent<Button>().enabled);
         Assert.False(Find("TitleScreen/Wrapper/StartButton2").GetComponent<Button>().enabled);
@@ -152,7 +140,7 @@ public class BackendAccountTest : GamePlay
         Assert.NotEmpty(StoredPlayer("alice")["marketData"]["price"]);
 
         string elsewhere = data + "-elsewhere";
-        StartOn(elsewhere);
+        Start(elsewhere, backend);
         Run("click TitleScreen/Wrapper/LoginButton", "frames 1", "click " + Screens + "Landing/LogIn", "frames 1",
             "type " + Screens + "LogIn/NameOrEmail nobody@mail.example", "type " + Screens + "LogIn/Password secret1",
             "click " + Screens + "LogIn/LogIn", "frames 3");
@@ -174,7 +162,7 @@ public class BackendAccountTest : GamePlay
     [InlineData(false, 0)]
     public void RemoteProfileWinsAtTheSignInOnlyWithMoreNetWorthAndTheIntroDone(bool introDone, int dollars)
     {
-        StartOn(data);
+        Start(data, backend);
         Register("alice", "alice@mail.example");
         JObject alice = StoredPlayer("alice");
         alice["profile"]["officeWorldDollars"] = 300;
@@ -182,7 +170,7 @@ public class BackendAccountTest : GamePlay
         alice["profile"]["completedTutorialIDs"] = introDone ? new JArray("IntroTutorial24") : new JArray();
         new GSStore(backend).Save("players", alice);
 
-        StartOn(data);
+        Start(data, backend);
         Run("wait 2");
         Assert.Equal(dollars, Data.OfficeWorldDollars);
         Assert.Equal(dollars, (int)StoredPlayer("alice")["profile"]["officeWorldDollars"]);
@@ -213,14 +201,14 @@ public class BackendAccountTest : GamePlay
                 }
             }
 
-            StartOn(data);
+            Start(data, backend);
             LogIn("alice@mail.example");
             Assert.True(Find("CMCanvas/LoggedInOnOtherDeviceError").activeInHierarchy);
             Assert.False(UserDataController.Instance.IsUserLoggedIn);
             other.StandardInput.WriteLine("quit");
             other.WaitForExit();
         }
-        StartOn(data);
+        Start(data, backend);
         LogIn("alice@mail.example");
         Assert.Equal("alice", Data.GameSparksUserName);
         Assert.False(Find("CMCanvas/LoggedInOnOtherDeviceError").activeInHierarchy);

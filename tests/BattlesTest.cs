@@ -21,28 +21,16 @@ public class BattlesTest : GamePlay
     private const string Dialogues = Main + "Dialogues/Overlay/";
     private readonly string backend = Path.Combine(Path.GetTempPath(), "backend-test-" + Guid.NewGuid().ToString("N"));
 
-    /// <summary>Starts on the player's data folder and the test's store, and waits for the title's start buttons.</summary>
-    private void StartOn(string player)
-    {
-        if (!Directory.Exists(data + player))
-        {
-            HasDoneTheTutorial(data + player);
-        }
-        session = new HostSession();
-        session.Start(data + player, 1, backend);
-        session.Run("wait 1.5");
-    }
-
     /// <summary>Registers the player (name, e-mail NAME@mail.example), confirms the e-mail and takes its reward.</summary>
     private void Register(string player)
     {
-        StartOn(player);
+        Start(data + player, backend);
         Run("click TitleScreen/Wrapper/LoginButton", "frames 1", "click CMCanvas/CMScreens/Landing/Register", "frames 1",
             "type CMCanvas/CMScreens/RegUser/Name " + player, "type CMCanvas/CMScreens/RegUser/Password secret1",
             "click CMCanvas/CMScreens/RegUser/Submit", "wait 0.5", "click CMCanvas/CMScreens/RegAvatar/Avatars/2",
             "type CMCanvas/CMScreens/RegAvatar/Email " + player + "@mail.example", "click CMCanvas/CMScreens/RegAvatar/Submit",
             "wait 0.5", "click CMCanvas/CMScreens/RegDone/OK", "confirm-email " + player + "@mail.example");
-        StartOn(player);
+        Start(data + player, backend);
         Run("click TitleScreen/Wrapper/StartButton", "wait 2", "click UICanvas/ChallengeButton", "frames 1",
             "click CMCanvas/CMScreens/EmailConfirmedReward/GetTradiCoins", "wait 0.5");
     }
@@ -50,7 +38,7 @@ public class BattlesTest : GamePlay
     /// <summary>Starts as the player, plays on to the market open and opens the battles' main screen.</summary>
     private void Battles(string player)
     {
-        StartOn(player);
+        Start(data + player, backend);
         Run("click TitleScreen/Wrapper/StartButton", "wait 20", "click UICanvas/ChallengeButton", "wait 0.5");
     }
 
@@ -171,7 +159,7 @@ public class BattlesTest : GamePlay
     [Fact]
     public void BattlesAreSortedIntoTheirListsAndTheOwnerWinsATie()
     {
-        StartOn(string.Empty);
+        Start(data, backend);
         Data.GameSparksID = "me";
         List<TradiBattleResponseData> battles = new List<TradiBattleResponseData>();
         foreach (string json in new string[]

@@ -16,17 +16,19 @@ public abstract class GamePlay
     protected bool playsTheTutorial;
 
     /// <summary>
-    /// Starts the game on the test's data folder and waits until the title screen offers its start buttons. A first
-    /// start finds a new player's profile that has come through the tutorial (unless the test plays it).
+    /// Starts the game on the data folder (the test's own unless given), with the backend store if given, and waits
+    /// until the title screen offers its start buttons. A first start finds a new player's profile that has come
+    /// through the tutorial (unless the test plays it).
     /// </summary>
-    protected void Start()
+    protected void Start(string dataDir = null, string backend = null)
     {
-        if (!playsTheTutorial && !Directory.Exists(data))
+        dataDir = dataDir ?? data;
+        if (!playsTheTutorial && !Directory.Exists(dataDir))
         {
-            HasDoneTheTutorial(data);
+            HasDoneTheTutorial(dataDir);
         }
         session = new HostSession();
-        session.Start(data, 1);
+        session.Start(dataDir, 1, backend);
         session.Run("wait 1.5");
     }
 
