@@ -346,6 +346,8 @@ public class MarketDataContainer
             {
                 dbConnector = connector;
                 stockDictionary = new StockDictionary(dbConnector);
+                // The active stocks are read again from the new database, so their names follow the language.
+                activeMarketStocks = activeMarketStocks.ConvertAll(stock => stockDictionary.GetStock(stock.id) ?? stock);
                 if (StockSimulationController.Instance != null)
                     StockSimulationController.Instance.UpdateStockTableData(sessionID, activeMarketStocks);
             }

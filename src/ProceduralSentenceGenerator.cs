@@ -23,6 +23,8 @@ public abstract class ProceduralSentenceGenerator
     /// </summary>
     public string GenerateSentence(List<int> partIDs)
     {
+        // A language that is only loaded with the profile raises no database change.
+        OnDatabaseChange();
         return string.Join(" ", partIDs.ConvertAll(id => GenericSentencePartTableData.StringDictionaryToTableData(dbConnector.SendQuery("SELECT * FROM GenericSentencePart WHERE ID == ?", id.ToString()), true)[0].text).ToArray());
     }
 

@@ -96,6 +96,41 @@ public class LanguageTest : GamePlay, IDisposable
     }
 
     [Fact]
+    public void StockNamesInTradingFollowASwitchAtOnce()
+    {
+        const string smith = "Canvas/OfficeWorld/Building/Floor1/Customer1/Figure/SpeechBubble/Balloon/";
+        const string stockName = "TradingCanvas/Sessions/TradingSessionUI(Clone)/CurrentStockName";
+        StartIn("US");
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20", "click UICanvas/TutorialLanguageSelector/Arabic", "frames 1");
+        Run("click " + smith + "MissionOffer", "wait 1", "click " + smith + "Mission/Accept", "click UICanvas/TradeButton", "wait 1");
+        Assert.Equal(LittleTradersLocalizationFixer.Fix("بوسطن ريل"), TextOf(stockName));
+        Assert.NotNull(Find("TradingCanvas/Sessions/TradingSessionUI(Clone)/StockButtons/بوسطن ريل"));
+
+        Run("click TradingCanvas/GotoOfficeWorld", "click UICanvas/TutorialLanguageSelector/English", "frames 1", "click UICanvas/TradeButton", "wait 1");
+        Assert.Equal("BOSTON RAIL", TextOf(stockName));
+    }
+
+    [Fact]
+    public void GeneratedMissionsOfALanguageLoadedWithTheProfileAreInIt()
+    {
+        StartIn("DE");
+        // A day between two story missions: the known customer comes with a generated mission.
+        Data.GenericMissionsSinceLastStoryMission = 0;
+        Data.CustomersIDs.Add(1);
+        UserDataController.Instance.Save(true);
+        StartIn("US");
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20");
+        GameMission mission = (GameMission)MissionController.Instance.AvailableMissions(Data.SessionID)[0];
+        Assert.Equal("Generic", mission.Type);
+        string german = mission.CustomerMessage;
+
+        Run("click UICanvas/TutorialLanguageSelector/English", "frames 1");
+        Assert.NotEqual(mission.CustomerMessage, german);
+        Run("click UICanvas/TutorialLanguageSelector/German", "frames 1");
+        Assert.Equal(german, mission.CustomerMessage);
+    }
+
+    [Fact]
     public void LanguageWithoutADatabaseFallsBackToEnglishAndRussianCountsShares()
     {
         StartIn("US");

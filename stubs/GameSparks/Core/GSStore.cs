@@ -72,13 +72,20 @@ namespace GameSparks.Core
         }
 
         /// <summary>
-        /// Writes the record under its "id".
+        /// Writes the record under its "id": beside it first, then renamed over it, so that another start reading
+        /// the folder finds the old record or the new one, never a part.
         /// </summary>
         public void Save(string collection, JObject record)
         {
             string path = Path.Combine(folder, collection);
             Directory.CreateDirectory(path);
-            File.WriteAllText(Path.Combine(path, (string)record["id"] + ".json"), record.ToString(Formatting.Indented));
+            string file = Path.Combine(path, (string)record["id"] + ".json");
+            string written = file + "." + Guid.NewGuid().ToString("N");
+            File.WriteAllText(written, record.ToString(Formatting.Indented));
+            if (File.Exists(file))
+                File.Replace(written, file, null);
+            else
+                File.Move(written, file);
         }
 
         /// <summary>
