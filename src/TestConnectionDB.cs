@@ -78,9 +78,9 @@ public class TestConnectionDB : MonoBehaviour
     string queryInsertInto = "SELECT * FROM Stock WHERE ID == 'el';";
     var infoAdd = sqliteDatabase.ExecuteQuery(queryInsertInto);
 
-    // Queries go through sqliteDatabase (the scenario database), but it is dbConnector that gets
-    // disconnected, and this fails if no connector was made.
-    dbConnector.Disconnect();
+    // Queries go through sqliteDatabase (the scenario database), so it is that database that gets
+    // closed.
+    sqliteDatabase.Close();
   }
 
   public void connection()
@@ -88,14 +88,14 @@ public class TestConnectionDB : MonoBehaviour
 
     string query = "Select * From OfficeFloor;";
     var infoAdd = sqliteDatabase.ExecuteQuery(query);
-    dbConnector.Disconnect();
+    sqliteDatabase.Close();
   }
 
   public void DeleteTable()
   {
     string delete = "Select * From Stock;";
     var infoAddDelete = sqliteDatabase.ExecuteQuery(delete);
-    dbConnector.Disconnect();
+    sqliteDatabase.Close();
   }
 
 }

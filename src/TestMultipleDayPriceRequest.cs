@@ -11,7 +11,7 @@ using System;
 /// </summary>
 public class TestMultipleDayPriceRequest : MonoBehaviour {
     [SerializeField] private int previousDays = 10;
-    private float stepSizeMin = 3;
+    private float stepSizeMin = 5;
 
     DateTime openingDate = Convert.ToDateTime("1920-01-01 09:00:00");
     DateTime currentDate;
@@ -117,8 +117,7 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
         if (olLine != null) {
             olLine.SetColors(Color.red, Color.red);
             olLine.SetWidth(0.1f, 0.1f);
-            // With a step of 3, this gives 160 vertices, while the requests sample every 5
-            // minutes, so the vertices after the last sample keep their default positions.
+            // The requests sample every 5 minutes, so this gives one vertex a sample: 96.
             olLine.SetVertexCount((int)(480 / stepSizeMin));
             olLine.SetPosition(0, new Vector3(0 / scaleX, 0 / scaleY, 0));
         }

@@ -118,8 +118,7 @@ public class Serialize1
     }
 
     /// <summary>
-    /// Returns null when the file is missing, and Start then dereferences the property. Load
-    /// without a prior save only works if a file exists.
+    /// Returns null when the file is missing, and Start then logs no value.
     /// </summary>
     public SerializableData1 Load()
     {
@@ -230,8 +229,10 @@ public class TestSerialization : MonoBehaviour
                 serialize1 = new Serialize1();
             }
 
-            serialize1.Load();
-            Debug.Log(serialize1.SerializableData1.Value1);
+            if (serialize1.Load() != null)
+            {
+                Debug.Log(serialize1.SerializableData1.Value1);
+            }
         }
         else
         {
@@ -246,8 +247,10 @@ public class TestSerialization : MonoBehaviour
                 serialize2 = new Serialize2();
             }
 
-            serialize2.Load();
-            Debug.Log(serialize2.SerializableData2.Value1);
+            if (serialize2.Load() != null)
+            {
+                Debug.Log(serialize2.SerializableData2.Value1);
+            }
         }
     }
 }
