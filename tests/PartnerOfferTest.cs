@@ -125,6 +125,9 @@ public class PartnerOfferTest : GamePlay
         Assert.Null(Error(new StartRequest(player, "m2", registered.Token), ERequestType.GET));
         List<RewardContainer> rewards = ((RewardResponse)Send(new RewardRequest(player, "m1,m2,", registered.Token), ERequestDataType.reward, ERequestType.GET)).Rewards;
         Assert.Equal("m2 STARTED", Assert.Single(rewards).missionID + " " + rewards[0].missionStatus);
+
+        Assert.Equal("401 Unauthorized", Error(new RegisterRequest(player, "b@mail.example", false, "DK", player + "-update", "other", true), ERequestType.POST));
+        Assert.NotEqual(registered.Token, ((RegisterResponse)Send(new RegisterRequest(player, "b@mail.example", false, "DK", player + "-update", registered.Token, true), ERequestDataType.register, ERequestType.POST)).Token);
     }
 
     [Fact]

@@ -30,11 +30,16 @@ namespace Host.Scenes
             WebRequest.DefaultWebProxy = new WebProxy("http://" + ServerInfo.Instance.IP + ":" + ServerInfo.Instance.HTTPPort);
         }
 
-        /// <summary>The test and the partner connection it is given.</summary>
+        /// <summary>
+        /// The test and the partner connection it is given; it sends a first registration (update off), as its test
+        /// player has no token yet to sign an update with.
+        /// </summary>
         private static void BuildTestWeltezaServersConnection()
         {
             GameObject go = SceneTools.Object("TestWeltezaServersConnection", null, typeof(WeltezaServersConnection));
-            SceneTools.Set(go.AddComponent<TestWeltezaServersConnection>(), "conn", go.GetComponent<WeltezaServersConnection>());
+            TestWeltezaServersConnection test = go.AddComponent<TestWeltezaServersConnection>();
+            SceneTools.Set(test, "conn", go.GetComponent<WeltezaServersConnection>());
+            SceneTools.Set(test, "update", false);
         }
 
         /// <summary>

@@ -235,7 +235,7 @@ namespace WeltezaServer
             return Error("404 Not Found", "no such path: " + path);
         }
 
-        /// <summary>A new player, or with a signature (signed as the game signs an update) new details for one.</summary>
+        /// <summary>A new player, or with a signature (signed with the player's token) new details for one.</summary>
         private Reply Register(byte[] body, string signature)
         {
             var form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body));
@@ -246,7 +246,7 @@ namespace WeltezaServer
             if (!Regex.IsMatch(form["email"], @"^[^@\s]+@[^@\s]+\.[^@\s]+$")) return Error("400 Bad Request", "bad email");
             Player player;
             bool known = store.Players.TryGetValue(form["player_id"], out player);
-            if (signature != null ? signature != Sign("", body) : known) return Error("401 Unauthorized", "already registered");
+            if (signature != null ? Signed(form["player_id"], body, signature) == null : known) return Error("401 Unauthorized", "already registered");
             Reply refused = UseCaptcha(form["captcha"]);
             if (refused != null) return refused;
             if (!known)

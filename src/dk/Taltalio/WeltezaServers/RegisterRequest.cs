@@ -73,8 +73,8 @@ namespace dk.Taltalio.WeltezaServers
             form.AddField("captcha", captcha);
 
             Dictionary<string, string> headers = new Dictionary<string, string>();
-            // This overload signs with an empty key, not the stored key, unlike the GET version.
-            if (update) headers.Add("Auth-Signature", EncrypterFactory.GetEncrypter(serverInfo.AuthAlgorithm).Encrypt(string.Empty, form.data));
+            // Signed with the stored key, as the GET version.
+            if (update) headers.Add("Auth-Signature", EncrypterFactory.GetEncrypter(serverInfo.AuthAlgorithm).Encrypt(key, form.data));
             headers.Add("Content-Type", CONTENT_TYPE);
 
             // The Content-Type header is always set, even when there is no signature.
