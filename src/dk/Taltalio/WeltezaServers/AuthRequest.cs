@@ -34,9 +34,9 @@ namespace dk.Taltalio.WeltezaServers
         //Creates a GET request
         protected override WWW FormatGetRequest()
         {
-            // Values go into the URL without escaping, and this request sends no Auth-Signature
-            // because the user has no key yet.
-            string url = ENDPOINT + METHOD + "?player_id=" + playerID + "&captcha=" + captcha;
+            // Values go into the URL escaped, and this request sends no Auth-Signature because
+            // the user has no key yet.
+            string url = ENDPOINT + METHOD + "?player_id=" + WWW.EscapeURL(playerID) + "&captcha=" + WWW.EscapeURL(captcha);
             return new WWW(url);
         }
         //Called by the parent class

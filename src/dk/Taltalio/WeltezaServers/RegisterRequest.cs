@@ -47,8 +47,8 @@ namespace dk.Taltalio.WeltezaServers
         //Creates a GET request
         protected override WWW FormatGetRequest()
         {
-            // This text is both the signed message and the query string. The email goes in
-            // unescaped, so it has to stay exactly as it is signed.
+            // This text is the signed message, with the values as the server reads them. In the
+            // query string the email is escaped, so that a plus sign in it stays a plus sign.
             string data = "player_id=" + playerID + "&email=" + email + "&contact_preference=" + contactPreference + "&country_code="  + countryID + "&captcha=" + captcha;
 
             Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -56,7 +56,7 @@ namespace dk.Taltalio.WeltezaServers
             // registration has no key to sign with.
             if (update) headers.Add("Auth-Signature", EncrypterFactory.GetEncrypter(serverInfo.AuthAlgorithm).Encrypt(key, data));
 
-            string url = ENDPOINT + METHOD + "?" + data;
+            string url = ENDPOINT + METHOD + "?" + data.Replace("&email=" + email, "&email=" + WWW.EscapeURL(email));
 
             return new WWW(url, null, headers);
         }
