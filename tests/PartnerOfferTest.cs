@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Threading;
 using dk.Taltalio.Welteza.DB;
 using dk.Taltalio.WeltezaServers;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,14 +23,15 @@ public class PartnerOfferTest : GamePlay
     private const string Form = Character + "ConversionForm/";
 
     private static WeltezaServer.PartnerServer server;
+    private static string store;
 
     public PartnerOfferTest()
     {
         if (server == null)
         {
             string bin = Path.GetDirectoryName(new Uri(typeof(PartnerOfferTest).Assembly.CodeBase).LocalPath);
-            server = new WeltezaServer.PartnerServer(Path.Combine(bin, "Resources", "serverConfig.xml"),
-                Path.Combine(Path.GetTempPath(), "partner-store-" + Guid.NewGuid().ToString("N")), Path.Combine(bin, "missions.json"));
+            store = Path.Combine(Path.GetTempPath(), "partner-store-" + Guid.NewGuid().ToString("N"));
+            server = new WeltezaServer.PartnerServer(Path.Combine(bin, "Resources", "serverConfig.xml"), store, Path.Combine(bin, "missions.json"));
             server.Start();
         }
     }
@@ -128,6 +131,27 @@ public class PartnerOfferTest : GamePlay
 
         Assert.Equal("401 Unauthorized", Error(new RegisterRequest(player, "b@mail.example", false, "DK", player + "-update", "other", true), ERequestType.POST));
         Assert.NotEqual(registered.Token, ((RegisterResponse)Send(new RegisterRequest(player, "b@mail.example", false, "DK", player + "-update", registered.Token, true), ERequestDataType.register, ERequestType.POST)).Token);
+    }
+
+    /// <summary>A device whose decimal mark is a comma sends a fractional score as the numbers it is.</summary>
+    [Fact]
+    public void AFractionalScoreReachesTheServerWhateverTheDeviceCulture()
+    {
+        Start();
+        string player = Guid.NewGuid().ToString("N");
+        RegisterResponse registered = (RegisterResponse)Send(new RegisterRequest(player, "a@mail.example", true, "DK", player, null, false), ERequestDataType.register, ERequestType.POST);
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Send(new ScoreRequest(player, 1.5f, 20.25f, 2.5f, registered.Token), ERequestDataType.score, ERequestType.POST);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+        JToken stored = JObject.Parse(File.ReadAllText(Path.Combine(store, "store.json")))["Players"][player];
+        Assert.Equal(new[] { 1.5f, 20.25f, 2.5f }, new[] { (float)stored["Level"], (float)stored["Coins"], (float)stored["Reputation"] });
     }
 
     [Fact]

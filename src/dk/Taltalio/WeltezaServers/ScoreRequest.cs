@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace dk.Taltalio.WeltezaServers
@@ -43,7 +44,7 @@ namespace dk.Taltalio.WeltezaServers
         {
             // The GET version sends only the level, as current_score. Coins and reputation go only
             // in the POST.
-            string data = "player_id=" + playerID + "&current_score=" + level;
+            string data = "player_id=" + playerID + "&current_score=" + level.ToString(CultureInfo.InvariantCulture);
 
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers.Add("Auth-Signature", EncrypterFactory.GetEncrypter(serverInfo.AuthAlgorithm).Encrypt(key, data));
@@ -58,11 +59,10 @@ namespace dk.Taltalio.WeltezaServers
         {
             WWWForm form = new WWWForm();
             form.AddField("player_id", playerID);
-            // float.ToString follows the current culture, so a fractional value can use a comma as
-            // the decimal mark.
-            form.AddField("current_level", level.ToString());
-            form.AddField("total_coins", coins.ToString());
-            form.AddField("level_reputation", reputation.ToString());
+            // The invariant culture, so a fractional value has a point as the decimal mark.
+            form.AddField("current_level", level.ToString(CultureInfo.InvariantCulture));
+            form.AddField("total_coins", coins.ToString(CultureInfo.InvariantCulture));
+            form.AddField("level_reputation", reputation.ToString(CultureInfo.InvariantCulture));
 
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers.Add("Content-Type", CONTENT_TYPE);
