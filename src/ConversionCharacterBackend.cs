@@ -308,7 +308,7 @@ public class ConversionCharacterBackend : MonoBehaviour
     
     bool ValidateEmail(string email)
     {
-        Regex regexValidator = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+        Regex regexValidator = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         Match matcher = regexValidator.Match(email);
 
         return matcher.Success;

@@ -251,7 +251,7 @@ public class ConversionController : MonoBehaviour {
 
     private bool ValidateEmail(string email)
     {
-        Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+        Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         Match match = regex.Match(email);
         return match.Success;
     }

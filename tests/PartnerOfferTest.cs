@@ -162,16 +162,16 @@ public class PartnerOfferTest : GamePlay
         Assert.Contains("received reward m1 STARTED", log);
     }
 
-    /// <summary>The older flow's test UI: its ping reaches the stand-in (the scene's proxy); a new profile's register
-    /// stops at the code's e-mail check, which the placeholder address fails.</summary>
+    /// <summary>The older flow's test UI: its ping reaches the stand-in (the scene's proxy); a new profile registers
+    /// with the test UI's address (its top-level domain longer than three letters) and gets the missions.</summary>
     [Fact]
-    public void ConcersionDummyUIRunsTheOlderFlowToItsRegisterStep()
+    public void ConcersionDummyUIRunsTheOlderFlowThroughItsRegisterStep()
     {
         Start();
         Run("scene ConcersionDummyUI", "wait 1.5", "click TitleScreen/Wrapper/StartButton2", "wait 1", "click DummyCanvas/Start", "frames 2");
         Assert.Contains("DummyCanvas/MainPanel/Text: \"Generating capthcha\"", session.Run("screen"));
         Run("click DummyCanvas/MainPanel/Continue", "frames 2", "click DummyCanvas/MainPanel/Continue", "frames 2");
-        Assert.Contains("DummyCanvas/MainPanel/Text: \"Error id incorrectEmail\"", session.Run("screen"));
+        Assert.Contains("DummyCanvas/MainPanel/Text: \"Received missions 2\"", session.Run("screen"));
     }
 
     private string Log(Action play)
