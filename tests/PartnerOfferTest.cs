@@ -133,6 +133,19 @@ public class PartnerOfferTest : GamePlay
         Assert.NotEqual(registered.Token, ((RegisterResponse)Send(new RegisterRequest(player, "b@mail.example", false, "DK", player + "-update", registered.Token, true), ERequestDataType.register, ERequestType.POST)).Token);
     }
 
+    /// <summary>A reply that is no JSON object (here the stand-in's ping page) reads as an empty answer.</summary>
+    [Fact]
+    public void AReplyThatIsNoJsonObjectReadsAsAnEmptyAnswer()
+    {
+        WWW page = Wait(new WWW(server.Endpoint + "/ping"));
+        Assert.Equal("pong", page.text);
+        Assert.Equal("", ((AuthResponse)AResponse.FormatResponse(page, ERequestDataType.auth)).Token);
+        Assert.Equal("", ((RegisterResponse)AResponse.FormatResponse(page, ERequestDataType.register)).Token);
+        Assert.False(((ScoreResponse)AResponse.FormatResponse(page, ERequestDataType.score)).AvailableMissions);
+        Assert.Empty(((MissionResponse)AResponse.FormatResponse(page, ERequestDataType.mission)).Missions);
+        Assert.Empty(((RewardResponse)AResponse.FormatResponse(page, ERequestDataType.reward)).Rewards);
+    }
+
     /// <summary>A device whose decimal mark is a comma sends a fractional score as the numbers it is.</summary>
     [Fact]
     public void AFractionalScoreReachesTheServerWhateverTheDeviceCulture()

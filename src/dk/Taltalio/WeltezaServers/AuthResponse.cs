@@ -22,14 +22,17 @@ namespace dk.Taltalio.WeltezaServers
 		public string Expires { get{ return expires; } }
 
 		/// <summary>
-		/// If the reply is not a JSON object the cast gives null, and the foreach over it then
-		/// throws.
+		/// If the reply is not a JSON object the cast gives null, and nothing is read: Token and
+		/// Expires stay empty.
 		/// </summary>
 		protected override void InterpretWWW(WWW www)
 		{
 			var dict = Json.Deserialize(www.text) as Dictionary<string, object>;
 			
-			UnpackData( dict );
+			if( dict != null )
+			{
+				UnpackData( dict );
+			}
 		}
 
 		/// <summary>

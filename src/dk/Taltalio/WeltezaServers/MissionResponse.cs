@@ -27,7 +27,10 @@ namespace dk.Taltalio.WeltezaServers
 		{
 			var dict = Json.Deserialize(www.text) as Dictionary<string, object>;
 
-			UnpackData( dict );
+			if( dict != null )
+			{
+				UnpackData( dict );
+			}
 
 			//improvise, missions containers doesnt know we are done
 			if( m != null )

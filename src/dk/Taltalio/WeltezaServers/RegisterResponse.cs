@@ -25,7 +25,10 @@ namespace dk.Taltalio.WeltezaServers
 		{
 			var dict = Json.Deserialize(www.text) as Dictionary<string, object>;
 
-			UnpackData( dict );
+			if( dict != null )
+			{
+				UnpackData( dict );
+			}
 		}
 
 		/// <summary>

@@ -24,7 +24,10 @@ namespace dk.Taltalio.WeltezaServers
 		{
 			var dict = Json.Deserialize(www.text) as Dictionary<string, object>;
 
-			UnpackData( dict );
+			if( dict != null )
+			{
+				UnpackData( dict );
+			}
 		}
 
 		void UnpackData( Dictionary<string, object> jsonObj )
