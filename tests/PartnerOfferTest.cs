@@ -146,6 +146,17 @@ public class PartnerOfferTest : GamePlay
         Assert.Empty(((RewardResponse)AResponse.FormatResponse(page, ERequestDataType.reward)).Rewards);
     }
 
+    /// <summary>A mission whose rewards come as nested reward objects has just those rewards.</summary>
+    [Fact]
+    public void AMissionWithNestedRewardObjectsHasJustThoseRewards()
+    {
+        string reply = Path.Combine(Path.GetTempPath(), "partner-missions-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(reply, "{\"missions\":[{\"mission_id\":\"m1\",\"title\":\"Open a trading account\",\"rewards\":[{\"reward\":{\"type\":\"coins\",\"amount\":50}}]}]}");
+        MissionContainer mission = Assert.Single(((MissionResponse)AResponse.FormatResponse(Wait(new WWW("file://" + reply)), ERequestDataType.mission)).Missions);
+        File.Delete(reply);
+        Assert.Equal("Type: coins Amount: 50", Assert.Single(mission.rewards).ToString());
+    }
+
     /// <summary>A device whose decimal mark is a comma sends a fractional score as the numbers it is.</summary>
     [Fact]
     public void AFractionalScoreReachesTheServerWhateverTheDeviceCulture()

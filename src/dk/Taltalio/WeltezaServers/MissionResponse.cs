@@ -46,8 +46,8 @@ namespace dk.Taltalio.WeltezaServers
 
 		/// <summary>
 		/// A dictionary with mission_id starts a new mission and closes the previous one with its
-		/// pending reward; a dictionary with reward closes only the pending reward. Those checks
-		/// run before the keys are read, so the new container receives them.
+		/// pending reward; a dictionary with reward closes only the pending reward, if it holds
+		/// one. Those checks run before the keys are read, so the new container receives them.
 		/// </summary>
 		void UnpackData( Dictionary<string, object> jsonObj )
 		{
@@ -70,9 +70,9 @@ namespace dk.Taltalio.WeltezaServers
 			}
 			else if(jsonObj.ContainsKey("reward"))
 			{
-				// The reward opened together with the mission is kept even if empty, so a mission
-				// with one nested reward object ends up with two rewards, the first blank.
-				if(r != null)
+				// The reward opened together with the mission is kept only if the mission's own
+				// keys filled it, so nested reward objects add no blank reward before theirs.
+				if(r != null && (r.type != string.Empty || r.amount != 0))
 				{
 					m.rewards.Add(r);
 				}
