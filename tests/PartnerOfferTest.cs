@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Threading;
 using dk.Taltalio.Welteza.DB;
 using dk.Taltalio.WeltezaServers;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,14 +23,15 @@ public class PartnerOfferTest : GamePlay
     private const string Form = Character + "ConversionForm/";
 
     private static WeltezaServer.PartnerServer server;
+    private static string store;
 
     public PartnerOfferTest()
     {
         if (server == null)
         {
             string bin = Path.GetDirectoryName(new Uri(typeof(PartnerOfferTest).Assembly.CodeBase).LocalPath);
-            server = new WeltezaServer.PartnerServer(Path.Combine(bin, "Resources", "serverConfig.xml"),
-                Path.Combine(Path.GetTempPath(), "partner-store-" + Guid.NewGuid().ToString("N")), Path.Combine(bin, "missions.json"));
+            store = Path.Combine(Path.GetTempPath(), "partner-store-" + Guid.NewGuid().ToString("N"));
+            server = new WeltezaServer.PartnerServer(Path.Combine(bin, "Resources", "serverConfig.xml"), store, Path.Combine(bin, "missions.json"));
             server.Start();
         }
     }
@@ -125,6 +128,54 @@ public class PartnerOfferTest : GamePlay
         Assert.Null(Error(new StartRequest(player, "m2", registered.Token), ERequestType.GET));
         List<RewardContainer> rewards = ((RewardResponse)Send(new RewardRequest(player, "m1,m2,", registered.Token), ERequestDataType.reward, ERequestType.GET)).Rewards;
         Assert.Equal("m2 STARTED", Assert.Single(rewards).missionID + " " + rewards[0].missionStatus);
+
+        Assert.Equal("401 Unauthorized", Error(new RegisterRequest(player, "b@mail.example", false, "DK", player + "-update", "other", true), ERequestType.POST));
+        Assert.NotEqual(registered.Token, ((RegisterResponse)Send(new RegisterRequest(player, "b@mail.example", false, "DK", player + "-update", registered.Token, true), ERequestDataType.register, ERequestType.POST)).Token);
+    }
+
+    /// <summary>A reply that is no JSON object (here the stand-in's ping page) reads as an empty answer.</summary>
+    [Fact]
+    public void AReplyThatIsNoJsonObjectReadsAsAnEmptyAnswer()
+    {
+        WWW page = Wait(new WWW(server.Endpoint + "/ping"));
+        Assert.Equal("pong", page.text);
+        Assert.Equal("", ((AuthResponse)AResponse.FormatResponse(page, ERequestDataType.auth)).Token);
+        Assert.Equal("", ((RegisterResponse)AResponse.FormatResponse(page, ERequestDataType.register)).Token);
+        Assert.False(((ScoreResponse)AResponse.FormatResponse(page, ERequestDataType.score)).AvailableMissions);
+        Assert.Empty(((MissionResponse)AResponse.FormatResponse(page, ERequestDataType.mission)).Missions);
+        Assert.Empty(((RewardResponse)AResponse.FormatResponse(page, ERequestDataType.reward)).Rewards);
+    }
+
+    /// <summary>A mission whose rewards come as nested reward objects has just those rewards.</summary>
+    [Fact]
+    public void AMissionWithNestedRewardObjectsHasJustThoseRewards()
+    {
+        string reply = Path.Combine(Path.GetTempPath(), "partner-missions-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(reply, "{\"missions\":[{\"mission_id\":\"m1\",\"title\":\"Open a trading account\",\"rewards\":[{\"reward\":{\"type\":\"coins\",\"amount\":50}}]}]}");
+        MissionContainer mission = Assert.Single(((MissionResponse)AResponse.FormatResponse(Wait(new WWW("file://" + reply)), ERequestDataType.mission)).Missions);
+        File.Delete(reply);
+        Assert.Equal("Type: coins Amount: 50", Assert.Single(mission.rewards).ToString());
+    }
+
+    /// <summary>A device whose decimal mark is a comma sends a fractional score as the numbers it is.</summary>
+    [Fact]
+    public void AFractionalScoreReachesTheServerWhateverTheDeviceCulture()
+    {
+        Start();
+        string player = Guid.NewGuid().ToString("N");
+        RegisterResponse registered = (RegisterResponse)Send(new RegisterRequest(player, "a@mail.example", true, "DK", player, null, false), ERequestDataType.register, ERequestType.POST);
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Send(new ScoreRequest(player, 1.5f, 20.25f, 2.5f, registered.Token), ERequestDataType.score, ERequestType.POST);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+        JToken stored = JObject.Parse(File.ReadAllText(Path.Combine(store, "store.json")))["Players"][player];
+        Assert.Equal(new[] { 1.5f, 20.25f, 2.5f }, new[] { (float)stored["Level"], (float)stored["Coins"], (float)stored["Reputation"] });
     }
 
     [Fact]
@@ -135,16 +186,16 @@ public class PartnerOfferTest : GamePlay
         Assert.Contains("received reward m1 STARTED", log);
     }
 
-    /// <summary>The older flow's test UI: its ping reaches the stand-in (the scene's proxy); a new profile's register
-    /// stops at the code's e-mail check, which the placeholder address fails.</summary>
+    /// <summary>The older flow's test UI: its ping reaches the stand-in (the scene's proxy); a new profile registers
+    /// with the test UI's address (its top-level domain longer than three letters) and gets the missions.</summary>
     [Fact]
-    public void ConcersionDummyUIRunsTheOlderFlowToItsRegisterStep()
+    public void ConcersionDummyUIRunsTheOlderFlowThroughItsRegisterStep()
     {
         Start();
         Run("scene ConcersionDummyUI", "wait 1.5", "click TitleScreen/Wrapper/StartButton2", "wait 1", "click DummyCanvas/Start", "frames 2");
         Assert.Contains("DummyCanvas/MainPanel/Text: \"Generating capthcha\"", session.Run("screen"));
         Run("click DummyCanvas/MainPanel/Continue", "frames 2", "click DummyCanvas/MainPanel/Continue", "frames 2");
-        Assert.Contains("DummyCanvas/MainPanel/Text: \"Error id incorrectEmail\"", session.Run("screen"));
+        Assert.Contains("DummyCanvas/MainPanel/Text: \"Received missions 2\"", session.Run("screen"));
     }
 
     private string Log(Action play)
