@@ -81,8 +81,8 @@ public class BackEndMarketDataLoader : MonoBehaviour
                     Debug.Log("Data received from backend!");
                 }
 
-                // When ScriptData or responseData is missing, isLoading is never reset, and every
-                // later Load only sets the flag again.
+                // When ScriptData or responseData is missing, nothing is written, but the load still
+                // ends here, so later Loads are not blocked.
                 if (response.ScriptData != null)
                 {
                     GSData scriptData = response.ScriptData.GetGSData("responseData");
@@ -97,17 +97,17 @@ public class BackEndMarketDataLoader : MonoBehaviour
 
                         // Save data from queries now
                         BackEndMarketDataSaver.Instance.Save();
-
-                        if (shouldLoadAgainAfterThisLoad)
-                        {
-                            shouldLoadAgainAfterThisLoad = false;
-                            DoLoad();
-                        }
-                        else
-                        {
-                            isLoading = false;
-                        }
                     }
+                }
+
+                if (shouldLoadAgainAfterThisLoad)
+                {
+                    shouldLoadAgainAfterThisLoad = false;
+                    DoLoad();
+                }
+                else
+                {
+                    isLoading = false;
                 }
             }
             else

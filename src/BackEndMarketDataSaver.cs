@@ -7,6 +7,7 @@
  */
 
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using dk.Taltalio.Welteza.DB;
@@ -27,6 +28,11 @@ public class BackEndMarketDataSaver : MonoBehaviour
     /// succeeds instead of running two uploads at once.
     /// </summary>
     private bool shouldSaveAgainAfterThisSave = false;
+
+    /// <summary>
+    /// Seconds to wait before a save that the backend answered with an error is sent again.
+    /// </summary>
+    private const float retryDelay = 10;
 
     protected IDBConnector dbConnectorMarket;
 
@@ -109,11 +115,17 @@ public class BackEndMarketDataSaver : MonoBehaviour
                 }
                 else
                 {
-                    // On error the save is retried right away with freshly read data and isSaving
-                    // stays true; there is no retry limit or delay.
-                    DoSave();
+                    // On error the save is retried with freshly read data after retryDelay, and
+                    // isSaving stays true meanwhile; there is no retry limit.
+                    StartCoroutine(SaveAgainAfterDelay());
                 }
             });
+    }
+
+    private IEnumerator SaveAgainAfterDelay()
+    {
+        yield return new WaitForSeconds(retryDelay);
+        DoSave();
     }
 
 

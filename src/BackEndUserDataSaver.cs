@@ -1,3 +1,4 @@
+using System.Collections;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using UnityEngine;
@@ -8,6 +9,11 @@ public class BackEndUserDataSaver : MonoBehaviour
     private bool isSaving;
     private bool shouldSaveAgianAfterThisSave;
     [SerializeField] private bool debug;
+
+    /// <summary>
+    /// Seconds to wait before a save that the backend answered with an error is sent again.
+    /// </summary>
+    private const float retryDelay = 10;
     
     
     
@@ -65,8 +71,14 @@ public class BackEndUserDataSaver : MonoBehaviour
             }
             else
             {
-               DoSave();
+               StartCoroutine(SaveAgainAfterDelay());
             }
          });
+   }
+
+   private IEnumerator SaveAgainAfterDelay()
+   {
+      yield return new WaitForSeconds(retryDelay);
+      DoSave();
    }
 }

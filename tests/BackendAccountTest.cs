@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using GameSparks.Core;
@@ -155,6 +156,41 @@ public class BackendAccountTest : GamePlay
         SqliteDatabase market = new SqliteDatabase(Path.Combine(elsewhere, "MarketState.db"), false, false);
         Assert.NotEmpty(market.ExecuteQuery("SELECT * FROM Price WHERE SessionID = ?", sessionID).Rows);
         market.Close();
+    }
+
+    [Fact]
+    public void ProfileAndMarketSavesTheBackendRefusesAreSentAgainAfterAPauseAndALoadWithNoDataEnds()
+    {
+        Start(data, backend);
+        Register("alice", "alice@mail.example");
+        // The saves are refused, as while the service is down; the market data comes with no script data.
+        Dictionary<string, int> sent = new Dictionary<string, int>();
+        foreach (string eventKey in new string[] { "SaveTradiProfile", "SaveMarketData", "MarketData" })
+        {
+            sent[eventKey] = 0;
+            GSBackend.Instance.SetEventHandler(eventKey, request =>
+            {
+                sent[eventKey]++;
+                GSData response = new GSData();
+                if (eventKey != "MarketData")
+                {
+                    response.BaseData["error"] = new Dictionary<string, object>() { { "error", "unavailable" } };
+                }
+                return response;
+            });
+        }
+        BackEndUserDataSaver.Instance.Save();
+        BackEndMarketDataSaver.Instance.Save();
+        Run("wait 1");
+        Assert.Equal(new int[] { 1, 1 }, new int[] { sent["SaveTradiProfile"], sent["SaveMarketData"] });
+        Run("wait 10");
+        Assert.Equal(new int[] { 2, 2 }, new int[] { sent["SaveTradiProfile"], sent["SaveMarketData"] });
+
+        BackEndMarketDataLoader.Instance.Load();
+        Run("frames 2");
+        BackEndMarketDataLoader.Instance.Load();
+        Run("frames 2");
+        Assert.Equal(2, sent["MarketData"]);
     }
 
     [Theory]
