@@ -239,16 +239,17 @@ public class BackEndMarketDataLoader : MonoBehaviour
             foreach (string line in insertQuery)
             {
                 string[] values = line.Split(',');
-                // Needs 5 fields: ID, LogoURL, Title, Description, Expires. Any comma inside a
-                // title or description shifts the later fields or skips the line.
+                // Needs 5 fields: ID, LogoURL, Title, Description, Expires. The saver escapes the
+                // free-text title and description (Uri.EscapeDataString), so their commas don't
+                // split them; they are unescaped here.
                 if (values.Length >= 5)
                 {
                     qry = "INSERT INTO WeltezaMission (ID, LogoURL, Title, Description, Expires) VALUES ";
                     qry += "(";
                     qry += "'" + EscapeSql(values[0]) + "', ";
                     qry += "'" + EscapeSql(values[1]) + "', ";
-                    qry += "'" + EscapeSql(values[2]) + "', ";
-                    qry += "'" + EscapeSql(values[3]) + "', ";
+                    qry += "'" + EscapeSql(System.Uri.UnescapeDataString(values[2])) + "', ";
+                    qry += "'" + EscapeSql(System.Uri.UnescapeDataString(values[3])) + "', ";
                     qry += "'" + EscapeSql(values[4]) + "'";
                     qry += ");";
 

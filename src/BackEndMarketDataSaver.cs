@@ -254,11 +254,11 @@ public class BackEndMarketDataSaver : MonoBehaviour
             {
                 string query;
                 // Row format is id,logo,title,description,expires; title and description are free
-                // text and are not escaped.
+                // text, so they are escaped (Uri.EscapeDataString) to keep their commas in one field.
                 query = entry.id + ",";
                 query += entry.logo + ",";
-                query += entry.title + ",";
-                query += entry.description + ",";
+                query += Uri.EscapeDataString(entry.title) + ",";
+                query += Uri.EscapeDataString(entry.description) + ",";
                 query += entry.expires;
 
 

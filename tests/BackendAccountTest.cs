@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using GameSparks.Core;
 using Host;
 using Newtonsoft.Json.Linq;
@@ -132,6 +133,11 @@ public class BackendAccountTest : GamePlay
         OfficeWorldDollarsController.Instance.AddToOfficeWorldDollars(40, false);
         Run("frames 2");
         string sessionID = Data.SessionID;
+        // A started partner mission, whose free texts hold commas.
+        string[] mission = { "m9", "https://partner.example/logo.png", "Open an account, then trade", "Sign up, fund it, trade once", "01/31/1920 00:00:00" };
+        SqliteDatabase market = new SqliteDatabase(Path.Combine(data, "MarketState.db"), false, false);
+        market.ExecuteNonQuery("INSERT INTO WeltezaMission (ID, LogoURL, Title, Description, Expires) VALUES (?, ?, ?, ?, ?)", mission);
+        market.Close();
 
         Start(data, backend);
         Assert.True(UserDataController.Instance.IsUserLoggedIn);
@@ -153,9 +159,11 @@ public class BackendAccountTest : GamePlay
         Assert.Equal("alice", Data.GameSparksUserName);
         Assert.Equal(40, Data.OfficeWorldDollars);
         Assert.Equal(sessionID, Data.SessionID);
-        SqliteDatabase market = new SqliteDatabase(Path.Combine(elsewhere, "MarketState.db"), false, false);
+        market = new SqliteDatabase(Path.Combine(elsewhere, "MarketState.db"), false, false);
         Assert.NotEmpty(market.ExecuteQuery("SELECT * FROM Price WHERE SessionID = ?", sessionID).Rows);
+        DataRow stored = Assert.Single(market.ExecuteQuery("SELECT * FROM WeltezaMission").Rows);
         market.Close();
+        Assert.Equal(mission, new string[] { "ID", "LogoURL", "Title", "Description", "Expires" }.Select(column => stored[column].ToString()).ToArray());
     }
 
     [Fact]
