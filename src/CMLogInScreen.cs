@@ -91,9 +91,11 @@ public class CMLogInScreen : CMScreen
 			
 			nameInputField.text = nameInputField.text.Trim();
 
-			// Returns while the loading overlay is still up, because only the responses exit it.
+			// An empty name is answered here as a name no player has, since no request is sent.
 			if (string.IsNullOrEmpty(nameInputField.text.Trim()) == true)
 			{
+				LoadingOverlay.Instance.Exit(false);
+				errorUIs.Find(c => string.Equals(c.name, "UserDoesntExistsError", System.StringComparison.Ordinal)).SetActive(true);
 				return;
 			}
 			
@@ -108,6 +110,8 @@ public class CMLogInScreen : CMScreen
 			
 			if (string.IsNullOrEmpty(nameInputField.text.Trim()) == true)
 			{
+				LoadingOverlay.Instance.Exit(false);
+				errorUIs.Find(c => string.Equals(c.name, "UserDoesntExistsError", System.StringComparison.Ordinal)).SetActive(true);
 				return;
 			}
 			
@@ -140,6 +144,14 @@ public class CMLogInScreen : CMScreen
 		if (string.IsNullOrEmpty(passwordInputField.text) == true)
 		{
 			encryptedPassword = UserDataController.Instance.LocalOnlyData.GameSparksPassword;
+		}
+		else if (passwordInputField.text.Length < 5)
+		{
+			// Encryption.Get needs 5 characters, and no account has a shorter password (registration
+			// asks for 6), so it is answered here as a wrong password.
+			LoadingOverlay.Instance.Exit(false);
+			errorUIs.Find(c => string.Equals(c.name, "PasswordError", System.StringComparison.Ordinal)).SetActive(true);
+			return;
 		}
 		else
 		{

@@ -221,6 +221,19 @@ public class BackendAccountTest : GamePlay
     }
 
     [Fact]
+    public void LoginWithAnEmptyNameOrAShortPasswordShowsItsErrorAndFreesTheScreen()
+    {
+        Start(data, backend);
+        Run("click TitleScreen/Wrapper/LoginButton", "frames 1", "click " + Screens + "Landing/LogIn", "frames 1",
+            "click " + Screens + "LogIn/LogIn", "frames 1");
+        Assert.True(Shown("LogIn/UserDoesntExistsError"));
+        Assert.False(Find("CMCanvas/LoadingOverlay/Overlay").activeSelf);
+        Run("type " + Screens + "LogIn/NameOrEmail alice", "type " + Screens + "LogIn/Password abc", "click " + Screens + "LogIn/LogIn", "frames 1");
+        Assert.True(Shown("LogIn/PasswordError"));
+        Assert.False(Find("CMCanvas/LoadingOverlay/Overlay").activeSelf);
+    }
+
+    [Fact]
     public void LoginIsRefusedWhileAnotherStartIsSignedInToTheAccount()
     {
         // Another start on this machine registers the account and keeps running.
