@@ -59,6 +59,9 @@ public class CMUIContactLineFriend : MonoBehaviour
         }
 
         badgeHead = AvatarHeadsController.Instance.Get(shortProfileData.AvatarIndex, badgeHeadPivot, Emotion.Happy);
+
+        // Restores the full height, which the collapse shrinks to 0.
+        layoutElement.minHeight = 30;
     }
 
     public void InputCreateBattle()

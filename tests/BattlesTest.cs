@@ -137,6 +137,19 @@ public class BattlesTest : GamePlay
     }
 
     [Fact]
+    public void AContactsRowThatCollapsedAfterItsBattleIsFullHeightForTheNextContact()
+    {
+        Register("bob");
+        Register("dave");
+        Register("carol");
+        File.WriteAllText(Path.Combine(data + "carol", "contacts.json"), "[{\"Emails\":[{\"Address\":\"bob@mail.example\"},{\"Address\":\"dave@mail.example\"}]}]");
+        Run("click " + Main + "ContactList/LoadContacts", "wait 0.5", "click " + Main + "NewBattleContact/CMUIContactLineFriend(Clone)/Battle", "wait 1",
+            "click " + Main + "Exit", "click UICanvas/ChallengeButton", "wait 0.5");
+        Assert.Equal(new List<string> { "CMUIContactLineFriend(Clone) dave" }, Rows("NewBattleContact"));
+        Assert.Equal(new List<float> { 30 }, Find(Main + "NewBattleContact").GetComponentsInChildren<LayoutElement>().Select(row => row.minHeight).ToList());
+    }
+
+    [Fact]
     public void DeclinedInvitationIsToldToTheOwnerAndAPokeReachesThePlayer()
     {
         Register("bob");
