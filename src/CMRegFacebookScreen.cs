@@ -87,8 +87,8 @@ public class CMRegFacebookScreen : CMScreen
 
 	private bool IsNameValid()
 	{
-		// Assumes playerName is not null; OnEnable or CheakUpdateData sets it first.
-		if (playerName.Length == 0)
+		// IsNullOrEmpty is used because the social login may give no name.
+		if (string.IsNullOrEmpty(playerName))
 		{
 			nameEmptyWarning.SetActive(true);
 			return false;
@@ -195,8 +195,8 @@ public class CMRegFacebookScreen : CMScreen
 		// Only the encrypted password is stored, and only in local data.
 		UserDataController.Instance.LocalOnlyData.GameSparksPassword = Encryption.Get(passwordInputField.text);
 		
-		// The user request is sent, then the method goes straight on without waiting for its
-		// response.
+		// The e-mail is registered from RegisterResponse, once the user registration has
+		// succeeded.
 		BackEndController.Instance.RegisterUser(RegisterResponse, 10);
 		
 		///EMAIL
@@ -214,16 +214,11 @@ public class CMRegFacebookScreen : CMScreen
 		}
 
 
-		// A second loading overlay is entered here; each response callback exits one.
-		LoadingOverlay.Instance.Enter();
 		UserDataController.Instance.Data.GameSparksEmail = email;
 
 		// If the picked item's name is not a number, the avatar index becomes 0.
 		int.TryParse(avatarPicker.GetSelectedPickerItem().name, out int result);
 		UserDataController.Instance.Data.AvatarIndex = result;
-
-
-		BackEndController.Instance.RegisterEmail(RegisterResponseAvatar, 10);
 		
 	}
 
@@ -253,6 +248,14 @@ public class CMRegFacebookScreen : CMScreen
 		if (success == true)
 		{
 			UserDataController.Instance.Data.StepReachedInGameSparksRegistration = StepReachedInGameSparksRegistration.UserNameAndPasswordRegistred;
+
+			// The e-mail, when InputSubmit found it valid, is registered now that the user is; the
+			// loading overlay is entered again for it.
+			if (IsEmailValid() == true)
+			{
+				LoadingOverlay.Instance.Enter();
+				BackEndController.Instance.RegisterEmail(RegisterResponseAvatar, 10);
+			}
 		}
 		else
 		{
