@@ -19,9 +19,9 @@ public static class InputStringValidator
     /// </summary>
     public static string ReplaceIllegalCharactersInEmail(string emailAddress) {
         // only allow certain characters
-        Regex legalEmail = new Regex(@"^[a-z0-9!#$%&'*+-/=?^_`{|}~.@]*$");
+        Regex legalEmail = new Regex(@"^[a-z0-9!#$%&'*+\-/=?^_`{|}~.@]*$");
         if(!legalEmail.IsMatch(emailAddress))
-            emailAddress = Regex.Replace(emailAddress.ToLower(), @"[^a-z0-9!#$%&'*+-/=?^_`{|}~.@]", string.Empty);
+            emailAddress = Regex.Replace(emailAddress.ToLower(), @"[^a-z0-9!#$%&'*+\-/=?^_`{|}~.@]", string.Empty);
 
         return emailAddress;
     }
