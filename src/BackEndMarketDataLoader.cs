@@ -81,8 +81,8 @@ public class BackEndMarketDataLoader : MonoBehaviour
                     Debug.Log("Data received from backend!");
                 }
 
-                // When ScriptData or responseData is missing, isLoading is never reset, and every
-                // later Load only sets the flag again.
+                // When ScriptData or responseData is missing, nothing is written, but the load still
+                // ends here, so later Loads are not blocked.
                 if (response.ScriptData != null)
                 {
                     GSData scriptData = response.ScriptData.GetGSData("responseData");
@@ -97,17 +97,17 @@ public class BackEndMarketDataLoader : MonoBehaviour
 
                         // Save data from queries now
                         BackEndMarketDataSaver.Instance.Save();
-
-                        if (shouldLoadAgainAfterThisLoad)
-                        {
-                            shouldLoadAgainAfterThisLoad = false;
-                            DoLoad();
-                        }
-                        else
-                        {
-                            isLoading = false;
-                        }
                     }
+                }
+
+                if (shouldLoadAgainAfterThisLoad)
+                {
+                    shouldLoadAgainAfterThisLoad = false;
+                    DoLoad();
+                }
+                else
+                {
+                    isLoading = false;
                 }
             }
             else
@@ -239,16 +239,17 @@ public class BackEndMarketDataLoader : MonoBehaviour
             foreach (string line in insertQuery)
             {
                 string[] values = line.Split(',');
-                // Needs 5 fields: ID, LogoURL, Title, Description, Expires. Any comma inside a
-                // title or description shifts the later fields or skips the line.
+                // Needs 5 fields: ID, LogoURL, Title, Description, Expires. The saver escapes the
+                // free-text title and description (Uri.EscapeDataString), so their commas don't
+                // split them; they are unescaped here.
                 if (values.Length >= 5)
                 {
                     qry = "INSERT INTO WeltezaMission (ID, LogoURL, Title, Description, Expires) VALUES ";
                     qry += "(";
                     qry += "'" + EscapeSql(values[0]) + "', ";
                     qry += "'" + EscapeSql(values[1]) + "', ";
-                    qry += "'" + EscapeSql(values[2]) + "', ";
-                    qry += "'" + EscapeSql(values[3]) + "', ";
+                    qry += "'" + EscapeSql(System.Uri.UnescapeDataString(values[2])) + "', ";
+                    qry += "'" + EscapeSql(System.Uri.UnescapeDataString(values[3])) + "', ";
                     qry += "'" + EscapeSql(values[4]) + "'";
                     qry += ");";
 

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using GameSparks.Core;
 using Host;
 using Newtonsoft.Json.Linq;
@@ -131,6 +133,11 @@ public class BackendAccountTest : GamePlay
         OfficeWorldDollarsController.Instance.AddToOfficeWorldDollars(40, false);
         Run("frames 2");
         string sessionID = Data.SessionID;
+        // A started partner mission, whose free texts hold commas.
+        string[] mission = { "m9", "https://partner.example/logo.png", "Open an account, then trade", "Sign up, fund it, trade once", "01/31/1920 00:00:00" };
+        SqliteDatabase market = new SqliteDatabase(Path.Combine(data, "MarketState.db"), false, false);
+        market.ExecuteNonQuery("INSERT INTO WeltezaMission (ID, LogoURL, Title, Description, Expires) VALUES (?, ?, ?, ?, ?)", mission);
+        market.Close();
 
         Start(data, backend);
         Assert.True(UserDataController.Instance.IsUserLoggedIn);
@@ -152,9 +159,46 @@ public class BackendAccountTest : GamePlay
         Assert.Equal("alice", Data.GameSparksUserName);
         Assert.Equal(40, Data.OfficeWorldDollars);
         Assert.Equal(sessionID, Data.SessionID);
-        SqliteDatabase market = new SqliteDatabase(Path.Combine(elsewhere, "MarketState.db"), false, false);
+        market = new SqliteDatabase(Path.Combine(elsewhere, "MarketState.db"), false, false);
         Assert.NotEmpty(market.ExecuteQuery("SELECT * FROM Price WHERE SessionID = ?", sessionID).Rows);
+        DataRow stored = Assert.Single(market.ExecuteQuery("SELECT * FROM WeltezaMission").Rows);
         market.Close();
+        Assert.Equal(mission, new string[] { "ID", "LogoURL", "Title", "Description", "Expires" }.Select(column => stored[column].ToString()).ToArray());
+    }
+
+    [Fact]
+    public void ProfileAndMarketSavesTheBackendRefusesAreSentAgainAfterAPauseAndALoadWithNoDataEnds()
+    {
+        Start(data, backend);
+        Register("alice", "alice@mail.example");
+        // The saves are refused, as while the service is down; the market data comes with no script data.
+        Dictionary<string, int> sent = new Dictionary<string, int>();
+        foreach (string eventKey in new string[] { "SaveTradiProfile", "SaveMarketData", "MarketData" })
+        {
+            sent[eventKey] = 0;
+            GSBackend.Instance.SetEventHandler(eventKey, request =>
+            {
+                sent[eventKey]++;
+                GSData response = new GSData();
+                if (eventKey != "MarketData")
+                {
+                    response.BaseData["error"] = new Dictionary<string, object>() { { "error", "unavailable" } };
+                }
+                return response;
+            });
+        }
+        BackEndUserDataSaver.Instance.Save();
+        BackEndMarketDataSaver.Instance.Save();
+        Run("wait 1");
+        Assert.Equal(new int[] { 1, 1 }, new int[] { sent["SaveTradiProfile"], sent["SaveMarketData"] });
+        Run("wait 10");
+        Assert.Equal(new int[] { 2, 2 }, new int[] { sent["SaveTradiProfile"], sent["SaveMarketData"] });
+
+        BackEndMarketDataLoader.Instance.Load();
+        Run("frames 2");
+        BackEndMarketDataLoader.Instance.Load();
+        Run("frames 2");
+        Assert.Equal(2, sent["MarketData"]);
     }
 
     [Theory]
@@ -174,6 +218,19 @@ public class BackendAccountTest : GamePlay
         Run("wait 2");
         Assert.Equal(dollars, Data.OfficeWorldDollars);
         Assert.Equal(dollars, (int)StoredPlayer("alice")["profile"]["officeWorldDollars"]);
+    }
+
+    [Fact]
+    public void LoginWithAnEmptyNameOrAShortPasswordShowsItsErrorAndFreesTheScreen()
+    {
+        Start(data, backend);
+        Run("click TitleScreen/Wrapper/LoginButton", "frames 1", "click " + Screens + "Landing/LogIn", "frames 1",
+            "click " + Screens + "LogIn/LogIn", "frames 1");
+        Assert.True(Shown("LogIn/UserDoesntExistsError"));
+        Assert.False(Find("CMCanvas/LoadingOverlay/Overlay").activeSelf);
+        Run("type " + Screens + "LogIn/NameOrEmail alice", "type " + Screens + "LogIn/Password abc", "click " + Screens + "LogIn/LogIn", "frames 1");
+        Assert.True(Shown("LogIn/PasswordError"));
+        Assert.False(Find("CMCanvas/LoadingOverlay/Overlay").activeSelf);
     }
 
     [Fact]
