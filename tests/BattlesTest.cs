@@ -60,8 +60,11 @@ public class BattlesTest : GamePlay
     /// <summary>From the your-turn row: starts the battle, buys, and plays to the close, back to the office.</summary>
     private void PlayTheTurn()
     {
-        Run("click " + Main + "YourTurn/CMUILineYourTurn(Clone)/StartBattle", "wait 1",
-            "click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongBuy");
+        Run("click " + Main + "YourTurn/CMUILineYourTurn(Clone)/StartBattle", "wait 1");
+        // The opponent's head on the tab shows the tab's emotion, neutral in a battle.
+        MStates.StateSwitcher head = Find("TradingCanvas/Tabs/TabButton(Clone)/Badge/BadgeHeadPivot/BadgeHead(Clone)/Head/HeadStates").GetComponent<MStates.StateSwitcher>();
+        Assert.Equal(Emotion.Neutral, ((MStates.HeadState)head.CurrentlyActiveState).Emotion);
+        Run("click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongBuy");
         PlayUntil(new DateTime(1920, 1, 1, 16, 0, 0));
         Run("click TradingCanvas/GotoOfficeWorld", "wait 1");
     }

@@ -114,12 +114,11 @@ namespace TradeGameMissionSelection
                 badgeHead.gameObject.SetActive(false);
             }
             
-            // The head is requested with the emotion still set, and only afterwards is the emotion
-            // reset to neutral.
+            // The emotion is reset to neutral before the head is requested, so the new owner's head
+            // does not show the previous fill's emotion.
+            emotion = Emotion.Neutral;
             badgeHead = AvatarHeadsController.Instance.Get(tradingSessionUI.Mission.Owner.AvatarID, badgeHeadPivot, emotion);
             tabButtonsPane.SetWidth();
-            
-            emotion = Emotion.Neutral;
 
             // Selecting here makes every newly filled tab the active one.
             selectable.Select();
