@@ -127,6 +127,28 @@ public class TradingTest : GamePlay
     }
 
     [Fact]
+    public void PriceLabelsStepByTheLeadingDigitOfAFifthOfTheRange()
+    {
+        AcceptAndTrade(Smith);
+        // A stock that has ranged from 11 to 94 this session: the chart spans 10 to 95, a fifth of it is 17.
+        StockSimulation simulation = Shown.CurrentlySelectedStockSimulation;
+        SceneTools.Set(simulation, "min", 11f);
+        SceneTools.Set(simulation, "max", 94f);
+        Shown.SelectedStockChanged(Shown.CurrentlySelectedStock);
+        Run("frames 1");
+
+        List<string> prices = new List<string>();
+        foreach (Text label in Find(Session + "/ChartView/Viewport/Content/Chart/ChartGrid/Labels").GetComponentsInChildren<Text>())
+        {
+            if (label.text.Contains("."))
+            {
+                prices.Add(label.text);
+            }
+        }
+        Assert.Equal(new List<string> { "20.00", "30.00", "40.00", "50.00", "60.00", "70.00", "80.00", "90.00" }, prices);
+    }
+
+    [Fact]
     public void MovingAverageAndRsiFollowTheLastPrices()
     {
         AcceptAndTrade(Smith);

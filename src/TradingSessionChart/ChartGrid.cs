@@ -79,8 +79,8 @@ namespace TradingSessionChart
             primaryNums = p - zeros;
             if (zeros != 0)
             {
-                intNums = (int)(Mathf.Round(zeros / 10));
-                intNums = zeros - intNums * 10;
+                // The leading digit, e.g. 1 for 17.
+                intNums = zeros / (int)Mathf.Pow(10, zeros.ToString().Length - 1);
             }
             else
             {
