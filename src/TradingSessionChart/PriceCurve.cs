@@ -29,13 +29,13 @@ namespace TradingSessionChart {
            
             // Both lines start empty and inactive; points are filled by ReCalc and AddNewItems,
             // and Show turns them on.
-            buyLine = new VectorLine("buyLine", new List<Vector2>(), lineWidth, LineType.Discrete, Joins.Weld);
+            buyLine = new VectorLine("buyLine", new List<Vector2>(), lineWidth, LineType.Continuous, Joins.Weld);
             buyLine.material = material;
             buyLine.color = ColorScheme.Instance.Buy;
             buyLine.maxWeldDistance = maxWeldDistance;
             buyLine.active = false;
 
-            sellLine = new VectorLine("sellLine", new List<Vector2>(), lineWidth, LineType.Discrete, Joins.Weld);
+            sellLine = new VectorLine("sellLine", new List<Vector2>(), lineWidth, LineType.Continuous, Joins.Weld);
             sellLine.material = material;
             sellLine.color = ColorScheme.Instance.Sell;
             sellLine.maxWeldDistance = maxWeldDistance;

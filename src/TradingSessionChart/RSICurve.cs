@@ -11,7 +11,7 @@ namespace TradingSessionChart {
 
             // The RSI line uses the base ACurve settings for width, material and weld distance,
             // with its own color.
-            mainLine = new VectorLine("rsiLine", new List<Vector2>(), lineWidth, LineType.Discrete, Joins.Weld);
+            mainLine = new VectorLine("rsiLine", new List<Vector2>(), lineWidth, LineType.Continuous, Joins.Weld);
             mainLine.material = material;
             mainLine.color = ColorScheme.Instance.RSI;
             mainLine.maxWeldDistance = maxWeldDistance;
