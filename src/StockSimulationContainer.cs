@@ -21,9 +21,7 @@ public class StockSimulationContainer
   public StockSimulationContainer(string sessionID)
   {
     stockSimulations = new Dictionary<Stock, StockSimulation>();
-    // Only the Minutes part of the TimeSpan is used, so an interval of an hour or more reads as
-    // its leftover minutes.
-    stockUpdateIntervalM = TimeController.Instance.UpdateInterval.Minutes;
+    stockUpdateIntervalM = (float)TimeController.Instance.UpdateInterval.TotalMinutes;
   }
 
   public void AddStock(StockTableData stockData)

@@ -87,8 +87,8 @@ namespace TradingSessionChart
         {
             // Count of update intervals across all shown days plus one extra day; e.g. 2 days
             // shown, 8-hour day, 30-minute interval gives 3*8*60/30 = 48 points along the x axis.
-            float marketDayTotalLength = (SessionData.numberOfDaysInGraph + 1) * SessionData.marketDayLengthH * 60 / TimeController.Instance.UpdateInterval.Minutes;
-            float marketDayLength = SessionData.marketDayLengthH * 60 / TimeController.Instance.UpdateInterval.Minutes;
+            float marketDayTotalLength = (SessionData.numberOfDaysInGraph + 1) * SessionData.marketDayLengthH * 60 / (int)TimeController.Instance.UpdateInterval.TotalMinutes;
+            float marketDayLength = SessionData.marketDayLengthH * 60 / (int)TimeController.Instance.UpdateInterval.TotalMinutes;
             // Spaces columnCount vertical lines per day, so with 48 points over 3 days and 10
             // columns the step is 1.6 intervals.
             float xStep = marketDayTotalLength / (columnCount * (SessionData.numberOfDaysInGraph + 1));
@@ -131,7 +131,7 @@ namespace TradingSessionChart
                     labelsX[i].GetComponent<RectTransform>().position = new Vector3(edge.x, edge.y - labelsX[i].GetComponent<RectTransform>().sizeDelta.y / 2, 0);
                     // Labels start at minute 480, so each day's first column reads 08:00 and later
                     // columns add the elapsed intervals in minutes.
-                    System.TimeSpan ts = System.TimeSpan.FromMinutes(480 + (i * xStep - dayAlligned * marketDayLength) * TimeController.Instance.UpdateInterval.Minutes);
+                    System.TimeSpan ts = System.TimeSpan.FromMinutes(480 + (i * xStep - dayAlligned * marketDayLength) * (float)TimeController.Instance.UpdateInterval.TotalMinutes);
                     labelsX[i].transform.GetChild(0).GetComponent<Text>().text = ts.Hours.ToString("00") + ":" + ts.Minutes.ToString("00");
                 }
             }
