@@ -144,8 +144,9 @@ namespace TradingSessionChart
             float yValZeroCompensated = (yVal - minYValue);
             float yOffset = yValZeroCompensated / yValueChange;
             // Picks the zigzag phase for the horizontal lines so they continue from the end of the
-            // last vertical line; an even count of vertical lines (count divisible by 4) ends at
-            // the top-left side.
+            // last vertical line, on the right side: an even count of vertical lines (count
+            // divisible by 4) ends at the bottom-right, an odd count at the top-right, so the first
+            // horizontal line starts at the right either way.
             if (count % 4 == 0)
             {
                 for (int i = 0; i <= yValueChange / yStep; i++)
@@ -155,7 +156,7 @@ namespace TradingSessionChart
                     // fixed, but it gets no label.
                     recentLabelVisible = (y <= 1);
                     y = Mathf.Clamp01(y);
-                    if (i % 2 == 0)
+                    if (i % 2 != 0)
                     {
                         gridLine.points2[count++] = GetCanvasedVector(0, y);
                         gridLine.points2[count++] = GetCanvasedVector(1, y);
