@@ -24,8 +24,11 @@ namespace TradingSessionChart
 
         public void ChangeGrid(float xMin, float xMax, float yMin, float yMax)
         {
-            // Points are rebuilt from empty on every change.
+            // Points are rebuilt from empty on every change, scaled from the given chart range to
+            // the rect of the object the line was put under.
             gridLine.Resize(0);
+            chartRect = new Rect(xMin, yMin, xMax - xMin, yMax - yMin);
+            windowRect = gridLine.rectTransform.parent.GetComponent<RectTransform>().rect;
 
             List<float> xLines = CalcGridLines(xMin, xMax);
             foreach (float f in xLines)
