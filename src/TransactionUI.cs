@@ -180,8 +180,9 @@ public class TransactionUI : MonoBehaviour
 
         openingPositionValues[stockId] = priceValue;
         // A break-even price of zero means there is no open position, so the line is hidden
-        // instead of being drawn at y = 0.
-        openingPositions[stockId].active = (priceValue == 0) ? false : true;
+        // instead of being drawn at y = 0; as in Redraw, it shows only for the selected stock
+        // while the marks are shown.
+        openingPositions[stockId].active = show && tradingSessionUI.CurrentlySelectedStockSimulation.StockID == stockId && priceValue != 0;
 
         openingPositions[stockId].Draw();
 
