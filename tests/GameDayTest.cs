@@ -208,6 +208,18 @@ public class GameDayTest : GamePlay
     }
 
     [Fact]
+    public void CustomerWhoLeavesWhileHisBubbleOpensTheMissionLeavesItHidden()
+    {
+        PlayToTheOpen();
+        const string smith = "Canvas/OfficeWorld/Building/Floor1/Customer1";
+        Run("click " + smith + "/Figure/SpeechBubble/Balloon/MissionOffer", "frames 1");
+        Find(smith).GetComponent<OfficeWorldCustomer>().Depart();
+        Run("wait 1");
+        Assert.DoesNotContain(EngineHost.Errors, e => e.Contains("NullReferenceException"));
+        Assert.DoesNotContain(smith, session.Run("screen"));
+    }
+
+    [Fact]
     public void DayWithoutMissionsSaysSo()
     {
         Start();

@@ -70,6 +70,11 @@ namespace SpeechBubble
 			{
 				return;
 			}
+			// A swap still resizing the balloon would go on to show the window nulled here.
+			if (swapAnimationCoroutine != null)
+			{
+				StopCoroutine(swapAnimationCoroutine);
+			}
 			currentContentWindow.Hide(false);
 			currentContentWindow = null;
 			speechBubbleCanvasGroupFader.FadeOut(bubbleFadeDuration);
