@@ -67,6 +67,22 @@ public abstract class AMission
     }
 
     /// <summary>
+    /// Does the finalizer's work, and its customer's, when the owner drops the mission: until the
+    /// handler is removed the finalizer cannot run.
+    /// </summary>
+    public void Release()
+    {
+        dbConnectorScenario.Disconnect();
+        dbConnectorMarket.Disconnect();
+        DBFactory.OnDatabaseChange -= OnDatabaseChange;
+        GC.SuppressFinalize(this);
+        if (owner is MissionCustomer)
+        {
+            ((MissionCustomer)owner).Release();
+        }
+    }
+
+    /// <summary>
     /// Picks the scenario database for the user's language and falls back to English only when no
     /// scenario connection exists yet. VirtualOnDatabaseChanged is called only after a new
     /// connection has been stored.

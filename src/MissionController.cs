@@ -49,6 +49,8 @@ public class MissionController : MonoBehaviour
 	{
 		TradiBattlesController.Instance.OnUpdated -= CalculateAvailableChallengeMissions;
         dbConnector.Disconnect();
+		foreach (List<AMission> _missions in availableMissions.Values)
+			_missions.ForEach(m => m.Release());
 		availableMissions.Clear();
 		genericMissionGenerator = null;
         instance = null;
@@ -73,9 +75,11 @@ public class MissionController : MonoBehaviour
 
     public void CalculateAvailableMissions()
     {
-        // The current session's list is rebuilt from scratch on every call.
+        // The current session's list is rebuilt from scratch on every call; the missions it drops
+        // are released.
         if (!availableMissions.ContainsKey(UserDataController.Instance.Data.SessionID))
             availableMissions.Add(UserDataController.Instance.Data.SessionID, new List<AMission>());
+        availableMissions[UserDataController.Instance.Data.SessionID].ForEach(m => m.Release());
         availableMissions[UserDataController.Instance.Data.SessionID].Clear();
 
         missionsStarted = UserDataController.Instance.Data.GenericMissionsSinceLastStoryMission;

@@ -30,6 +30,17 @@ public class MissionCustomer : AMissionOwner
     }
 
     /// <summary>
+    /// Does the finalizer's work when the customer is dropped: until the handler is removed the
+    /// finalizer cannot run.
+    /// </summary>
+    public void Release()
+    {
+        dbConnector.Disconnect();
+        DBFactory.OnDatabaseChange -= OnDatabaseChange;
+        System.GC.SuppressFinalize(this);
+    }
+
+    /// <summary>
     /// Picks the scenario database as scenario id plus language. It falls back to English when no
     /// language is chosen yet, and reconnects only when the name differs from the current
     /// connection.

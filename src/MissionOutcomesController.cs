@@ -76,6 +76,7 @@ public class MissionOutcomesController : MonoBehaviour
         ReputationController.Instance.AddToReputation(reputation, true);
 
         missionOutcomes.Remove(mission);
+        mission.Release();
 
         if (debug)
         {

@@ -32,6 +32,9 @@ public class StoryMission : GameMission
 			unlockIDs = storyMissionData[0].unlockIDs;
 			previousMissions = storyMissionData[0].previousMissions;
 			customerMessage = storyMissionData[0].customerMessage;
+			// A reload replaces the customer, so the one it had is released.
+			if (owner != null)
+				((MissionCustomer)owner).Release();
 			owner = new MissionCustomer(storyMissionData[0].customerID);
 
 			// Investment is a percentage of the highest opening price among the customer's stocks.

@@ -297,6 +297,8 @@ public class TradingSessionUI : MonoBehaviour
             TradiBattlesController.Instance.UpdateList();
 
             BackEndController.Instance.FinishMoveTradiBattle(responseData.ID, tradingSessionFinance.GetCurrentBalance());
+            // The battle's mission ends with its turn; a mission of the office ends at its evaluation.
+            mission.Release();
         }
         else
         {

@@ -39,6 +39,19 @@ public class Unlock
         DBFactory.OnDatabaseChange -= OnDatabaseChange;
     }
 
+    /// <summary>
+    /// Does the finalizer's work when the owner drops the unlock.
+    /// </summary>
+    public void Release()
+    {
+        if(dbConnector != null)
+        {
+            dbConnector.Disconnect();
+        }
+        DBFactory.OnDatabaseChange -= OnDatabaseChange;
+        System.GC.SuppressFinalize(this);
+    }
+
     void OnDatabaseChange()
     {
         // The database name is scenarioID_Language, e.g. "3_Arabic"; English is used until a

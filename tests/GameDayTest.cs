@@ -220,6 +220,21 @@ public class GameDayTest : GamePlay
     }
 
     [Fact]
+    public void MissionsOfAnEndedDayAndTheirCustomersNoLongerFollowTheDatabase()
+    {
+        PlayToTheOpen();
+        List<AMission> firstDay = new List<AMission>(MissionController.Instance.AvailableMissions(Data.SessionID));
+        Assert.Contains(firstDay[0].Owner, DatabaseChangeListeners());
+        TradeUntilTheCustomersLeave();
+        Run("click UICanvas/GoToSleepButton");
+        PlayUntil(new DateTime(1920, 1, 2, 0, 5, 0));
+
+        Assert.NotSame(firstDay[0], MissionController.Instance.AvailableMissions(Data.SessionID)[0]);
+        object[] listeners = DatabaseChangeListeners();
+        Assert.DoesNotContain(listeners, l => firstDay.Exists(m => m == l || m.Owner == l));
+    }
+
+    [Fact]
     public void DayWithoutMissionsSaysSo()
     {
         Start();

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using dk.Taltalio.Welteza.DB;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -87,5 +89,12 @@ public abstract class GamePlay
     protected static GameObject Find(string path)
     {
         return HostSession.Find(path);
+    }
+
+    /// <summary>The objects that a database change (a language switch) reloads now: the static event's listeners.</summary>
+    protected static object[] DatabaseChangeListeners()
+    {
+        Delegate handlers = (Delegate)typeof(DBFactory).GetField("OnDatabaseChange", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return handlers == null ? new object[0] : Array.ConvertAll(handlers.GetInvocationList(), h => h.Target);
     }
 }

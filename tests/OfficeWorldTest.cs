@@ -57,6 +57,7 @@ public class OfficeWorldTest : GamePlay
         Assert.DoesNotContain(23, Data.UnlockIDs);
 
         Run("click " + Row("Right drawer"), "wait 1");
+        Assert.DoesNotContain(DatabaseChangeListeners(), l => l is Unlock);
         Assert.Equal(15, Data.OfficeWorldDollars);
         Assert.True(Find(Floor0 + "/RightDrawer").activeSelf);
         Assert.Contains(Row("Right drawer") + "/statusText: \"AlreadyOwned\"", session.Run("screen"));

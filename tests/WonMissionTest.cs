@@ -35,6 +35,7 @@ public class WonMissionTest : GamePlay
     {
         StartOnTheExampleProfile();
         Run("click TitleScreen/Wrapper/StartButton2", "wait 20", "click " + Jones + "MissionOffer", "wait 1", "click " + Jones + "Mission/Accept", "click UICanvas/TradeButton", "wait 1");
+        AMission mission = ActiveMissionsController.Instance.CurrentlyActiveMissions()[0];
         Run(Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy);
         Run("wait 340", "click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongSellAll", "wait 70", "click TradingCanvas/GotoOfficeWorld", "wait 3");
         Run("click " + Jones + "MiniHappy", "wait 1", "click " + Jones + "EvaluationWinBonus/Ok", "wait 4");
@@ -44,6 +45,9 @@ public class WonMissionTest : GamePlay
         string screen = session.Run("screen");
         Assert.Contains("UICanvas/OfficeWorldDollars: \"60\"", screen);
         Assert.Contains("UICanvas/LevelUpScreen/Window/floorName: \"Floor 2\"", screen);
+        // The paid mission is done: a language switch no longer reloads it or its customer.
+        Assert.DoesNotContain(mission, DatabaseChangeListeners());
+        Assert.DoesNotContain(mission.Owner, DatabaseChangeListeners());
     }
 
     [Fact]

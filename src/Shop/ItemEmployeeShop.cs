@@ -72,7 +72,9 @@ namespace Shop
         /// </summary>
         public void Buy(int unlockID)
         {
-            UnlockTableData unlock = new Unlock(unlockID).UnlockData;
+            Unlock unlockRow = new Unlock(unlockID);
+            UnlockTableData unlock = unlockRow.UnlockData;
+            unlockRow.Release();
             UserDataVersion1 data = UserDataController.Instance.Data;
             if (Status(unlock, data.UnlockIDs, data.OfficeWorldDollars) != EntityStatus.Buyable)
             {
