@@ -117,11 +117,10 @@ public class MissionController : MonoBehaviour
         // Ensure story missions are added
         foreach (StoryMissionTableData _mission in _storyMissions)
         {
-            // Allows at most one story mission per customer. The cap is checked against
-            // availableMissions.Count, which is the number of sessions in the dictionary, not the
-            // number of missions.
+            // Allows at most one story mission per customer, up to maxAvailableMissions missions in
+            // the session.
             if (!_customers.Contains(_mission.customerID)
-                && availableMissions.Count < maxAvailableMissions)
+                && availableMissions[UserDataController.Instance.Data.SessionID].Count < maxAvailableMissions)
             {
                 availableMissions[UserDataController.Instance.Data.SessionID].Add(new StoryMission(_mission.id, UserDataController.Instance.Data.SessionID));
                 _customers.Add(_mission.customerID);
@@ -135,14 +134,14 @@ public class MissionController : MonoBehaviour
         // 1. take all the customers we know
         // 2. take from the list of the customers the ones that we don't have a story mission for
         // 3. pick at random one of the remaining customers and create a generic mission
-        while (availableMissions.Count < maxAvailableMissions
+        while (availableMissions[UserDataController.Instance.Data.SessionID].Count < maxAvailableMissions
             && _customers.Count < UserDataController.Instance.Data.CustomersIDs.Count)
         {
             var _remainingCandidates = UserDataController.Instance.Data.CustomersIDs.Except(_customers).ToList();
 
             int _randomCustomer = _remainingCandidates[UnityEngine.Random.Range(0, _remainingCandidates.Count)];
-            // Generic missions get non-positive IDs based on the current count.
-            availableMissions[UserDataController.Instance.Data.SessionID].Add(genericMissionGenerator.GenerateMission(-(availableMissions.Count), _randomCustomer));
+            // Generic missions get non-positive IDs based on the session's current mission count.
+            availableMissions[UserDataController.Instance.Data.SessionID].Add(genericMissionGenerator.GenerateMission(-(availableMissions[UserDataController.Instance.Data.SessionID].Count), _randomCustomer));
             _customers.Add(_randomCustomer);
         }
         if (debug)
@@ -304,7 +303,7 @@ public class MissionController : MonoBehaviour
             return null;
 
         List<StockTableData> _stocks = new List<StockTableData>();
-        foreach (AMission _mission in AvailableMissions(sessionID))
+        foreach (AMission _mission in AvailableMissions(sessionID) ?? new List<AMission>())
         {
 			foreach (string _stockID in _mission.Owner.StockIDs)
 			{

@@ -220,6 +220,24 @@ public class GameDayTest : GamePlay
     }
 
     [Fact]
+    public void KnownCustomersGetGeneratedMissionsWithIdsOfTheirOwnUpToTheCap()
+    {
+        Start();
+        // Between two story missions, with three customers known.
+        Data.GenericMissionsSinceLastStoryMission = 0;
+        Data.CustomersIDs = new List<int> { 1, 2, 3 };
+        UserDataController.Instance.Save(true);
+        Start();
+        SceneTools.Set(MissionController.Instance, "maxAvailableMissions", 2);
+
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20");
+        List<AMission> missions = MissionController.Instance.AvailableMissions(Data.SessionID);
+        Assert.Equal(2, missions.Count);
+        Assert.All(missions, m => Assert.Equal("Generic", m.Type));
+        Assert.NotEqual(missions[0].Id, missions[1].Id);
+    }
+
+    [Fact]
     public void MissionsOfAnEndedDayAndTheirCustomersNoLongerFollowTheDatabase()
     {
         PlayToTheOpen();
