@@ -94,7 +94,8 @@ public class MissionCustomer : AMissionOwner
             fullName = customerData[0].fullName;
             profileMsg = customerData[0].profileMsg;
             stockIDs = customerData[0].stockIDs;
-            // Appended, not replaced, so each reload adds the messages again to the same list.
+            // Replaced in the same list, so a reload in another language keeps no old messages.
+            outcomeMsgs.Clear();
             outcomeMsgs.AddRange(customerData[0].outcomeMsgs);
         }
     }

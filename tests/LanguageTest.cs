@@ -123,9 +123,11 @@ public class LanguageTest : GamePlay, IDisposable
         GameMission mission = (GameMission)MissionController.Instance.AvailableMissions(Data.SessionID)[0];
         Assert.Equal("Generic", mission.Type);
         string german = mission.CustomerMessage;
+        int outcomes = ((MissionCustomer)mission.Owner).OutcomeMsgs.Count;
 
         Run("click UICanvas/TutorialLanguageSelector/English", "frames 1");
         Assert.NotEqual(mission.CustomerMessage, german);
+        Assert.Equal(outcomes, ((MissionCustomer)mission.Owner).OutcomeMsgs.Count);
         Run("click UICanvas/TutorialLanguageSelector/German", "frames 1");
         Assert.Equal(german, mission.CustomerMessage);
     }
