@@ -13,7 +13,7 @@ public class MissionBubble : MonoBehaviour
     [SerializeField] private Text goalFee;
 
     /// <summary>
-    /// Names and messages pass through the localization fixer here but not in UpdateText.
+    /// Names and messages pass through the localization fixer, here and in UpdateText.
     /// </summary>
     public void FillIn(AMission mission)
     {
@@ -28,7 +28,7 @@ public class MissionBubble : MonoBehaviour
     /// </summary>
     public void UpdateText(AMission mission)
     {
-        customerName.text = mission.Owner.FullName;
-        customerMessage.text = ((GameMission)mission).CustomerMessage;
+        customerName.text = LittleTradersLocalizationFixer.Fix(mission.Owner.FullName);
+        customerMessage.text = LittleTradersLocalizationFixer.Fix(((GameMission)mission).CustomerMessage);
     }
 }

@@ -22,7 +22,8 @@ public class UITextContainer
 
         string dbPath = SessionData.scenarioID + "_" + Language.English;
 
-        if (dbConnector == null || dbConnector.DBName != dbPath) {
+        // Falls back to English only when OnDatabaseChange connected no database.
+        if (dbConnector == null) {
             IDBConnector newDBConnector = DBFactory.GetConnector(false,true, DBType.SQLite, dbPath);
             if (newDBConnector.IsInitialised())
             {

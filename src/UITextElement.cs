@@ -24,10 +24,10 @@ public class UITextElement : MonoBehaviour
 	void Awake()
 	{
 		textElement = GetComponent<Text>();
-		UITextContainer.Instance.RegisterUIElement(this);
         // Stores the designer alignment so it can be restored when the language switches back from
-        // Arabic.
+        // Arabic; before registering, which may apply it at once.
         initialAlignment = textElement.alignment;
+		UITextContainer.Instance.RegisterUIElement(this);
 	}
 	
 	void OnDestroy()

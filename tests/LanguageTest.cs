@@ -111,6 +111,19 @@ public class LanguageTest : GamePlay, IDisposable
     }
 
     [Fact]
+    public void MissionBubbleShownAtASwitchIsWrittenInTheNewLanguage()
+    {
+        const string bubble = "Canvas/OfficeWorld/Building/Floor1/Customer1/Figure/SpeechBubble/Balloon/Mission/MissionBubble/";
+        StartIn("US");
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20", "click Canvas/OfficeWorld/Building/Floor1/Customer1/Figure/SpeechBubble/Balloon/MissionOffer", "wait 1");
+        Run("click UICanvas/TutorialLanguageSelector/Arabic", "frames 2");
+        GameMission smith = (GameMission)MissionController.Instance.AvailableMissions(Data.SessionID).Find(m => m.Owner.AvatarID == 1);
+        Assert.Equal(LittleTradersLocalizationFixer.Fix(smith.Owner.FullName), TextOf(bubble + "CustomerName"));
+        Assert.NotEqual(smith.Owner.FullName, TextOf(bubble + "CustomerName"));
+        Assert.Equal(LittleTradersLocalizationFixer.Fix(smith.CustomerMessage), TextOf(bubble + "CustomerMessage"));
+    }
+
+    [Fact]
     public void GeneratedMissionsOfALanguageLoadedWithTheProfileAreInIt()
     {
         StartIn("DE");
