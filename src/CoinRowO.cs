@@ -18,7 +18,8 @@ public class CoinRowO : MonoBehaviour
 		/// </summary>
 		public void Initialize (int maxAmount)
 		{
-				for (int x = 0; x < maxAmount; x++) {
+				int first = coins.Count;
+				for (int x = first; x < first + maxAmount; x++) {
 						coins.Add (Instantiate (coin));
 						coins [x].transform.SetParent (transform);
 						coins [x].GetComponent<RectTransform> ().anchoredPosition = new Vector2 (

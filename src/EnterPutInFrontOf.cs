@@ -17,8 +17,9 @@ public class EnterPutInFrontOf : MonoBehaviour
 
     private void OnEnter()
     {
-        // Taking that index pushes the target one place later, which puts it after the moved
-        // element.
-        rectTransformToPut.SetSiblingIndex(rectTransformToBePuttenInFrontOf.GetSiblingIndex());
+        // From before the target, its index is the place right after it (the target moves up one);
+        // from after it, the place right after it is one more.
+        int targetIndex = rectTransformToBePuttenInFrontOf.GetSiblingIndex();
+        rectTransformToPut.SetSiblingIndex(rectTransformToPut.GetSiblingIndex() < targetIndex ? targetIndex : targetIndex + 1);
     }
 }
