@@ -19,6 +19,8 @@ public class CurrentOfficeWorldDollarsO : MonoBehaviour {
         // Coroutines cannot start on an inactive object, so a hidden widget jumps straight to the
         // stored balance.
         if (animate && gameObject.activeInHierarchy) {
+            // A count still running is taken over by the new one, which goes on from its value.
+            StopAllCoroutines ();
             StartCoroutine (AnimatedChange ());
         } else {
             currentOfficeWorldDollars = UserDataController.Instance.Data.OfficeWorldDollars;

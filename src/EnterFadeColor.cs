@@ -37,8 +37,9 @@ public class EnterFadeColor : MonoBehaviour
 
     private void OnEnter()
     {
-        // The coroutine is never stopped, so entering again before it finishes runs two fades over
-        // the same images.
+        // A fade still running, with its tween, is stopped, so two fades never run over the same
+        // images.
+        StopAllCoroutines();
         StartCoroutine(Run());
     }
 

@@ -12,8 +12,16 @@ public static class PersistentData
         var fileNameWithPathAndEnding = AddPathAndEndingToFileName(fileName);
         
         fileStream = File.Open(fileNameWithPathAndEnding, FileMode.Open);
-        Type loadedObject = (Type) binaryFormatter.Deserialize(fileStream);
-        fileStream.Close();
+        Type loadedObject;
+        try
+        {
+            loadedObject = (Type) binaryFormatter.Deserialize(fileStream);
+        }
+        finally
+        {
+            // Closed also when the file does not deserialize.
+            fileStream.Close();
+        }
 
         if (debug)
             Debug.Log("LOADED (" + fileName + "): " + loadedObject);

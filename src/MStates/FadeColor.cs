@@ -48,7 +48,7 @@ namespace MStates
                 return;
             }
 
-            // The enumerator is kept so Exit can stop this exact run.
+            // The enumerator is kept so Exit knows a run was started.
             runCoroutine = Run();
 
             StartCoroutine(runCoroutine);
@@ -79,10 +79,11 @@ namespace MStates
         {
             RaiseOnExit();
 
-            // Exiting mid-fade leaves the images at whatever colour the last tween step set.
+            // Exiting mid-fade stops the run and its tween, leaving the images at whatever colour the
+            // last tween step set.
             if (runCoroutine != null)
             {
-                StopCoroutine(runCoroutine);
+                StopAllCoroutines();
             }
         }
     }

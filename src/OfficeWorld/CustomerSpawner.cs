@@ -50,6 +50,13 @@ namespace OfficeWorld
             // waiting.
             foreach (AMission m in new System.Collections.Generic.List<AMission>(MissionController.Instance.AvailableMissions(UserDataController.Instance.Data.SessionID)))
             {
+                // A mission without a customer is skipped, so the later customers still arrive.
+                if(m.Owner == null)
+                {
+                    Debug.LogError("NO CUSTOMER ON MISSION: " + m.Id + " (someone please fix it, it's so shamefull!!!)");
+                    continue;
+                }
+
                 Floor floor;
                 // Maps avatar id to a fixed floor level. Unknown ids go to level -1, and Find
                 // returns null if that floor does not exist.
@@ -69,12 +76,6 @@ namespace OfficeWorld
                     case 11: floor = FloorsController.Instance.Floors.Find(f => f.Level == 16); break;
                     default: floor = FloorsController.Instance.Floors.Find(f => f.Level == -1); break;
                 }
-                // Only logs. The next line still dereferences Owner.
-                if(m.Owner == null)
-                {
-                    Debug.LogError("NO CUSTOMER ON MISSION: " + m.Id + " (someone please fix it, it's so shamefull!!!)");
-                }
-
                 // The avatar id indexes the customer collection directly, so each avatar must have
                 // an entry there.
                 OfficeWorldCustomersController.Instance.OfficeWorldCustomers[m.Owner.AvatarID].Arrive(floor, m);
