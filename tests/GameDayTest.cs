@@ -208,6 +208,51 @@ public class GameDayTest : GamePlay
     }
 
     [Fact]
+    public void CustomerWhoLeavesWhileHisBubbleOpensTheMissionLeavesItHidden()
+    {
+        PlayToTheOpen();
+        const string smith = "Canvas/OfficeWorld/Building/Floor1/Customer1";
+        Run("click " + smith + "/Figure/SpeechBubble/Balloon/MissionOffer", "frames 1");
+        Find(smith).GetComponent<OfficeWorldCustomer>().Depart();
+        Run("wait 1");
+        Assert.DoesNotContain(EngineHost.Errors, e => e.Contains("NullReferenceException"));
+        Assert.DoesNotContain(smith, session.Run("screen"));
+    }
+
+    [Fact]
+    public void KnownCustomersGetGeneratedMissionsWithIdsOfTheirOwnUpToTheCap()
+    {
+        Start();
+        // Between two story missions, with three customers known.
+        Data.GenericMissionsSinceLastStoryMission = 0;
+        Data.CustomersIDs = new List<int> { 1, 2, 3 };
+        UserDataController.Instance.Save(true);
+        Start();
+        SceneTools.Set(MissionController.Instance, "maxAvailableMissions", 2);
+
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 20");
+        List<AMission> missions = MissionController.Instance.AvailableMissions(Data.SessionID);
+        Assert.Equal(2, missions.Count);
+        Assert.All(missions, m => Assert.Equal("Generic", m.Type));
+        Assert.NotEqual(missions[0].Id, missions[1].Id);
+    }
+
+    [Fact]
+    public void MissionsOfAnEndedDayAndTheirCustomersNoLongerFollowTheDatabase()
+    {
+        PlayToTheOpen();
+        List<AMission> firstDay = new List<AMission>(MissionController.Instance.AvailableMissions(Data.SessionID));
+        Assert.Contains(firstDay[0].Owner, DatabaseChangeListeners());
+        TradeUntilTheCustomersLeave();
+        Run("click UICanvas/GoToSleepButton");
+        PlayUntil(new DateTime(1920, 1, 2, 0, 5, 0));
+
+        Assert.NotSame(firstDay[0], MissionController.Instance.AvailableMissions(Data.SessionID)[0]);
+        object[] listeners = DatabaseChangeListeners();
+        Assert.DoesNotContain(listeners, l => firstDay.Exists(m => m == l || m.Owner == l));
+    }
+
+    [Fact]
     public void DayWithoutMissionsSaysSo()
     {
         Start();
