@@ -85,6 +85,27 @@ public class SQLiteTest : IDisposable
     }
 
     [Fact]
+    public void TableRecordsWriteBackWhatTheyReadAndTakeDefaultsForMissingOrUnknownCells()
+    {
+        IDBConnector db = DBFactory.GetConnector(false, false, DBType.SQLite, "First");
+        db.Execute("CREATE TABLE TechUnlock (ID INTEGER PRIMARY KEY, UnlockID INTEGER, TechUnlockName TEXT)");
+        TechUnlockTableData tech = TechUnlockTableData.StringDictionaryToTableData(new List<Dictionary<string, string>> { new Dictionary<string, string> { { "ID", "7" }, { "UnlockID", "3" }, { "TechUnlockName", "Paperboy" } } }, true)[0];
+        db.InsertRow("TechUnlock", tech.ToRowInfo());
+        TechUnlockTableData read = TechUnlockTableData.StringDictionaryToTableData(db.SendQuery("SELECT * FROM TechUnlock"), true)[0];
+        Assert.Equal(7, read.techUnlockID);
+        Assert.Equal(3, read.unlockID);
+
+        // A row without its lists prints them empty; an unknown type leaves the first one, as a missing type does.
+        List<UnlockTableData> unlocks = UnlockTableData.StringDictionaryToTableData(new List<Dictionary<string, string>> {
+            new Dictionary<string, string> { { "ID", "2" }, { "Type", "Spaceship" } },
+            new Dictionary<string, string> { { "ID", "3" }, { "PrevIDs", "2" }, { "Type", "floor" } } }, true);
+        Assert.Equal("2\t\t-1\t-1\tnone\t-1\tItem\tnone\t-1", unlocks[0].ToString());
+        Assert.Equal(UnlockType.Floor, unlocks[1].type);
+        CustomerTableData customer = CustomerTableData.StringDictionaryToTableData(new List<Dictionary<string, string>> { new Dictionary<string, string> { { "ID", "4" }, { "FullName", "Mr. Smith" } } }, true)[0];
+        Assert.Equal("4\tMr. Smith\tnone\t-1\t-1\t-1\t-1\t-1\t", customer.ToString());
+    }
+
+    [Fact]
     public void MissingDatabaseIsNotInitialised()
     {
         IDBConnector db = DBFactory.GetConnector(false, false, DBType.SQLite, "Missing");

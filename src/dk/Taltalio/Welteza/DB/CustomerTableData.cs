@@ -5,7 +5,7 @@ namespace dk.Taltalio.Welteza.DB
 {
 	/// <summary>
 	/// One record per customer row. Both lists start empty, so a parsed row without those fields
-	/// keeps empty lists unless requireAllFields sets them to null.
+	/// keeps empty lists unless requireAllFields sets the outcome messages to null.
 	/// </summary>
 	public class CustomerTableData
 	{
@@ -184,8 +184,8 @@ namespace dk.Taltalio.Welteza.DB
 				else if (requireAllFields)
 				{
 					Debug.LogWarning("Row information does not contain outcome messages, setting to default 'null'");
-					// Null rather than empty, so callers of OutcomeToString or StockIDsToString
-					// would throw on such a record.
+					// Null rather than empty, so callers of OutcomeToString would throw on such a
+					// record.
 					c.outcomeMsgs = null;
 				}
 						
@@ -198,8 +198,8 @@ namespace dk.Taltalio.Welteza.DB
 				}
 				else if (requireAllFields)
 				{
-					Debug.LogWarning("Row information does not contain stock ids, setting to default 'null'");
-					c.stockIDs = null;
+					Debug.LogWarning("Row information does not contain stock ids, setting to default empty list");
+					c.stockIDs = new List<string>();
 				}
 
 				ct.Add(c);

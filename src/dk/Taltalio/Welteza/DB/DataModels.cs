@@ -227,7 +227,7 @@ namespace dk.Taltalio.Welteza.DB
             Dictionary<string, RowInfo> rowInfo = new Dictionary<string, RowInfo>();
             rowInfo.Add( "UnlockID", new RowInfo( unlockID.GetType(), unlockID.ToString() ) );
             rowInfo.Add( "TechUnlockName", new RowInfo( name.GetType(), "(TEXT MISSING)" ) );
-            rowInfo.Add( "TechUnlockID", new RowInfo( techUnlockID.GetType(), techUnlockID.ToString() ) );
+            rowInfo.Add( "ID", new RowInfo( techUnlockID.GetType(), techUnlockID.ToString() ) );
             return rowInfo;
         }
     }

@@ -145,16 +145,22 @@ namespace dk.Taltalio.Welteza.DB
             string query = "INSERT OR REPLACE INTO " + tableName + " (";
 
             //Adding Columns
-            int longest = 0;
+            int longest = -1;
             foreach (string column in rows.Keys)
             {
                 query += column + ",";
-                // The longest == 0 check treats 0 as unset, so an empty column list does not pin
-                // the count at 0 if a later one is longer.
-                if (longest > rows[column].Count || longest == 0)
+                // The longest == -1 check treats -1 as unset, so an empty column list pins the
+                // count at 0 even if a later one is longer.
+                if (longest > rows[column].Count || longest == -1)
                 {
                     longest = rows[column].Count;
                 }
+            }
+
+            // An empty column list leaves no row to write.
+            if (longest == 0)
+            {
+                return;
             }
 
             query = query.Remove(query.LastIndexOf(",")) + ") VALUES";

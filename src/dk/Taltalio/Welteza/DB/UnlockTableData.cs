@@ -66,13 +66,12 @@ namespace dk.Taltalio.Welteza.DB
 				}
 				else
 				{
-					// With requireAllFields a missing PrevIDs leaves the list null, so
-					// PrevIDsToString and ToString would then throw. Without it the list stays
-					// empty.
+					// A missing PrevIDs leaves the list empty, so PrevIDsToString and ToString
+					// still work.
 					if (requireAllFields)
 					{
-						Debug.LogWarning("Row information does not contain ref string to unlocks, setting to default 'null'");
-						tableRow.prevIDs = null;
+						Debug.LogWarning("Row information does not contain ref string to unlocks, setting to default empty list");
+						tableRow.prevIDs = new List<int>();
 					}
 				}
 				if (row.ContainsKey("FloorIndex"))
@@ -135,12 +134,15 @@ namespace dk.Taltalio.Welteza.DB
 						tableRow.price = -1;
 					}
 				}
-				// Enum.Parse ignores case here but throws on an unknown name, so one bad Type cell
-				// aborts the whole conversion. Numeric strings are also accepted, even ones
-				// outside the defined values.
+				// The name is matched ignoring case; an unknown or empty name leaves the default
+				// type with a warning. Numeric strings are also accepted, even ones outside the
+				// defined values.
 				if (row.ContainsKey("Type"))
 				{
-					tableRow.type = (UnlockType)System.Enum.Parse(typeof(UnlockType), row["Type"], true);
+					if (!System.Enum.TryParse(row["Type"], true, out tableRow.type))
+					{
+						Debug.LogWarning("Row information does not contain a known unlock type, not setting it: " + row["Type"]);
+					}
 				}
 				else
 				{
