@@ -68,11 +68,11 @@ public class StockSimulation
       // On a re-init the slot index of the new oldest day is found from the old oldest time, so
       // the slots before it can be dropped.
       int id = GetIdInList(oldestPriceTime, simulationStart.AddDays(-SessionData.numberOfDaysInGraph), stockUpdateInterval);
-      if (id - 1 > 0 && id - 1 < currentStockPrices.Count)
+      if (id > 0 && id < currentStockPrices.Count)
       {
-        // Only id - 1 slots are removed, and only when id - 1 lies inside the list; otherwise the
-        // history is kept as it was and a warning is logged.
-        currentStockPrices.RemoveRange(0, id - 1);
+        // The id slots before the new oldest day are removed, and only when id lies inside the
+        // list; otherwise the history is kept as it was and a warning is logged.
+        currentStockPrices.RemoveRange(0, id);
         // This pads back to newpriceCount, so the list length stays the same across re-inits.
         currentStockPrices.AddRange(Enumerable.Repeat(new StockPrice(), newpriceCount - currentStockPrices.Count));
         // When slot 0 holds this date, the check below takes the branch that simulates only today.
@@ -80,7 +80,7 @@ public class StockSimulation
       }
       else
       {
-        Debug.LogWarning("Stock price at id does not exist " + (id - 1));
+        Debug.LogWarning("Stock price at id does not exist " + id);
       }
     }
 

@@ -21,9 +21,8 @@ public class StockSimulationContainer
   public StockSimulationContainer(string sessionID)
   {
     stockSimulations = new Dictionary<Stock, StockSimulation>();
-    // Only the Minutes part of the TimeSpan is used, so an interval of an hour or more reads as
-    // its leftover minutes.
-    stockUpdateIntervalM = TimeController.Instance.UpdateInterval.Minutes;
+    // The whole interval in minutes, so an interval of an hour or more keeps its hours.
+    stockUpdateIntervalM = (float)TimeController.Instance.UpdateInterval.TotalMinutes;
   }
 
   public void AddStock(StockTableData stockData)

@@ -47,7 +47,7 @@ public class StockSimulationController : MonoBehaviour
     }
 
 
-    float stockUpdateIntervalM = TimeController.Instance.UpdateInterval.Minutes;
+    float stockUpdateIntervalM = (float)TimeController.Instance.UpdateInterval.TotalMinutes;
     DateTime simulationStart = TimeController.Instance.CurrentGameWorldTimeForSession(sessionID);
 
     foreach (StockTableData stockData in stockDataList)
@@ -80,7 +80,7 @@ public class StockSimulationController : MonoBehaviour
     }
 
 
-    float stockUpdateIntervalM = TimeController.Instance.UpdateInterval.Minutes;
+    float stockUpdateIntervalM = (float)TimeController.Instance.UpdateInterval.TotalMinutes;
     DateTime simulationStart = TimeController.Instance.CurrentGameWorldTimeForSession(sessionID);
 
     foreach (StockTableData stockData in stockDataList)

@@ -11,9 +11,9 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Function {
             // midpoint at t = 5c and has almost reached endPrice by t = 10c.
             a = endPrice - startPrice;
             b = startPrice;
-            // c depends only on the size of the price change, not on the simulation length; equal
-            // start and end prices give c = 0 and divide by zero.
-            c = Mathf.Abs(endPrice - startPrice) / 10;
+            // c follows the simulation length, so the curve has almost reached endPrice when the
+            // simulation ends.
+            c = simulationLengthMin / 10;
         }
 
         public override float GetValueAt(float simulationTimeMin) {

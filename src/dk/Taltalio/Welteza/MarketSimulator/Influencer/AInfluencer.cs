@@ -176,8 +176,9 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
             if (dayPriceInfo.ContainsKey(stockID))
             {
                 var info = GetDayPriceInfo(stockID, from, to, openingPrice);
+                // Every formula overlapping the period, including one that lies wholly inside it.
                 formulas = 
-                info.priceFunctions.FindAll(l => (l.from <= from && l.to >= from) || (l.from <= to && l.to >= to));
+                info.priceFunctions.FindAll(l => l.from <= to && l.to >= from);
                 
             }
             else

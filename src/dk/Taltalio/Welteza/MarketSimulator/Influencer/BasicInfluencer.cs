@@ -158,7 +158,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
             // The price moves up when the random draw passes the probability, when the price is
             // below MinStockPrice, or when falling would take it under 0.1. A probability of 1
             // always passes, and 0 passes only through the price checks.
-            if (randomGenerator.Random() < Mathf.Clamp(positiveTredingProbability, 0f, 1f) || openingPrice < MarketValues.MinStockPrice || openingPrice * (100 + trend) / 100 < 0.1f)
+            if (randomGenerator.Random() < Mathf.Clamp(positiveTredingProbability, 0f, 1f) || openingPrice < MarketValues.MinStockPrice || openingPrice * (100 - trend) / 100 < 0.1f)
             {
                 // A stock at or above MaxStockPrice never moves up, even when one of those
                 // conditions holds.

@@ -131,9 +131,9 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                     price.parameterValues.Add(EPriceParameterType.closingPrice, 0f);
                     price = GetPrice(info, openingPrice, price, from.AddMinutes(i));
                     value = price.parameterValues[EPriceParameterType.openingPrice];
-                    // max starts at zero, so a window where every value is negative returns the
-                    // incoming currentMax.
-                    if (value > max)
+                    // The i == 0 test seeds max from the first sample, so negative-only windows
+                    // still get a result.
+                    if (value > max || i == 0)
                     {
                         max = value;
                         currentMax = from.AddMinutes(i);
@@ -232,9 +232,9 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
             // stocks swing more as a percentage.
             float aRangeMax = Mathf.Lerp((float)MarketValues.AMRandomValue, MarketValues.AMinValue, (openingPrice - MarketValues.MinStockPrice) / MarketValues.MaxStockPrice);
             float aRangeMin = Mathf.Lerp(MarketValues.AMinValue + aRangeMax / 100f / 2f, MarketValues.AMinValue, (openingPrice - MarketValues.MinStockPrice) / MarketValues.MaxStockPrice);
-            // The generator is reseeded from closing time for both the opening and the closing
-            // sample, so both draw the same a and b and differ only in the sampling time.
-            info.randomGenerator = new CustomRandomGenerator(Util.ToLongValue(sessionID, price.stockID, closingTime));
+            // The generator is reseeded from each sample's own time, so a step's opening sample
+            // draws the same a and b as the previous step's closing sample at that time.
+            info.randomGenerator = new CustomRandomGenerator(Util.ToLongValue(sessionID, price.stockID, price.from));
             info.priceFunctions[0].ToSinFunction().a = info.randomGenerator.Random(aRangeMin, aRangeMax);
             info.priceFunctions[0].ToSinFunction().b = MarketValues.BMinValue + info.randomGenerator.Random(MarketValues.BMRandomValue) / 100f;
             value = info.priceFunctions[0].ToSinFunction().GetValueAt(price.from);
