@@ -45,6 +45,8 @@ public class MarketController : MonoBehaviour
     public void OnDestroy()
     {
 		// The instance is cleared so later callers see null and not a destroyed object.
+		foreach (MarketDataContainer market in this.inGameMarkets.Values)
+			market.Release();
 		this.inGameMarkets.Clear();
         instance = null;
     }
@@ -69,6 +71,7 @@ public class MarketController : MonoBehaviour
     {
         if (this.inGameMarkets.ContainsKey(sessionID))
         {
+            this.inGameMarkets[sessionID].Release();
             this.inGameMarkets.Remove(sessionID);
             // The factory entry is removed only when a local entry existed.
             MarketFactory.RemoveMarket(sessionID);

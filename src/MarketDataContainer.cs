@@ -64,6 +64,19 @@ public class MarketDataContainer
     }
 
     /// <summary>
+    /// Does the finalizer's work when the container is dropped, since the static event would
+    /// otherwise keep it reachable and the finalizer would never run. The connection opens again
+    /// on its next use, and is left alone by the finalizer, which runs on another thread.
+    /// </summary>
+    public void Release()
+    {
+        if (dbConnector != null)
+            dbConnector.Disconnect();
+        dbConnector = null;
+        DBFactory.OnDatabaseChange -= OnDatabaseChange;
+    }
+
+    /// <summary>
     /// Clears the previous day first, because the per-source counts and the stock availability
     /// checks are taken over dayNews.
     /// </summary>
@@ -105,7 +118,12 @@ public class MarketDataContainer
             // RaiseAllNews.
             UpdateNewsDate(newNewsEvent, fromDate);
             dayNews.Add(newNewsEvent);
-            market.RaiseNewsEvent(newNewsEvent.Type, string.Empty, newNewsEvent.StockID, newNewsEvent.DurationH, newNewsEvent.Volume, newNewsEvent.InfluenceTime, fromDate);
+            // As in RaiseAllNews, an empty IndustryID marks single-stock news; otherwise the whole
+            // industry group is affected.
+            if (newNewsEvent.IndustryID == string.Empty)
+                market.RaiseNewsEvent(newNewsEvent.Type, string.Empty, newNewsEvent.StockID, newNewsEvent.DurationH, newNewsEvent.Volume, newNewsEvent.InfluenceTime, fromDate);
+            else
+                market.RaiseNewsEventForGroup(newNewsEvent.Type, string.Empty, newNewsEvent.IndustryID, newNewsEvent.DurationH, newNewsEvent.Volume, newNewsEvent.InfluenceTime, fromDate);
         }
     }
 
@@ -255,7 +273,7 @@ public class MarketDataContainer
         // Reorders the caller's list in place.
         availableStocks.Sort(delegate(StockTableData a, StockTableData b)
         {
-            return 1 - 2 * UnityEngine.Random.Range(0, 1);
+            return 1 - 2 * UnityEngine.Random.Range(0, 2);
         });
 
         foreach (StockTableData stock in availableStocks)

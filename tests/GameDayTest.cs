@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using dk.Taltalio.Welteza.DB;
+using dk.Taltalio.Welteza.MarketSimulator;
 using Host;
 using OfficeWorld;
 using UnityEngine;
@@ -141,6 +146,53 @@ public class GameDayTest : GamePlay
         Assert.NotEmpty(prices.Rows);
     }
 
+    private static float CloseOfAStep(IMarket market, string stockID, DateTime from, float stepLengthMin)
+    {
+        return market.GetStockPrice(stockID, from, stepLengthMin, null).parameterValues[EPriceParameterType.closingPrice];
+    }
+
+    [Fact]
+    public void PricesHoldTogetherOverThePastDaysTheFirstOpenReplaysAndOverTheDayBefore()
+    {
+        PlayToTheOpen();
+        string sessionID = Data.SessionID;
+        DateTime open = new DateTime(1920, 1, 1, 8, 0, 0);
+        IMarket market = MarketFactory.GetMarket(EMarketType.USA1920, sessionID, SessionData.marketDayLengthH);
+        // The first open closed the five days before at their own times: today's close is the same at the end of any step.
+        foreach (StockTableData stock in MarketController.Instance.ActiveMarketStocks(sessionID))
+        {
+            Assert.Equal(CloseOfAStep(market, stock.id, open.AddHours(8).AddMinutes(-5), 5), CloseOfAStep(market, stock.id, open.AddHours(8).AddMinutes(-1), 1));
+        }
+
+        TradeUntilTheCustomersLeave();
+        Run("click UICanvas/GoToSleepButton");
+        PlayUntil(open.AddDays(1));
+        Run("wait 1");
+        // At the next open the chart's yesterday is priced from yesterday's opening prices, as by a market opened afresh.
+        MarketFactory.RemoveMarket(sessionID);
+        IMarket fresh = MarketFactory.GetMarket(EMarketType.USA1920, sessionID, SessionData.marketDayLengthH);
+        fresh.OpenMarket(open.AddDays(1), 0.5f, null);
+        foreach (StockSimulation simulation in StockSimulationController.Instance.AllStockSimulations(sessionID).Values)
+        {
+            StockPrice noon = simulation.GetPrices(open.AddHours(4));
+            Assert.Equal(fresh.GetStockPrice(simulation.StockID, noon.DateTime, 5, null).parameterValues[EPriceParameterType.openingPrice], noon.OpeningPrice, 2);
+        }
+    }
+
+    [Fact]
+    public void MarketOfALeftSceneNoLongerListensForADatabaseChange()
+    {
+        PlayToTheOpen();
+        FieldInfo listeners = typeof(DBFactory).GetField("OnDatabaseChange", BindingFlags.Static | BindingFlags.NonPublic);
+        Func<int> markets = () => ((Delegate)listeners.GetValue(null)).GetInvocationList().Count(d => d.Target is MarketDataContainer);
+        Assert.Equal(1, markets());
+
+        Run("scene main", "wait 1.5");
+        Assert.Equal(0, markets());
+        Run("click TitleScreen/Wrapper/StartButton2", "wait 1");
+        Assert.Equal(1, markets());
+    }
+
     [Fact]
     public void DailyNewsIsWrittenFromTheSentencePartsAndRaisedAtTheOpen()
     {
@@ -158,6 +210,44 @@ public class GameDayTest : GamePlay
             // Neutral news moves no price and is not kept.
             Assert.Equal(item.Type != "Neutral", market.ExecuteQuery("SELECT * FROM RaisedNews WHERE SessionID = ? AND StockID = ? AND Type = ?", Data.SessionID, item.StockID, item.Type).Rows.Count > 0);
         }
+        market.Close();
+    }
+
+    [Fact]
+    public void DailyNewsTakesTheMissionsStocksInARandomOrder()
+    {
+        PlayToTheOpen();
+        HashSet<string> firstStocks = new HashSet<string>();
+        for (int seed = 1; seed <= 5; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            MarketController.Instance.GenerateDailyNews(Data.SessionID, MissionController.Instance, TimeController.Instance.CurrentGameWorldTime);
+            firstStocks.Add(MarketController.Instance.DayNews(Data.SessionID)[0].StockID);
+        }
+        Assert.True(firstStocks.Count > 1);
+    }
+
+    [Fact]
+    public void NewsRaisedOnADeviceWhoseDatesReadOtherwiseIsKeptAtItsTime()
+    {
+        PlayToTheOpen();
+        DateTime ten = new DateTime(1920, 1, 1, 10, 0, 0);
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        // Belgian French writes the year with two digits; the game sets only the decimal point.
+        CultureInfo belgian = (CultureInfo)new CultureInfo("fr-BE").Clone();
+        belgian.NumberFormat.NumberDecimalSeparator = ".";
+        Thread.CurrentThread.CurrentCulture = belgian;
+        try
+        {
+            MarketController.Instance.RaiseNewsEvent(Data.SessionID, "Positive", "bo", 1, 20, ten, TimeController.Instance.CurrentGameWorldTime);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+        // The market reloads a day's news by its time in the session's date format.
+        SqliteDatabase market = new SqliteDatabase("MarketState.db", false, false);
+        Assert.Equal(1, market.ExecuteQuery("SELECT * FROM RaisedNews WHERE SessionID = ? AND StockID = 'bo' AND InfluenceTime = ?", Data.SessionID, ten.ToString(SessionData.dateFormat)).Rows.Count);
         market.Close();
     }
 

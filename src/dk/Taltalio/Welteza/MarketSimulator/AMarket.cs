@@ -161,10 +161,11 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             DateTime start = DateTime.Now;
 
 
-            // The old openTime must move into previousOpenTime before it is replaced, so
-            // GetStockPrice can still price the prior day.
+            // The old openTime and its opening prices move into previousOpenTime and
+            // previousStockOpeningPrices before they are replaced, so GetStockPrice can still
+            // price the prior day.
             previousOpenTime = openTime;
-            openTime = dateToday;
+            previousStockOpeningPrices = new Dictionary<StockTableData, float>(allStockOpeningPrices);
 
             // Fills the persistNumberOfDays days before today, oldest first. With 3 days and today
             // the 10th, it fills the 7th, 8th and 9th. Each day can then start from what the one
@@ -174,6 +175,8 @@ namespace dk.Taltalio.Welteza.MarketSimulator
                 OpenMarketForPreviousDay(dateToday.AddDays(-1*i), positiveTredingProbability, stockAffectedByTrending);
             }
 
+            // Set after the loop, because each past day is opened and closed at its own time.
+            openTime = dateToday;
 
             // Runs after the loop on purpose: the loop leaves the last past day's prices in
             // allStockOpeningPrices, and this line replaces them with today's.
@@ -191,14 +194,15 @@ namespace dk.Taltalio.Welteza.MarketSimulator
         }
 
         /// <summary>
-        /// Marks the market open before anything else, because CloseMarket below refuses to run
-        /// while isOpen is false. Past days are replayed through the same open and close cycle as a
-        /// live day.
+        /// Marks the market open at the past day's time before anything else, because CloseMarket
+        /// below refuses to run while isOpen is false and closes the day at openTime. Past days are
+        /// replayed through the same open and close cycle as a live day.
         /// </summary>
         private void OpenMarketForPreviousDay(DateTime date, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending)
         {
             // tell the daystatus for the day and generate data for the rest of the day
             isOpen = true;
+            openTime = date;
             // Overwrites the shared allStockOpeningPrices, so CloseMarket reads this past day's
             // prices. OpenMarket replaces them with today's prices once the loop is done.
             allStockOpeningPrices = TrySetStockPricesForTheDay(date, positiveTredingProbability, stockAffectedByTrending, true);

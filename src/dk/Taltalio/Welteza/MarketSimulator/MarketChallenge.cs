@@ -42,7 +42,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             DateTime t2 = DateTime.Now;
 
             previousOpenTime = openTime;
-            openTime = dateToday;
+            previousStockOpeningPrices = new Dictionary<StockTableData, float>(allStockOpeningPrices);
 
             // The battle whose Seed matches this session fixes the start date. If none matches,
             // the next line throws on null.
@@ -57,6 +57,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             {
                 OpenMarketForPreviousDay(dateToday.AddDays(-i), positiveTredingProbability, stockAffectedByTrending);
             }
+            openTime = dateToday;
 
             // Passing false means a stored target price never causes today to be skipped.
             allStockOpeningPrices = TrySetStockPricesForTheDay(dateToday, positiveTredingProbability, stockAffectedByTrending, false);
@@ -73,9 +74,10 @@ namespace dk.Taltalio.Welteza.MarketSimulator
 
         private void OpenMarketForPreviousDay(DateTime date, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending)
         {
-            // The replayed day is flagged open before influencers run; CloseMarket is only reached
-            // when prices come back.
+            // The replayed day is flagged open at its own time before influencers run; CloseMarket
+            // is only reached when prices come back.
             isOpen = true;
+            openTime = date;
             allStockOpeningPrices = TrySetStockPricesForTheDay(date, positiveTredingProbability, stockAffectedByTrending, true);
             if (allStockOpeningPrices != null)
             {

@@ -287,8 +287,8 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                 tableRow.Add("StockID", new RowInfo(stockID.GetType(), stockID));
                 tableRow.Add("GroupID", new RowInfo(stockID.GetType(), string.Empty));
                 tableRow.Add("Volume", new RowInfo(volume.GetType(), volume.ToString()));
-                tableRow.Add("InfluenceTime", new RowInfo(timePoint.GetType(), timePoint.ToString()));
-                tableRow.Add("RaisedTime", new RowInfo(timePoint.GetType(), timePoint.ToString()));
+                tableRow.Add("InfluenceTime", new RowInfo(timePoint.GetType(), timePoint.ToString(SessionData.dateFormat)));
+                tableRow.Add("RaisedTime", new RowInfo(timePoint.GetType(), timePoint.ToString(SessionData.dateFormat)));
                 tableRow.Add("Type", new RowInfo(type.GetType(), type));
                 tableRow.Add("DurationH", new RowInfo(lengthH.GetType(), lengthH.ToString()));
                 tableRow.Add("SessionID", new RowInfo(sessionID.GetType(), sessionID));
