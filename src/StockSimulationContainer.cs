@@ -21,6 +21,7 @@ public class StockSimulationContainer
   public StockSimulationContainer(string sessionID)
   {
     stockSimulations = new Dictionary<Stock, StockSimulation>();
+    // The whole interval in minutes, so an interval of an hour or more keeps its hours.
     stockUpdateIntervalM = (float)TimeController.Instance.UpdateInterval.TotalMinutes;
   }
 
