@@ -36,6 +36,17 @@ public abstract class ANewsEvent
         DBFactory.OnDatabaseChange -= OnDatabaseChange;
     }
 
+    /// <summary>
+    /// Does the finalizer's work when the owner drops the news: until the handler is removed the
+    /// finalizer cannot run.
+    /// </summary>
+    public void Release()
+    {
+        dbConnector.Disconnect();
+        DBFactory.OnDatabaseChange -= OnDatabaseChange;
+        GC.SuppressFinalize(this);
+    }
+
     private void OnDatabaseChange()
     {
         string scenarioDatabaseName = SessionData.scenarioID + "_" + Language.English;

@@ -74,14 +74,16 @@ public class MarketDataContainer
             dbConnector.Disconnect();
         dbConnector = null;
         DBFactory.OnDatabaseChange -= OnDatabaseChange;
+        dayNews.ForEach(n => n.Release());
     }
 
     /// <summary>
-    /// Clears the previous day first, because the per-source counts and the stock availability
-    /// checks are taken over dayNews.
+    /// Clears (and releases) the previous day first, because the per-source counts and the stock
+    /// availability checks are taken over dayNews.
     /// </summary>
     public void GenerateDailyNews(MissionController missionController, DateTime currentTime)
     {
+        dayNews.ForEach(n => n.Release());
         dayNews.Clear();
         FillInDayNewsWIthGenericNews(missionController.AvailableMissions(sessionID), missionController.GetStocksFromAvailableMissions(sessionID), currentTime);
         // Generated news keeps only its time of day; this moves every event onto the current date.

@@ -183,8 +183,7 @@ public class GameDayTest : GamePlay
     public void MarketOfALeftSceneNoLongerListensForADatabaseChange()
     {
         PlayToTheOpen();
-        FieldInfo listeners = typeof(DBFactory).GetField("OnDatabaseChange", BindingFlags.Static | BindingFlags.NonPublic);
-        Func<int> markets = () => ((Delegate)listeners.GetValue(null)).GetInvocationList().Count(d => d.Target is MarketDataContainer);
+        Func<int> markets = () => DatabaseChangeListeners().Count(l => l is MarketDataContainer);
         Assert.Equal(1, markets());
 
         Run("scene main", "wait 1.5");
@@ -328,11 +327,13 @@ public class GameDayTest : GamePlay
     }
 
     [Fact]
-    public void MissionsOfAnEndedDayAndTheirCustomersNoLongerFollowTheDatabase()
+    public void MissionsNewsAndCustomersOfAnEndedDayNoLongerFollowTheDatabase()
     {
         PlayToTheOpen();
         List<AMission> firstDay = new List<AMission>(MissionController.Instance.AvailableMissions(Data.SessionID));
+        List<ANewsEvent> firstDayNews = new List<ANewsEvent>(MarketController.Instance.DayNews(Data.SessionID));
         Assert.Contains(firstDay[0].Owner, DatabaseChangeListeners());
+        Assert.Contains(firstDayNews[0], DatabaseChangeListeners());
         TradeUntilTheCustomersLeave();
         Run("click UICanvas/GoToSleepButton");
         PlayUntil(new DateTime(1920, 1, 2, 0, 5, 0));
@@ -340,6 +341,7 @@ public class GameDayTest : GamePlay
         Assert.NotSame(firstDay[0], MissionController.Instance.AvailableMissions(Data.SessionID)[0]);
         object[] listeners = DatabaseChangeListeners();
         Assert.DoesNotContain(listeners, l => firstDay.Exists(m => m == l || m.Owner == l));
+        Assert.DoesNotContain(listeners, l => firstDayNews.Contains(l));
     }
 
     [Fact]
