@@ -112,7 +112,7 @@ public class MarketDataContainer
 
         // Only stocks with zero net news influence today are candidates; if none is left, nothing
         // is raised.
-        StockTableData availableStock = GetAvailableStock(MissionController.Instance.GetStocksFromAvailableMissions(sessionID));
+        StockTableData availableStock = GetAvailableStock(MissionController.Instance.GetStocksFromAvailableMissions(sessionID), rendomGenerator);
         if (availableStock != null)
         {
             ANewsEvent newNewsEvent = proceduralNewsGenerator.GenerateNewsEvent(newsSourceInfo.newsSourceType, newsSourceInfo.relevantNewsSelectionProbability, availableStock, AreThereNewsInIndustry(availableStock.industryID)==false, fromDate, sessionID, rendomGenerator);
@@ -215,7 +215,7 @@ public class MarketDataContainer
                     return;
                 }
 
-                StockTableData availableStock = GetAvailableStock(availableStocks);
+                StockTableData availableStock = GetAvailableStock(availableStocks, rendomGenerator);
 
                 if (availableStock != null)
                 {
@@ -270,12 +270,13 @@ public class MarketDataContainer
     /// Gets the available stock that has not been given news of impact today. Stocks are checked in a random order.
     /// </summary>
     /// <returns>The available stock.</returns>
-    private StockTableData GetAvailableStock(List<StockTableData> availableStocks)
+    private StockTableData GetAvailableStock(List<StockTableData> availableStocks, CustomRandomGenerator rendomGenerator)
     {
-        // Reorders the caller's list in place.
+        // Reorders the caller's list in place, with the news' own generator (seeded from the
+        // session and the time), so a session's news repeats; Random(2) gives 1 or 2.
         availableStocks.Sort(delegate(StockTableData a, StockTableData b)
         {
-            return 1 - 2 * UnityEngine.Random.Range(0, 2);
+            return 1 - 2 * (rendomGenerator.Random(2) - 1);
         });
 
         foreach (StockTableData stock in availableStocks)

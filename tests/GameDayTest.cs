@@ -216,14 +216,21 @@ public class GameDayTest : GamePlay
     public void DailyNewsTakesTheMissionsStocksInARandomOrder()
     {
         PlayToTheOpen();
-        HashSet<string> firstStocks = new HashSet<string>();
-        for (int seed = 1; seed <= 5; seed++)
+        Func<int, string> stocks = day =>
         {
-            UnityEngine.Random.InitState(seed);
-            MarketController.Instance.GenerateDailyNews(Data.SessionID, MissionController.Instance, TimeController.Instance.CurrentGameWorldTime);
-            firstStocks.Add(MarketController.Instance.DayNews(Data.SessionID)[0].StockID);
+            MarketController.Instance.GenerateDailyNews(Data.SessionID, MissionController.Instance, TimeController.Instance.CurrentGameWorldTime.AddDays(day));
+            return string.Join(",", MarketController.Instance.DayNews(Data.SessionID).Select(n => n.StockID));
+        };
+        HashSet<string> firstStocks = new HashSet<string>();
+        for (int day = 0; day < 5; day++)
+        {
+            firstStocks.Add(stocks(day).Split(',')[0]);
         }
         Assert.True(firstStocks.Count > 1);
+        // The order is the session's and the day's own, so both players of a battle get the same news.
+        string first = stocks(0);
+        UnityEngine.Random.InitState(7);
+        Assert.Equal(first, stocks(0));
     }
 
     [Fact]

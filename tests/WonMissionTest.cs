@@ -37,7 +37,8 @@ public class WonMissionTest : GamePlay
         Run("click TitleScreen/Wrapper/StartButton2", "wait 20", "click " + Jones + "MissionOffer", "wait 1", "click " + Jones + "Mission/Accept", "click UICanvas/TradeButton", "wait 1");
         AMission mission = ActiveMissionsController.Instance.CurrentlyActiveMissions()[0];
         Run(Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy, Buy);
-        Run("wait 340", "click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongSellAll", "wait 70", "click TradingCanvas/GotoOfficeWorld", "wait 3");
+        // Sold at her balance's high, which is above the bonus whatever news the day draws.
+        Run("wait 180", "click TradingCanvas/Sessions/TradingSessionUI(Clone)/TransactButtons/LongSellAll", "wait 230", "click TradingCanvas/GotoOfficeWorld", "wait 3");
         Run("click " + Jones + "MiniHappy", "wait 1", "click " + Jones + "EvaluationWinBonus/Ok", "wait 4");
 
         Assert.Equal(60, Data.OfficeWorldDollars);
