@@ -64,17 +64,17 @@ public class MarketDataContainer
     }
 
     /// <summary>
-    /// Does the finalizer's work when the container is dropped, since the static event would
-    /// otherwise keep it reachable and the finalizer would never run. The connection opens again
-    /// on its next use, and is left alone by the finalizer, which runs on another thread.
+    /// Does the finalizer's work, and its news', when the container is dropped, since the static
+    /// event would otherwise keep it reachable and the finalizer would never run. The connection
+    /// opens again on its next use.
     /// </summary>
     public void Release()
     {
         if (dbConnector != null)
             dbConnector.Disconnect();
-        dbConnector = null;
         DBFactory.OnDatabaseChange -= OnDatabaseChange;
         dayNews.ForEach(n => n.Release());
+        GC.SuppressFinalize(this);
     }
 
     /// <summary>
