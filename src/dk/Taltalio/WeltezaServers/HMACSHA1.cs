@@ -18,11 +18,11 @@ namespace dk.Taltalio.WeltezaServers
             // The message and the key are both taken as UTF-8 bytes; the signature is the Base64
             // text of the 20-byte HMAC.
             UTF8Encoding encoding = new UTF8Encoding();
-            byte[] keys = encoding.GetBytes(str);
+            byte[] message = encoding.GetBytes(str);
             System.Security.Cryptography.HMACSHA1 hmac = new System.Security.Cryptography.HMACSHA1(encoding.GetBytes(key));
             // Output is Base64, so it can hold '+', '/' and '=' and needs URL escaping before
             // going into a query string.
-            return Convert.ToBase64String(hmac.ComputeHash(keys));
+            return Convert.ToBase64String(hmac.ComputeHash(message));
         }
         /// <summary>
         /// Encrypt a byte array
