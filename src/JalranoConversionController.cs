@@ -47,9 +47,9 @@ public class JalranoConversionController : MonoBehaviour {
         }
     }
     
-    public void CaptchaCompleted(string captchaReponse) {
+    public void CaptchaCompleted(string captchaResponse) {
         // Called when the captcha has been completed
-        Debug.Log("Captcha response: " + captchaReponse);
+        Debug.Log("Captcha response: " + captchaResponse);
         
         // An email still at the placeholder "notentered" forces the registration path, whatever
         // the flag held before.
@@ -57,7 +57,7 @@ public class JalranoConversionController : MonoBehaviour {
         {
             UserDataController.Instance.Data.TryRegisterNextTime = true;
         }
-        _captcha = captchaReponse;
+        _captcha = captchaResponse;
         Debug.Log("Result captcha" + _captcha);
         Debug.Log("data.IsRegistered: " + UserDataController.Instance.Data.IsRegistered);
         
