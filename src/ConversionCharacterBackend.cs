@@ -34,7 +34,7 @@ public class ConversionCharacterBackend : MonoBehaviour
     /// before sending a score. It is cleared once a reward response arrives, which lets the score
     /// call run.
     /// </summary>
-    private bool shouldMakeRwardAPICall;
+    private bool shouldMakeRewardAPICall;
     
     private static ConversionCharacterBackend instance;
     public static ConversionCharacterBackend Instance 
@@ -72,7 +72,7 @@ public class ConversionCharacterBackend : MonoBehaviour
     {
         // Reset on each opening so a captcha from an earlier session is never reused and rewards
         // are checked again.
-        shouldMakeRwardAPICall = true;
+        shouldMakeRewardAPICall = true;
         captcha = string.Empty;
 
         // Progression is fetched lazily and kept, so later openings reuse the same object.
@@ -211,7 +211,7 @@ public class ConversionCharacterBackend : MonoBehaviour
             }
             
         }
-        else if(shouldMakeRwardAPICall) 
+        else if(shouldMakeRewardAPICall) 
         {
             // Sends the ids of every locally recorded mission so the server can report which of
             // them earned rewards.
@@ -394,7 +394,7 @@ public class ConversionCharacterBackend : MonoBehaviour
             {
                 // Cleared before the branch so the following Continue sends the score instead of
                 // looping on rewards.
-                shouldMakeRwardAPICall = false;
+                shouldMakeRewardAPICall = false;
 
                 if(((RewardResponse)response).Rewards != null && 
                     ((RewardResponse)response).Rewards.Count > 0)
@@ -416,7 +416,7 @@ public class ConversionCharacterBackend : MonoBehaviour
             case ERequestDataType.start:
             {
                 // A new mission may already carry rewards, so the reward check is turned back on.
-                shouldMakeRwardAPICall = true;
+                shouldMakeRewardAPICall = true;
                 Continue();
             }
             break;

@@ -43,7 +43,7 @@ public class ConversionController : MonoBehaviour {
     private IDBConnector dbConnectorMarket;
     //Captcha response
     private string captcha;
-    private bool shouldMakeRwardAPICall;
+    private bool shouldMakeRewardAPICall;
     #endregion
 
     #region Unity methods
@@ -76,7 +76,7 @@ public class ConversionController : MonoBehaviour {
     public void OnStart()
     {
         // ON A LIVE App: if it is challenge complete screen -> we should not call score API
-        shouldMakeRwardAPICall = true;
+        shouldMakeRewardAPICall = true;
 
         if(data == null)
         {
@@ -187,7 +187,7 @@ public class ConversionController : MonoBehaviour {
                 conn.WeltezaServersRequest(request, ERequestDataType.auth, ERequestType.POST, OnResponseReceived, OnResponseFail);
             }
         }
-        else if (shouldMakeRwardAPICall)
+        else if (shouldMakeRewardAPICall)
         {
             ARequest request = new RewardRequest(data.DeviceHash, DoneMissions(), data.SecretKey);
             conn.WeltezaServersRequest(request, ERequestDataType.reward, ERequestType.GET, OnResponseReceived, OnResponseFail);
@@ -311,7 +311,7 @@ public class ConversionController : MonoBehaviour {
                 break;
             case ERequestDataType.reward:
 
-                shouldMakeRwardAPICall = false;
+                shouldMakeRewardAPICall = false;
                 //If the missions were received change state and handle rewards
                 if (((RewardResponse)response).Rewards != null
                     && ((RewardResponse)response).Rewards.Count > 0)
@@ -329,7 +329,7 @@ public class ConversionController : MonoBehaviour {
             case ERequestDataType.start:
 
                 //Starting and completing a mission should call reward API
-                shouldMakeRwardAPICall = true;
+                shouldMakeRewardAPICall = true;
                 Continue();
 
                 break;
