@@ -492,21 +492,21 @@ public class ConversionCharacterBackend : MonoBehaviour
         if(rewardInfo != null && rewardInfo.Count > 0)
         {
             string query = "SELECT * FROM WeltezaReward";
-            string temp = " WHERE ";
+            string whereCondition = " WHERE ";
             
             foreach(RewardContainer reward in rewardInfo)
             {
                 // Builds an OR chain, for example "MissionID == 'a' OR MissionID == 'b'". The
                 // Substring below removes the trailing " OR ".
-                temp += "MissionID == '" + EscapeSqlValue(reward.missionID) + "'" + " OR ";
+                whereCondition += "MissionID == '" + EscapeSqlValue(reward.missionID) + "'" + " OR ";
             }
 
             // This is always true here because the list is non-empty. Null is returned only for a
             // null or empty list.
-            if(temp != " WHERE ")
+            if(whereCondition != " WHERE ")
             {
-                temp = temp.Substring(0, temp.Length - 4);
-                query += temp;
+                whereCondition = whereCondition.Substring(0, whereCondition.Length - 4);
+                query += whereCondition;
 
                 List<WeltezaRewardTableData> rewards = WeltezaRewardTableData.StringDictionaryToTableData(dbConnectorMarket.SendQuery(query), true);
                 return rewards;
