@@ -508,8 +508,7 @@ public class ConversionCharacterBackend : MonoBehaviour
                 whereCondition = whereCondition.Substring(0, whereCondition.Length - 4);
                 query += whereCondition;
 
-                List<WeltezaRewardTableData> rewards = WeltezaRewardTableData.StringDictionaryToTableData(dbConnectorMarket.SendQuery(query), true);
-                return rewards;
+                return WeltezaRewardTableData.StringDictionaryToTableData(dbConnectorMarket.SendQuery(query), true);
             }
         }
 

@@ -416,9 +416,7 @@ public class ConversionController : MonoBehaviour {
 
             query += whereCondition;
 
-            List<WeltezaRewardTableData> result = WeltezaRewardTableData.StringDictionaryToTableData(dbConnectorMarket.SendQuery(query), true);
-
-            return result;
+            return WeltezaRewardTableData.StringDictionaryToTableData(dbConnectorMarket.SendQuery(query), true);
         }
 
         return null;
