@@ -200,8 +200,8 @@ public class JalranoConversionController : MonoBehaviour {
         string doneMissions = string.Empty;
 
         List<WeltezaMissionTableData> weltezaMissions = ParseWeltezaMissionsFromDB();
-        foreach(WeltezaMissionTableData missionContainer in weltezaMissions) {
-            doneMissions += missionContainer.id + ",";
+        foreach(WeltezaMissionTableData weltezaMission in weltezaMissions) {
+            doneMissions += weltezaMission.id + ",";
         }
 
         return doneMissions;
