@@ -7,7 +7,7 @@ public class ReCaptchaWebView : MonoBehaviour {
     private bool _captchaComplete = false;
     private string _captchaResponse;
     /// <summary>
-    /// Nothing in the shown code sets this to false, so the captcha page always loads.
+    /// Nothing sets this to false, so the captcha page always loads.
     /// </summary>
     private bool _captchaEnabled = true;
     public string _siteKey = "RECAPTCHA_SITE_KEY";
