@@ -327,8 +327,8 @@ public class BackEndMarketDataSaver : MonoBehaviour
     /// </summary>
     private DateTime GetEarliestPriceTimeInDB()
     {
-        DateTime earliesTime = UserDataController.Instance.Data.DateTime.AddDays(-SessionData.persistNumberOfDays);
-        earliesTime = new DateTime(earliesTime.Year, earliesTime.Month, earliesTime.Day, 8, 0, 0, 0);
+        DateTime earliestTime = UserDataController.Instance.Data.DateTime.AddDays(-SessionData.persistNumberOfDays);
+        earliestTime = new DateTime(earliestTime.Year, earliestTime.Month, earliestTime.Day, 8, 0, 0, 0);
 
         List<PriceTableData> result = PriceTableData.StringDictionaryToTableData(dbConnectorMarket.SendQuery("SELECT DISTINCT Time FROM Price WHERE SessionID == '" + EscapeSqlValue(UserDataController.Instance.Data.SessionID) + "' ORDER BY Time DESC "), false);
         if (result != null && result.Count > 0)
@@ -337,16 +337,16 @@ public class BackEndMarketDataSaver : MonoBehaviour
             {
                 // The match compares the full DateTime, so only prices stored at exactly 08:00
                 // count.
-                if (result.Exists(x => x.time == earliesTime))
+                if (result.Exists(x => x.time == earliestTime))
                 {
-                    return earliesTime;
+                    return earliestTime;
                 }
-                earliesTime = earliesTime.AddDays(1);
+                earliestTime = earliestTime.AddDays(1);
             }
         }
         // If nothing matches, or the table is empty, the last date tried is returned, which is one
         // day past the final check.
-        return earliesTime;
+        return earliestTime;
     }
 
     private static string EscapeSqlValue(string value)

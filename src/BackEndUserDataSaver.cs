@@ -7,7 +7,7 @@ using dk.Taltalio.WeltezaServers;
 public class BackEndUserDataSaver : MonoBehaviour
 {
     private bool isSaving;
-    private bool shouldSaveAgianAfterThisSave;
+    private bool shouldSaveAgainAfterThisSave;
     [SerializeField] private bool debug;
 
     /// <summary>
@@ -41,7 +41,7 @@ public class BackEndUserDataSaver : MonoBehaviour
    {
       if (isSaving)
       {
-        shouldSaveAgianAfterThisSave = true;
+        shouldSaveAgainAfterThisSave = true;
         return;
       }
 
@@ -59,9 +59,9 @@ public class BackEndUserDataSaver : MonoBehaviour
             {
                Debug.Log("Data saved successfully to backend!");
                
-               if (shouldSaveAgianAfterThisSave)
+               if (shouldSaveAgainAfterThisSave)
                {
-                  shouldSaveAgianAfterThisSave = false;
+                  shouldSaveAgainAfterThisSave = false;
                   DoSave();
                }
                else
