@@ -21,7 +21,7 @@ public class CMMainScreen : CMScreen
     {
         // The subscription is never removed, so this handler stays registered for the lifetime of
         // the notification pool.
-        GameSparkNotificationPool.Instance.OnReivedMessagesUpdate += (List<GameSparkNotification> receivedMessages) =>
+        GameSparkNotificationPool.Instance.OnReceivedMessagesUpdate += (List<GameSparkNotification> receivedMessages) =>
         {
             RefreshIfShown();
         };

@@ -5,9 +5,9 @@ using UnityEngine;
 public class GameSparkNotificationPool : MonoBehaviour
 {
 
-    public delegate void OnReivedMessagesUpdateDelegate(List<GameSparkNotification> receivedMessages);
+    public delegate void OnReceivedMessagesUpdateDelegate(List<GameSparkNotification> receivedMessages);
 
-    public event OnReivedMessagesUpdateDelegate OnReivedMessagesUpdate;
+    public event OnReceivedMessagesUpdateDelegate OnReceivedMessagesUpdate;
 
     private static GameSparkNotificationPool instance;
     private List<GameSparkNotification> receivedMessages = new List<GameSparkNotification>();
@@ -39,9 +39,9 @@ public class GameSparkNotificationPool : MonoBehaviour
         }
         UnityEngine.iOS.NotificationServices.ClearRemoteNotifications();
         receivedMessages.AddRange(newMessages);
-        if (OnReivedMessagesUpdate != null)
+        if (OnReceivedMessagesUpdate != null)
         {
-            OnReivedMessagesUpdate(newMessages);
+            OnReceivedMessagesUpdate(newMessages);
         }
     }
 

@@ -32,10 +32,10 @@ public class IngameNotificationsController : MonoBehaviour, IPointerDownHandler 
     private List<string> notificationTexts = new List<string>();
 
     void Start() {
-        GameSparkNotificationPool.Instance.OnReivedMessagesUpdate += OnReivedMessagesUpdate;
+        GameSparkNotificationPool.Instance.OnReceivedMessagesUpdate += OnReceivedMessagesUpdate;
     }
 
-    void OnReivedMessagesUpdate(List<GameSparkNotification> receivedMessages) {
+    void OnReceivedMessagesUpdate(List<GameSparkNotification> receivedMessages) {
         // Notices with an empty body are dropped before they are queued.
         foreach (GameSparkNotification gameSparkNotification in receivedMessages)
             if(!String.IsNullOrEmpty(gameSparkNotification.body))
