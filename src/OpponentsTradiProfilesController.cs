@@ -66,10 +66,10 @@ public class OpponentsTradiProfilesController : MonoBehaviour {
     }
 
     public void Get(string gameSparksID = "", string userName = "", string email = "", int timeOut = 10) {
-        Get(SuccussfulResponse, ErrorResponse, gameSparksID, userName, email, timeOut);
+        Get(SuccessfulResponse, ErrorResponse, gameSparksID, userName, email, timeOut);
     }
 
-    private void SuccussfulResponse(ShortProfileData shortProfileData)
+    private void SuccessfulResponse(ShortProfileData shortProfileData)
     {
         Debug.Log("Got: " + shortProfileData.GameSparksUserName);
     }
@@ -145,11 +145,11 @@ public class OpponentsTradiProfilesController : MonoBehaviour {
             });
     }
 
-    public void AddOrUpdate(ShortProfileData shortProfileDatas) {
-        if (opponentsProfiles.ContainsKey(shortProfileDatas.GameSparksID)) {
-            opponentsProfiles[shortProfileDatas.GameSparksID] = shortProfileDatas;
+    public void AddOrUpdate(ShortProfileData shortProfileData) {
+        if (opponentsProfiles.ContainsKey(shortProfileData.GameSparksID)) {
+            opponentsProfiles[shortProfileData.GameSparksID] = shortProfileData;
         } else {
-            opponentsProfiles.Add(shortProfileDatas.GameSparksID, shortProfileDatas);
+            opponentsProfiles.Add(shortProfileData.GameSparksID, shortProfileData);
         }
     }
 
