@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class CMMSWFindPlayerUsernameOrEmailInvitedResponse : MonoBehaviour {
-	private string emailAdress;
+	private string emailAddress;
 	[SerializeField] private Text text = null;
 	[SerializeField] private UITextElement uiTextElement = null;
 
@@ -13,14 +13,14 @@ public class CMMSWFindPlayerUsernameOrEmailInvitedResponse : MonoBehaviour {
 
 	private void FillIn() {
 		// Nothing is replaced until an email has been set.
-		if ((text.text.Contains("[*[emailaddress]*]")) && (!string.IsNullOrEmpty(emailAdress))) {
-			text.text = text.text.Replace("[*[emailaddress]*]", emailAdress);
+		if ((text.text.Contains("[*[emailaddress]*]")) && (!string.IsNullOrEmpty(emailAddress))) {
+			text.text = text.text.Replace("[*[emailaddress]*]", emailAddress);
 		}
 	}
 
 	public void Show(string email) {
 		gameObject.SetActive(true);
-		emailAdress = email;
+		emailAddress = email;
 		FillIn();
 	}
 
