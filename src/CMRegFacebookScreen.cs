@@ -305,7 +305,7 @@ public class CMRegFacebookScreen : CMScreen
 	/// <summary>
 	/// Reads the social login data again after a short wait, for when it was not ready on enable.
 	/// </summary>
-	IEnumerator CheakUpdateData()
+	IEnumerator CheckUpdateData()
 	{
 		yield return new WaitForSeconds(0.1f);
 		
@@ -331,7 +331,7 @@ public class CMRegFacebookScreen : CMScreen
 		}
 		else
 		{
-			StartCoroutine(CheakUpdateData());
+			StartCoroutine(CheckUpdateData());
 			
 		}
 
