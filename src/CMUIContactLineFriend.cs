@@ -83,9 +83,9 @@ public class CMUIContactLineFriend : MonoBehaviour
 
         // The list is written back through the setter so the change is stored, not just made in
         // place.
-        List<string> gameSparksID = UserDataController.Instance.Data.GameSparksIDsOnRegistredUsersFromContactList;
-        gameSparksID.Remove(shortProfileData.GameSparksID);
-        UserDataController.Instance.Data.GameSparksIDsOnRegistredUsersFromContactList = gameSparksID;
+        List<string> gameSparksIDs = UserDataController.Instance.Data.GameSparksIDsOnRegistredUsersFromContactList;
+        gameSparksIDs.Remove(shortProfileData.GameSparksID);
+        UserDataController.Instance.Data.GameSparksIDsOnRegistredUsersFromContactList = gameSparksIDs;
     }
 
     IEnumerator Hide()
