@@ -63,8 +63,7 @@ public class ActiveChallengeController
         FileInfo[] fileInfo = info.GetFiles("*" + aPattern + "*.dat");
         foreach (var item in fileInfo)
         {
-            string temp = item.FullName;
-            System.Console.WriteLine(temp);
+            System.Console.WriteLine(item.FullName);
             fileStream = item.Open(FileMode.Open);
             activeChallengeData.Add(item.FullName, (ActiveChallengeData)binaryFormatter.Deserialize(fileStream));
             fileStream.Close();
