@@ -20,8 +20,6 @@ public class TurnResultData
     
     public override string ToString()
     {
-        string information = Utilities.Stringify("result", result);
-
-        return information;
+        return Utilities.Stringify("result", result);
     }
 }
