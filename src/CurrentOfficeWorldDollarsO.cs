@@ -9,8 +9,8 @@ public class CurrentOfficeWorldDollarsO : MonoBehaviour {
     [SerializeField] Transform particlesPivot;
     [SerializeField] ImageParticleSystem imageParticleSystem;
     [SerializeField] Sound sound;
-    float animtionStepDurationUp = 0.1f;
-    float animtionStepDurationDown = 0.05f;
+    float animationStepDurationUp = 0.1f;
+    float animationStepDurationDown = 0.05f;
     void Awake () {
         text = GetComponent<Text>();
         
@@ -41,11 +41,11 @@ public class CurrentOfficeWorldDollarsO : MonoBehaviour {
                 SFXController.Instance.Play (sound);
                 currentOfficeWorldDollars += 1;
                 text.text = currentOfficeWorldDollars.ToString();
-                yield return new WaitForSeconds(animtionStepDurationUp);
+                yield return new WaitForSeconds(animationStepDurationUp);
             } else {
                 currentOfficeWorldDollars -= 1;
                 text.text = currentOfficeWorldDollars.ToString();
-                yield return new WaitForSeconds(animtionStepDurationDown);
+                yield return new WaitForSeconds(animationStepDurationDown);
             }
         }
         imageParticleSystem.Stop ();

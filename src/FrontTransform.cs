@@ -19,7 +19,7 @@ public class FrontTransform : MonoBehaviour
     [SerializeField] private Canvas uiCanvas;
 
     private Transform currentTransformInFront;
-    private Transform currentTransformInFrontParant;
+    private Transform currentTransformInFrontParent;
 
     private void Awake()
     {
@@ -34,7 +34,7 @@ public class FrontTransform : MonoBehaviour
         PutBack();
 
         currentTransformInFront = target;
-        currentTransformInFrontParant = parent;
+        currentTransformInFrontParent = parent;
 
         // World position is kept so the target does not jump when it moves under this object.
         target.SetParent(transform, true);
@@ -54,7 +54,7 @@ public class FrontTransform : MonoBehaviour
         {
             // The stored target is not cleared, so later calls reparent it again to the same
             // parent.
-            currentTransformInFront.SetParent(currentTransformInFrontParant, true);
+            currentTransformInFront.SetParent(currentTransformInFrontParent, true);
 
             uiCanvas.enabled = true;
         }

@@ -11,7 +11,7 @@ public class MissionCustomer : AMissionOwner
     private string profileMsg;
     private List<string> outcomeMsgs = new List<string>();
     private IDBConnector dbConnector;
-    private string debugMessege;
+    private string debugMessage;
 
     public MissionCustomer(int avatarID) : base(avatarID)
     {
@@ -81,7 +81,7 @@ public class MissionCustomer : AMissionOwner
         }
         // This records the name that was last attempted, which may differ from the database
         // actually connected.
-        debugMessege = scenarioDatabaseName;
+        debugMessage = scenarioDatabaseName;
     }
 
     private void SetUpCustomer(int customerID)
