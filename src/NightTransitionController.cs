@@ -91,7 +91,7 @@ public class NightTransitionController : MonoBehaviour
 
         TimeController.Instance.SetRealTimeUpdateDuration(RealTimeUpdateDuration.Night);
     }
-    public void UpdateGameTimeNightTrasition()
+    public void UpdateGameTimeNightTransition()
     {
         if (!isRunning)
         {

@@ -25,7 +25,7 @@ public class OfficeWorldUIController : MonoBehaviour
     public void StartGame()
     {
         NightTransitionController.Instance.StartTransition(true);
-        TimeUpdater.Instance.OnTimeUpdate += dateTime => NightTransitionController.Instance.UpdateGameTimeNightTrasition();
+        TimeUpdater.Instance.OnTimeUpdate += dateTime => NightTransitionController.Instance.UpdateGameTimeNightTransition();
 
         foreach (UIButton uiButton in uiButtons)
         {
