@@ -289,7 +289,7 @@ public class LittleTradersGame : MonoBehaviour
 	public void DayEnd()
 	{
 		// Ending the day only removes customers; the date moved forward in CloseMarket.
-		OfficeWorldCustomersController.Instance.StopAndDeactiveAllCustemers();
+		OfficeWorldCustomersController.Instance.StopAndDeactivateAllCustomers();
 	}
 	#endregion
 }

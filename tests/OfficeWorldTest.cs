@@ -138,7 +138,7 @@ public class OfficeWorldTest : GamePlay
 
         smith.AcceptMission();
         Assert.Equal("MissionSpectating", states.CurrentlyActiveState.name);
-        OfficeWorldCustomersController.Instance.StopAndDeactiveAllCustemers();
+        OfficeWorldCustomersController.Instance.StopAndDeactivateAllCustomers();
         Assert.Equal("StopAndTurnOff", states.CurrentlyActiveState.name);
         Assert.False(Find("Canvas/OfficeWorld/Building/Floor1/Customer1/Figure").activeSelf);
     }

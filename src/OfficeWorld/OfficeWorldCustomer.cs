@@ -164,7 +164,7 @@ namespace OfficeWorld
 			stateSwitcher.SetState(departing);
 		}
 
-		public void StopAndDeactive()
+		public void StopAndDeactivate()
 		{
 			stateSwitcher.SetState(stopAndTurnOff);
 		}

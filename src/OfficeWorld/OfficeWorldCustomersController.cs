@@ -31,11 +31,11 @@ namespace OfficeWorld
         /// <summary>
         /// Day end: every customer stops and turns off, wherever it is.
         /// </summary>
-        public void StopAndDeactiveAllCustemers()
+        public void StopAndDeactivateAllCustomers()
         {
             foreach (OfficeWorldCustomer customer in officeWorldCustomers)
             {
-                customer.StopAndDeactive();
+                customer.StopAndDeactivate();
             }
         }
     }
