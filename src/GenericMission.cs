@@ -11,7 +11,7 @@ public class GenericMission : GameMission
     List<int> partIDs;
     ProceduralGenericMissionGenerator proceduralGenericMissionGenerator;
 
-    public GenericMission(int missionID, string sessionID, int customerID, string customerMessage, float ivestment, float goalLimit, int goalfee, float bonusLimit, int bonusFee, List<int> partIDs, ProceduralGenericMissionGenerator generator)
+    public GenericMission(int missionID, string sessionID, int customerID, string customerMessage, float investment, float goalLimit, int goalFee, float bonusLimit, int bonusFee, List<int> partIDs, ProceduralGenericMissionGenerator generator)
     {
         this.sessionID = sessionID;
         proceduralGenericMissionGenerator = generator;
@@ -29,10 +29,10 @@ public class GenericMission : GameMission
         this.type = "Generic";
         // The investment is given as a percentage of the highest stock price; a price of 40 and a
         // value of 250 give 100.
-        investment = Mathf.Round(_maxOpeningPrice * ivestment / 100);
+        this.investment = Mathf.Round(_maxOpeningPrice * investment / 100);
         // The goal is the investment raised by goalLimit percent; 100 and 20 give 120.
-        this.goalLimit = Mathf.Round(investment * (100f + goalLimit) / 100f);
-        this.goalFee = goalfee;
+        this.goalLimit = Mathf.Round(this.investment * (100f + goalLimit) / 100f);
+        this.goalFee = goalFee;
 
         // The bonus limit is 5% above the goal; 120 gives 126.
         this.bonusLimit = Mathf.Round(this.goalLimit * 1.05f);
