@@ -36,12 +36,12 @@ public class MissionOutcomesController : MonoBehaviour
 
         if (debug)
         {
-            string missions = mission.Id + " (" + mission.Owner.FullName + ") added to MissionOutcomes. So now it's: ";
-            foreach (AMission s in missionOutcomes.Keys)
+            string message = mission.Id + " (" + mission.Owner.FullName + ") added to MissionOutcomes. So now it's: ";
+            foreach (AMission missionInOutcomes in missionOutcomes.Keys)
             {
-                missions += s.Id + " (" + s.Owner.FullName + "), ";
+                message += missionInOutcomes.Id + " (" + missionInOutcomes.Owner.FullName + "), ";
             }
-            Debug.Log(missions);
+            Debug.Log(message);
         }
     }
 
@@ -80,12 +80,12 @@ public class MissionOutcomesController : MonoBehaviour
 
         if (debug)
         {
-            string missions = mission.Id + " (" + mission.Owner.FullName + ") removed from MissionOutcomes. So now it's: ";
-            foreach (AMission s in missionOutcomes.Keys)
+            string message = mission.Id + " (" + mission.Owner.FullName + ") removed from MissionOutcomes. So now it's: ";
+            foreach (AMission missionInOutcomes in missionOutcomes.Keys)
             {
-                missions += s.Id + " (" + s.Owner.FullName + "), ";
+                message += missionInOutcomes.Id + " (" + missionInOutcomes.Owner.FullName + "), ";
             }
-            Debug.Log(missions);
+            Debug.Log(message);
         }
     }
 
