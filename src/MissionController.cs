@@ -87,11 +87,11 @@ public class MissionController : MonoBehaviour
         List<int> _unlocks = new List<int>();
         _unlocks = UserDataController.Instance.Data.UnlockIDs;
 
-        List<int> _other = new List<int>();
-        _other = UserDataController.Instance.Data.StoryMissionIDs;
+        List<int> _playedMissions = new List<int>();
+        _playedMissions = UserDataController.Instance.Data.StoryMissionIDs;
         if (debug)
         {
-            foreach (int _missionID in _other)
+            foreach (int _missionID in _playedMissions)
             {
                 Debug.Log("Previously played story mission with id " + _missionID);
             }
@@ -99,7 +99,7 @@ public class MissionController : MonoBehaviour
         List<StoryMissionTableData> _storyMissions = new List<StoryMissionTableData>();
         if (missionsStarted < 0)
         {
-            _storyMissions = ParseAvailableStoryMissionsFromDB(_unlocks, _other);
+            _storyMissions = ParseAvailableStoryMissionsFromDB(_unlocks, _playedMissions);
             if (debug)
             {
                 Debug.Log("Received available story missions " + _storyMissions.Count);
@@ -159,15 +159,15 @@ public class MissionController : MonoBehaviour
     /// are empty or mention a known ID. The LIKE matching is only a rough prefilter, because '%1%'
     /// also matches 12, and RefineQueryResult applies the exact check.
     /// </summary>
-    private List<StoryMissionTableData> ParseAvailableStoryMissionsFromDB(List<int> unlocks, List<int> other)
+    private List<StoryMissionTableData> ParseAvailableStoryMissionsFromDB(List<int> unlocks, List<int> playedMissions)
     {
         string _query = "SELECT ID, CustomerID, UnlockIDs, PrevMessionsIDs FROM StoryMission WHERE ";
-        if (other != null && other.Count != 0)
+        if (playedMissions != null && playedMissions.Count != 0)
         {
             _query += "(";
-            foreach (int _otherID in other)
+            foreach (int _playedMissionID in playedMissions)
             {
-                _query += " ID != '" + _otherID + "' AND ";
+                _query += " ID != '" + _playedMissionID + "' AND ";
             }
             // Removes the trailing " AND " (5 characters) left by the loop.
             _query = _query.Substring(0, _query.Length - 5);
@@ -184,11 +184,11 @@ public class MissionController : MonoBehaviour
         }
         _query += ") AND ";
         _query += "((PrevMessionsIDs IS NULL OR LTRIM(RTRIM(PrevMessionsIDs)) == '') ";
-        if (other != null && other.Count != 0)
+        if (playedMissions != null && playedMissions.Count != 0)
         {
-            foreach (int _otherID in other)
+            foreach (int _playedMissionID in playedMissions)
             {
-                _query += " OR (PrevMessionsIDs LIKE '%" + _otherID + "%') ";
+                _query += " OR (PrevMessionsIDs LIKE '%" + _playedMissionID + "%') ";
             }
         }
         _query += ") ";
@@ -196,7 +196,7 @@ public class MissionController : MonoBehaviour
         if (debug)
             Debug.Log(_query);
 
-        return RefineQueryResult(StoryMissionTableData.StringDictionaryToTableData(dbConnector.SendQuery(_query), false), unlocks, other);
+        return RefineQueryResult(StoryMissionTableData.StringDictionaryToTableData(dbConnector.SendQuery(_query), false), unlocks, playedMissions);
     }
 
 
