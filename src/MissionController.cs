@@ -264,7 +264,7 @@ public class MissionController : MonoBehaviour
         else if (mission.Type == "Story")
         {
             _startCoolDown = true;
-            UserDataController.Instance.Data.StoryMissionIDs.Add((mission as StoryMission).Id);
+            UserDataController.Instance.Data.StoryMissionIDs.Add(mission.Id);
         }
         else if (mission.Type == "Challenge")
         {
