@@ -137,12 +137,12 @@ public class TutorialController: MonoBehaviour
         // The shared canvas is created lazily on the first pop-up and reused after that.
         if(tutorialRectTransform == null)
         {
-            GameObject canvasInstance = (GameObject)Instantiate(tutorialCanvasPrefab, Vector3.zero, Quaternion.identity);
+            GameObject canvasInstance = Instantiate(tutorialCanvasPrefab, Vector3.zero, Quaternion.identity);
             tutorialCanvas = canvasInstance.GetComponent<Canvas>();
             tutorialRectTransform = tutorialCanvas.GetComponent<RectTransform>();
         }
 
-        GameObject goInstance = (GameObject)Instantiate(tutorialPrefab, Vector3.zero, Quaternion.identity);
+        GameObject goInstance = Instantiate(tutorialPrefab, Vector3.zero, Quaternion.identity);
         Tutorial tutorial = goInstance.GetComponent<Tutorial>();
         tutorial.Initialize(name, tutorialRectTransform);
         activeTutorials.Add(tutorial);
