@@ -47,9 +47,7 @@ public class UITextElement : MonoBehaviour
                 // shown.
                 if(UserDataController.Instance.Data.Language == "Arabic")
                 {
-                    string temp = ArabicFixer.Fix(text);
-                    
-                    textElement.text = temp;
+                    textElement.text = ArabicFixer.Fix(text);
                     
                     if(changeTextAlignmentWhenArabic)
                     {
@@ -103,9 +101,7 @@ public class UITextElement : MonoBehaviour
         }
         if(UserDataController.Instance.Data.Language == "Arabic")
         {            
-            string temp = ArabicFixer.Fix(text);
-            
-            textElement.text = temp;
+            textElement.text = ArabicFixer.Fix(text);
             
             if(changeTextAlignmentWhenArabic)
             {
