@@ -32,9 +32,9 @@ public class BreakingNewsController : MonoBehaviour
 
 		public void TradingSessionUIUpdate ()
 		{
-				List<ANewsEvent> test = MarketController.Instance.DayNews (UserDataController.Instance.Data.SessionID);
+				List<ANewsEvent> dayNews = MarketController.Instance.DayNews (UserDataController.Instance.Data.SessionID);
 		
-				foreach (ANewsEvent breakingNewsEvent in test) {
+				foreach (ANewsEvent breakingNewsEvent in dayNews) {
 						// Triggers only on an exact match with the current game time, and never
 						// while a pop-up is showing.
 						if (breakingNewsEvent.RaiseTime == TimeController.Instance.CurrentGameWorldTime && showing == false) {
@@ -42,19 +42,19 @@ public class BreakingNewsController : MonoBehaviour
 								case NewsSourceType.Paperboy:
 										// Each source needs its own unlock. Without it nothing is
 										// shown, but the countdown and showing flag are still set.
-										if (UserDataController.Instance.Data.TechUnlockIDs.Contains (7)) {
+										if (UserDataController.Instance.Data.TechUnlockIDs.Contains ((int)TechUnlockType.paperboy)) {
 												breakingNewsShower.Show (breakingNewsEvent.Text, paperboySequence);
 										}
 										break;
 								case NewsSourceType.Psychic:
-										if (UserDataController.Instance.Data.TechUnlockIDs.Contains (9)) {
+										if (UserDataController.Instance.Data.TechUnlockIDs.Contains ((int)TechUnlockType.psychic)) {
 											breakingNewsShower.Show (breakingNewsEvent.Text, psychicSequence);
 										}
 					
 					
 										break;
 								case NewsSourceType.Spy:
-										if (UserDataController.Instance.Data.TechUnlockIDs.Contains (8)) {
+										if (UserDataController.Instance.Data.TechUnlockIDs.Contains ((int)TechUnlockType.spy)) {
 												breakingNewsShower.Show (breakingNewsEvent.Text, spySequence);
 										}
 										break;
