@@ -85,7 +85,7 @@ public class MarketDataContainer
     {
         dayNews.ForEach(n => n.Release());
         dayNews.Clear();
-        FillInDayNewsWIthGenericNews(missionController.AvailableMissions(sessionID), missionController.GetStocksFromAvailableMissions(sessionID), currentTime);
+        FillInDayNewsWithGenericNews(missionController.AvailableMissions(sessionID), missionController.GetStocksFromAvailableMissions(sessionID), currentTime);
         // Generated news keeps only its time of day; this moves every event onto the current date.
         UpdateNewsDates(currentTime);
 
@@ -101,7 +101,7 @@ public class MarketDataContainer
     public void GenerateInTradingNews(NewsSourceInfoContainer newsSourceInfo, DateTime fromDate)
     {
         // The generator is seeded from the session and the given time.
-        CustomRandomGenerator rendomGenerator = new CustomRandomGenerator(Util.ToLongValue(sessionID, fromDate));
+        CustomRandomGenerator randomGenerator = new CustomRandomGenerator(Util.ToLongValue(sessionID, fromDate));
 
        // No news is raised from 15:00 onwards.
        if (fromDate.Hour > 14)
@@ -112,10 +112,10 @@ public class MarketDataContainer
 
         // Only stocks with zero net news influence today are candidates; if none is left, nothing
         // is raised.
-        StockTableData availableStock = GetAvailableStock(MissionController.Instance.GetStocksFromAvailableMissions(sessionID), rendomGenerator);
+        StockTableData availableStock = GetAvailableStock(MissionController.Instance.GetStocksFromAvailableMissions(sessionID), randomGenerator);
         if (availableStock != null)
         {
-            ANewsEvent newNewsEvent = proceduralNewsGenerator.GenerateNewsEvent(newsSourceInfo.newsSourceType, newsSourceInfo.relevantNewsSelectionProbability, availableStock, AreThereNewsInIndustry(availableStock.industryID)==false, fromDate, sessionID, rendomGenerator);
+            ANewsEvent newNewsEvent = proceduralNewsGenerator.GenerateNewsEvent(newsSourceInfo.newsSourceType, newsSourceInfo.relevantNewsSelectionProbability, availableStock, AreThereNewsInIndustry(availableStock.industryID)==false, fromDate, sessionID, randomGenerator);
             // Unlike daily news, this event is raised on the market at once, not through
             // RaiseAllNews.
             UpdateNewsDate(newNewsEvent, fromDate);
@@ -135,12 +135,12 @@ public class MarketDataContainer
     /// <param name="timeNow">DateTime.</param>
     public void RaiseAllNews(DateTime timeNow)
     {
-        CustomRandomGenerator rendomGenerator = new CustomRandomGenerator(Util.ToLongValue(sessionID, timeNow));
+        CustomRandomGenerator randomGenerator = new CustomRandomGenerator(Util.ToLongValue(sessionID, timeNow));
 
         foreach (ANewsEvent nEvent in dayNews)
         {
             // The is a cance to teach the player about news source accuracy
-            int raiseChance = rendomGenerator.Random(100);
+            int raiseChance = randomGenerator.Random(100);
             // The roll must not exceed the source accuracy, so a more accurate source has more of
             // its news reach the market.
             if (raiseChance <= dayNewsContainer.GetSourceAccuracy(nEvent.NewsSourceType))
@@ -196,17 +196,17 @@ public class MarketDataContainer
     /// Fills the in day news wit generic news.
     /// </summary>
     /// <param name="availableMissions">Available missions.</param>
-    private void FillInDayNewsWIthGenericNews(List<AMission> availableMissions, List<StockTableData> availableStocks, DateTime timeNow)
+    private void FillInDayNewsWithGenericNews(List<AMission> availableMissions, List<StockTableData> availableStocks, DateTime timeNow)
     {
-        CustomRandomGenerator rendomGenerator = new CustomRandomGenerator(Util.ToLongValue(sessionID, timeNow));
+        CustomRandomGenerator randomGenerator = new CustomRandomGenerator(Util.ToLongValue(sessionID, timeNow));
 
         // Each source is filled up to a randomly drawn count between its min and max news events.
         foreach(NewsSourceInfoContainer sourceData in dayNewsContainer.NewsSourceInfo)
         {
-            int daylyNewsOFSource = rendomGenerator.Random(sourceData.minNewsEvents, sourceData.maxNewsEvents);
+            int dailyNewsOfSource = randomGenerator.Random(sourceData.minNewsEvents, sourceData.maxNewsEvents);
             // The loop counts news already in dayNews, so news from earlier passes also counts
             // toward the target.
-            while (CountNewsOfSource(sourceData.newsSourceType) < daylyNewsOFSource)
+            while (CountNewsOfSource(sourceData.newsSourceType) < dailyNewsOfSource)
             {
                 if (availableMissions.Count == 0)
                 {
@@ -215,13 +215,13 @@ public class MarketDataContainer
                     return;
                 }
 
-                StockTableData availableStock = GetAvailableStock(availableStocks, rendomGenerator);
+                StockTableData availableStock = GetAvailableStock(availableStocks, randomGenerator);
 
                 if (availableStock != null)
                 {
                     // Only the time of day of this fixed date matters; UpdateNewsDates later
                     // replaces the date part.
-                    dayNews.Add(proceduralNewsGenerator.GenerateNewsEvent(sourceData.newsSourceType, sourceData.relevantNewsSelectionProbability, availableStock, AreThereNewsInIndustry(availableStock.industryID)==false, Convert.ToDateTime("1920-01-01 08:00:00"), sessionID, rendomGenerator));
+                    dayNews.Add(proceduralNewsGenerator.GenerateNewsEvent(sourceData.newsSourceType, sourceData.relevantNewsSelectionProbability, availableStock, AreThereNewsInIndustry(availableStock.industryID)==false, Convert.ToDateTime("1920-01-01 08:00:00"), sessionID, randomGenerator));
                 }
                 else
                 {
@@ -270,20 +270,20 @@ public class MarketDataContainer
     /// Gets the available stock that has not been given news of impact today. Stocks are checked in a random order.
     /// </summary>
     /// <returns>The available stock.</returns>
-    private StockTableData GetAvailableStock(List<StockTableData> availableStocks, CustomRandomGenerator rendomGenerator)
+    private StockTableData GetAvailableStock(List<StockTableData> availableStocks, CustomRandomGenerator randomGenerator)
     {
         // Reorders the caller's list in place, with the news' own generator (seeded from the
         // session and the time), so a session's news repeats; Random(2) gives 1 or 2.
         availableStocks.Sort(delegate(StockTableData a, StockTableData b)
         {
-            return 1 - 2 * (rendomGenerator.Random(2) - 1);
+            return 1 - 2 * (randomGenerator.Random(2) - 1);
         });
 
         foreach (StockTableData stock in availableStocks)
         {
             // Positive and negative news cancel out, so a stock with both at equal volume counts
             // as available again.
-            if (AcumulatedNewsInfluenceForStock(stock) == 0)
+            if (AccumulatedNewsInfluenceForStock(stock) == 0)
             {
                 return stock;
             }
@@ -312,7 +312,7 @@ public class MarketDataContainer
     /// </summary>
     /// <returns>The news influence for stock.</returns>
     /// <param name="stock">Stock.</param>
-    private float AcumulatedNewsInfluenceForStock(StockTableData stock)
+    private float AccumulatedNewsInfluenceForStock(StockTableData stock)
     {
         float result = 0f;
         foreach (ANewsEvent nEvent in dayNews)
