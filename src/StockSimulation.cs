@@ -259,8 +259,8 @@ public class StockSimulation
       }
     }
 
-    int id2 = GetIdInList(oldest, simulatedGameTime, stockUpdateIntervalM);
-    return AddStockPrice(list, id2, stockID, simulatedGameTime, stockUpdateIntervalM, techUnlockTypes, EPriceParameterType.openingPrice);
+    int idInList = GetIdInList(oldest, simulatedGameTime, stockUpdateIntervalM);
+    return AddStockPrice(list, idInList, stockID, simulatedGameTime, stockUpdateIntervalM, techUnlockTypes, EPriceParameterType.openingPrice);
   }
   private int GetIdInList(DateTime oldest, DateTime simulatedGameTime, float stockUpdateIntervalM)
   {

@@ -142,15 +142,15 @@ public class StockSimulationController : MonoBehaviour
   {
     // Unlike the overload that takes a session ID, this one returns an empty dictionary when the
     // session is missing, never null.
-    Dictionary<Stock, StockSimulation> stockSimulationsForDayType = new Dictionary<Stock, StockSimulation>();
+    Dictionary<Stock, StockSimulation> stockSimulationsForMission = new Dictionary<Stock, StockSimulation>();
     if (stockSimulationsPerMarket.ContainsKey(mission.SessionID))
     {
       foreach (KeyValuePair<Stock, StockSimulation> ss in stockSimulationsPerMarket[mission.SessionID].StockSimulationsForMission(mission))
       {
-        stockSimulationsForDayType.Add(ss.Key, ss.Value);
+        stockSimulationsForMission.Add(ss.Key, ss.Value);
       }
     }
-    return stockSimulationsForDayType;
+    return stockSimulationsForMission;
   }
 
   public Dictionary<Stock, StockSimulation> AllStockSimulations(string sessionID)
