@@ -20,7 +20,7 @@ namespace dk.Taltalio.Welteza.DB
     List<Dictionary<string, string>> SendQuery (string query, params string[] values);
 
     void InsertRow (string tableName, Dictionary<string, RowInfo> row);
-    void InsertRows (string tableName, Dictionary<string, List<RowInfo>> row);
+    void InsertRows (string tableName, Dictionary<string, List<RowInfo>> rows);
     void Execute (string cmd);
     void Delete (string cmd);
     void DeleteAll (string tableName, bool log);

@@ -80,9 +80,9 @@ namespace dk.Taltalio.Welteza.DB
 
                     for (int j = 0; j < queryTable.Columns.Count; j++)
                     {
-                        object obj = queryTable.Rows[i][queryTable.Columns[j]];
+                        object value = queryTable.Rows[i][queryTable.Columns[j]];
                         // A DBNull value turns into an empty string.
-                        results[results.Count - 1].Add(queryTable.Columns[j], obj.ToString());
+                        results[results.Count - 1].Add(queryTable.Columns[j], value.ToString());
                     }
                 }
             }
@@ -145,20 +145,20 @@ namespace dk.Taltalio.Welteza.DB
             string query = "INSERT OR REPLACE INTO " + tableName + " (";
 
             //Adding Columns
-            int longest = -1;
+            int shortest = -1;
             foreach (string column in rows.Keys)
             {
                 query += column + ",";
-                // The longest == -1 check treats -1 as unset, so an empty column list pins the
+                // The shortest == -1 check treats -1 as unset, so an empty column list pins the
                 // count at 0 even if a later one is longer.
-                if (longest > rows[column].Count || longest == -1)
+                if (shortest > rows[column].Count || shortest == -1)
                 {
-                    longest = rows[column].Count;
+                    shortest = rows[column].Count;
                 }
             }
 
             // An empty column list leaves no row to write.
-            if (longest == 0)
+            if (shortest == 0)
             {
                 return;
             }
@@ -166,7 +166,7 @@ namespace dk.Taltalio.Welteza.DB
             query = query.Remove(query.LastIndexOf(",")) + ") VALUES";
 
             //Adding Values
-            for (int i = 0; i < longest; i++)
+            for (int i = 0; i < shortest; i++)
             {
                 query += " ('";
                 foreach (string column in rows.Keys)
