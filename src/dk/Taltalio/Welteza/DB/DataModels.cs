@@ -676,8 +676,8 @@ namespace dk.Taltalio.Welteza.DB
         /// </summary>
         public string OutcomeMsgToString() {
             string finalResult = string.Empty;
-            foreach( string prevMissionID in outcomeMsgs ) {
-                finalResult += ( prevMissionID + "|" );
+            foreach( string outcomeMsg in outcomeMsgs ) {
+                finalResult += ( outcomeMsg + "|" );
             }
             // removing last "|" in the end
             if( finalResult.Length > 0 ) {
