@@ -515,7 +515,7 @@ public class UserDataVersion1
             UserDataController.Instance.Save();
             // Runs after Save, so the new language is already stored when the scenario database
             // change is requested.
-            dk.Taltalio.Welteza.DB.DBFactory.RequestScenerioDatabaseChange();
+            dk.Taltalio.Welteza.DB.DBFactory.RequestScenarioDatabaseChange();
         }
     }
 

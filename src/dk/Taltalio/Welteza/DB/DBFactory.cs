@@ -58,7 +58,7 @@ namespace dk.Taltalio.Welteza.DB
             dbInstances.Clear();
         }
 
-        public static void RequestScenerioDatabaseChange()
+        public static void RequestScenarioDatabaseChange()
         {
             if (OnDatabaseChange != null)
             {
