@@ -145,7 +145,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
                 Debug.LogError("Market is not aware of inluencer type : " + EInfluencerType.supplyDemand);
         }
 
-        public virtual void OpenMarket(DateTime dateToday, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending)
+        public virtual void OpenMarket(DateTime dateToday, float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending)
         {
             // set all new data
             if (debug)
@@ -172,7 +172,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             // before left in the database.
             for (int i = SessionData.persistNumberOfDays; i > 0; i--)
             {
-                OpenMarketForPreviousDay(dateToday.AddDays(-1*i), positiveTredingProbability, stockAffectedByTrending);
+                OpenMarketForPreviousDay(dateToday.AddDays(-1*i), positiveTrendingProbability, stockAffectedByTrending);
             }
 
             // Set after the loop, because each past day is opened and closed at its own time.
@@ -180,7 +180,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
 
             // Runs after the loop on purpose: the loop leaves the last past day's prices in
             // allStockOpeningPrices, and this line replaces them with today's.
-            allStockOpeningPrices = TrySetStockPricesForTheDay(dateToday, positiveTredingProbability, stockAffectedByTrending, false);
+            allStockOpeningPrices = TrySetStockPricesForTheDay(dateToday, positiveTrendingProbability, stockAffectedByTrending, false);
 
             // tell the daystatus for the day and generate data for the rest of the day
             foreach (IInfluencer influ in influencers.Values)
@@ -198,14 +198,14 @@ namespace dk.Taltalio.Welteza.MarketSimulator
         /// below refuses to run while isOpen is false and closes the day at openTime. Past days are
         /// replayed through the same open and close cycle as a live day.
         /// </summary>
-        private void OpenMarketForPreviousDay(DateTime date, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending)
+        private void OpenMarketForPreviousDay(DateTime date, float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending)
         {
             // tell the daystatus for the day and generate data for the rest of the day
             isOpen = true;
             openTime = date;
             // Overwrites the shared allStockOpeningPrices, so CloseMarket reads this past day's
             // prices. OpenMarket replaces them with today's prices once the loop is done.
-            allStockOpeningPrices = TrySetStockPricesForTheDay(date, positiveTredingProbability, stockAffectedByTrending, true);
+            allStockOpeningPrices = TrySetStockPricesForTheDay(date, positiveTrendingProbability, stockAffectedByTrending, true);
 
             // A null result means the day already holds prices the system set, so it is left
             // untouched and is not closed again.
@@ -226,7 +226,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
         /// day from these prices. The result is null only when setPriceOnlyIfNotExisting is set and
         /// stored data is found.
         /// </summary>
-        private Dictionary<StockTableData, float> TrySetStockPricesForTheDay(DateTime date, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending, bool setPriceOnlyIfNotExisting)
+        private Dictionary<StockTableData, float> TrySetStockPricesForTheDay(DateTime date, float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending, bool setPriceOnlyIfNotExisting)
         {
             Dictionary<StockTableData, float> stockOpeningPrices = new Dictionary<StockTableData, float>();
             List<PriceTableData> pricesKeyPoints = ParsePriceKeyPointsFromDB(date);
@@ -254,7 +254,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             }
             // Generate new todays data
             if (influencers.ContainsKey(EInfluencerType.basic))
-                (influencers[EInfluencerType.basic] as BasicInfluencer).SetStockPricesForTheDay(date, positiveTredingProbability, stockAffectedByTrending, stockOpeningPrices);
+                (influencers[EInfluencerType.basic] as BasicInfluencer).SetStockPricesForTheDay(date, positiveTrendingProbability, stockAffectedByTrending, stockOpeningPrices);
             return stockOpeningPrices;
         }
 

@@ -19,7 +19,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
     /// <summary>
     /// stockAffectedByTrending limits which stocks the trending probability applies to.
     /// </summary>
-    void OpenMarket (DateTime dateToday, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending);
+    void OpenMarket (DateTime dateToday, float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending);
     void CloseMarket ();
     /// <summary>
     /// stepLengthMin sets the sampling step in minutes; unlocks decide which indicators apply.

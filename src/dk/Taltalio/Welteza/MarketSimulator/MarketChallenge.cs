@@ -29,7 +29,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             return SessionData.challengeScenarioID;
         }
 
-        public override void OpenMarket(DateTime dateToday, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending)
+        public override void OpenMarket(DateTime dateToday, float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending)
         {
             if (debug) Debug.Log("Opening challenge market! Today is : " + dateToday);
 
@@ -55,12 +55,12 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             // is opened separately below.
             for (int i = amountOfDaysSinceTradiBattleStarted; i > 0; i--)
             {
-                OpenMarketForPreviousDay(dateToday.AddDays(-i), positiveTredingProbability, stockAffectedByTrending);
+                OpenMarketForPreviousDay(dateToday.AddDays(-i), positiveTrendingProbability, stockAffectedByTrending);
             }
             openTime = dateToday;
 
             // Passing false means a stored target price never causes today to be skipped.
-            allStockOpeningPrices = TrySetStockPricesForTheDay(dateToday, positiveTredingProbability, stockAffectedByTrending, false);
+            allStockOpeningPrices = TrySetStockPricesForTheDay(dateToday, positiveTrendingProbability, stockAffectedByTrending, false);
 
             foreach (IInfluencer influencer in influencers.Values)
             {
@@ -72,13 +72,13 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             if (debug) Debug.Log("Opening market took " + DateTime.Now.Subtract(t2).TotalSeconds + " seconds");
         }
 
-        private void OpenMarketForPreviousDay(DateTime date, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending)
+        private void OpenMarketForPreviousDay(DateTime date, float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending)
         {
             // The replayed day is flagged open at its own time before influencers run; CloseMarket
             // is only reached when prices come back.
             isOpen = true;
             openTime = date;
-            allStockOpeningPrices = TrySetStockPricesForTheDay(date, positiveTredingProbability, stockAffectedByTrending, true);
+            allStockOpeningPrices = TrySetStockPricesForTheDay(date, positiveTrendingProbability, stockAffectedByTrending, true);
             if (allStockOpeningPrices != null)
             {
                 foreach (IInfluencer influencer in influencers.Values)
@@ -94,7 +94,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
         /// price. When setPriceOnlyIfNotExisting is true, this returns null as soon as such a key
         /// point also has a positive target price.
         /// </summary>
-        private Dictionary<StockTableData, float> TrySetStockPricesForTheDay(DateTime date, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending, bool setPriceOnlyIfNotExisting)
+        private Dictionary<StockTableData, float> TrySetStockPricesForTheDay(DateTime date, float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending, bool setPriceOnlyIfNotExisting)
         {
             Dictionary<StockTableData, float> res = new Dictionary<StockTableData, float>();
 
@@ -121,7 +121,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             // Without a basic influencer, the stored or default prices are returned as they are.
             if (influencers.ContainsKey(EInfluencerType.basic))
             {
-                ((BasicInfluencer)influencers[EInfluencerType.basic]).SetStockPricesForTheDay(date, positiveTredingProbability, stockAffectedByTrending, res);
+                ((BasicInfluencer)influencers[EInfluencerType.basic]).SetStockPricesForTheDay(date, positiveTrendingProbability, stockAffectedByTrending, res);
             }
             return res;
         }

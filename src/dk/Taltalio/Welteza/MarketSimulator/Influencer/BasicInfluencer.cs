@@ -35,10 +35,10 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
         /// As long as influencer exists in market runs for each day
         /// </summary>
         /// <param name="dateToday">Current date no hour info</param>
-        /// <param name="positiveTredingProbability">Should the pattern be negative or positive? 0.5 is random, 0 is negative 1 is positive</param>
+        /// <param name="positiveTrendingProbability">Should the pattern be negative or positive? 0.5 is random, 0 is negative 1 is positive</param>
         /// <param name="stockAffectedByTrending">Stocks to which probability should be applied, if null applied to all</param>
         /// <param name="allStockOpeningPrices">Opening price of each stock</param>
-        public void SetStockPricesForTheDay(DateTime dateToday, float positiveTredingProbability, List<StockTableData> stockAffectedByTrending, Dictionary<StockTableData, float> allStockOpeningPrices)
+        public void SetStockPricesForTheDay(DateTime dateToday, float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending, Dictionary<StockTableData, float> allStockOpeningPrices)
         {
             float openingPrice = 0;
             Dictionary<string, List<RowInfo>> rows = new Dictionary<string, List<RowInfo>>();
@@ -70,7 +70,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                 DateTime todayPoint = dateToday;
 
                 //Get data points
-                int keyPoints = BasicPricePoints(positiveTredingProbability, stockAffectedByTrending, stock, pointPerStockRandomGenerator);
+                int keyPoints = BasicPricePoints(positiveTrendingProbability, stockAffectedByTrending, stock, pointPerStockRandomGenerator);
 
                 for (int i = 0; i < keyPoints; i++)
                 {
@@ -81,7 +81,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                     
                     // Only stocks in the affected list, or all stocks when the list is null, get
                     // the biased probability. The others use an even 0.5.
-                    float trendValue = TrendValue(stockAffectedByTrending == null || stockAffectedByTrending.Contains(stock) ? positiveTredingProbability : 0.5f, openingPrice, pointPerStockRandomGenerator);
+                    float trendValue = TrendValue(stockAffectedByTrending == null || stockAffectedByTrending.Contains(stock) ? positiveTrendingProbability : 0.5f, openingPrice, pointPerStockRandomGenerator);
                     // The trend is a percentage. For example, opening 10 with trend 5 gives a
                     // target of 10.5, and trend -5 gives 9.5.
                     float targetPrice = openingPrice * (100 + trendValue) / 100;
@@ -132,10 +132,10 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
             }
         }
 
-        private int BasicPricePoints(float positiveTredingProbability, List<StockTableData> stockAffectedByTrending, StockTableData stock, CustomRandomGenerator randomGenerator)
+        private int BasicPricePoints(float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending, StockTableData stock, CustomRandomGenerator randomGenerator)
         {
             // Only a probability outside 0.3..0.7 counts as strong trending.
-            if(positiveTredingProbability < 0.3f || 0.7f < positiveTredingProbability)
+            if(positiveTrendingProbability < 0.3f || 0.7f < positiveTrendingProbability)
             {
                 if(stockAffectedByTrending == null || stockAffectedByTrending.Contains(stock))
                 {
@@ -146,7 +146,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
             return randomGenerator.Random(3);
         }
 
-        private float TrendValue(float positiveTredingProbability, float openingPrice, CustomRandomGenerator randomGenerator)
+        private float TrendValue(float positiveTrendingProbability, float openingPrice, CustomRandomGenerator randomGenerator)
         {
             // The trend range shrinks as the price rises, the same way the pattern influence does
             // in SetStockPricesForTheDay.
@@ -158,7 +158,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
             // The price moves up when the random draw passes the probability, when the price is
             // below MinStockPrice, or when falling would take it under 0.1. A probability of 1
             // always passes, and 0 passes only through the price checks.
-            if (randomGenerator.Random() < Mathf.Clamp(positiveTredingProbability, 0f, 1f) || openingPrice < MarketValues.MinStockPrice || openingPrice * (100 - trend) / 100 < 0.1f)
+            if (randomGenerator.Random() < Mathf.Clamp(positiveTrendingProbability, 0f, 1f) || openingPrice < MarketValues.MinStockPrice || openingPrice * (100 - trend) / 100 < 0.1f)
             {
                 // A stock at or above MaxStockPrice never moves up, even when one of those
                 // conditions holds.
