@@ -21,9 +21,9 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
         /// <param name="dbConnectorMarket">dbConnector to market database</param>
         /// <param name="dayLengthH">One day length in hours 0-24</param>
         /// <param name="allStocks">All known stocks</param>
-        /// <param name="sessioID">Session to analyse</param>
-        public BasicInfluencer(IDBConnector dbConnectorScenario, IDBConnector dbConnectorMarket, int dayLengthH, List<StockTableData> allStocks, string sessioID)
-            : base(dbConnectorScenario, dbConnectorMarket, dayLengthH, sessioID)
+        /// <param name="sessionID">Session to analyse</param>
+        public BasicInfluencer(IDBConnector dbConnectorScenario, IDBConnector dbConnectorMarket, int dayLengthH, List<StockTableData> allStocks, string sessionID)
+            : base(dbConnectorScenario, dbConnectorMarket, dayLengthH, sessionID)
         {
             // Patterns are read once here; later changes to the Pattern table are not seen by this
             // instance.

@@ -11,7 +11,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
     /// </summary>
     public class NewsInfluencer : AInfluencer, IInfluencer
     {
-        public NewsInfluencer(IDBConnector dbConnectorScenario, IDBConnector dbConnectorMarket, int dayLengthH, string sessioID) : base(dbConnectorScenario, dbConnectorMarket, dayLengthH, sessioID)
+        public NewsInfluencer(IDBConnector dbConnectorScenario, IDBConnector dbConnectorMarket, int dayLengthH, string sessionID) : base(dbConnectorScenario, dbConnectorMarket, dayLengthH, sessionID)
         {
 
         }

@@ -11,8 +11,8 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
     /// </summary>
     public class RandomInfluencer : AInfluencer, IInfluencer
     {
-        public RandomInfluencer(IDBConnector dbConnectorScenario, IDBConnector dbConnectorMarket, int dayLengthH, string sessioID) 
-            : base(dbConnectorScenario, dbConnectorMarket, dayLengthH, sessioID)
+        public RandomInfluencer(IDBConnector dbConnectorScenario, IDBConnector dbConnectorMarket, int dayLengthH, string sessionID) 
+            : base(dbConnectorScenario, dbConnectorMarket, dayLengthH, sessionID)
         {
 
         }

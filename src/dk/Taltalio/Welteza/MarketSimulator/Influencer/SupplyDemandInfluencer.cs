@@ -26,7 +26,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
 
         #region Constructor
 
-        public SupplyDemandInfluencer(IDBConnector dbConnectorScenario, IDBConnector dbConnectorMarket, int dayLengthH, string sessioID) : base(dbConnectorScenario, dbConnectorMarket, dayLengthH, sessioID) { }
+        public SupplyDemandInfluencer(IDBConnector dbConnectorScenario, IDBConnector dbConnectorMarket, int dayLengthH, string sessionID) : base(dbConnectorScenario, dbConnectorMarket, dayLengthH, sessionID) { }
 
         #endregion
 
