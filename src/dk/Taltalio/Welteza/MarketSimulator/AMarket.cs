@@ -29,7 +29,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
         /// Cache of computed prices per stock, keyed by the start minute of each step, and trimmed
         /// by RegisterPrice.
         /// </summary>
-        protected Dictionary<string, Dictionary<DateTime, PriceInfo>> lastKnowPrices = new Dictionary<string, Dictionary<DateTime, PriceInfo>>();
+        protected Dictionary<string, Dictionary<DateTime, PriceInfo>> lastKnownPrices = new Dictionary<string, Dictionary<DateTime, PriceInfo>>();
         protected int maxLastKnownPrices = 100;
 
         protected string sessionID;
@@ -304,33 +304,33 @@ namespace dk.Taltalio.Welteza.MarketSimulator
             // the cache.
             if (pReg != null)
             {
-                bool testSum = true;
+                bool hasAllParameters = true;
                 if (unlocks != null)
                 {
                     if (unlocks.Contains(TechUnlockType.candleStick))
                     {
                         if (!(pReg.parameterValues.ContainsKey(EPriceParameterType.maxPrice)))
                         {
-                            testSum = false;
+                            hasAllParameters = false;
                         }
                     }
                     if (unlocks.Contains(TechUnlockType.movingAverageIndicator))
                     {
                         if (!(pReg.parameterValues.ContainsKey(EPriceParameterType.movingAveragePrice)))
                         {
-                            testSum = false;
+                            hasAllParameters = false;
                         }
                     }
                     if (unlocks.Contains(TechUnlockType.rsi))
                     {
                         if (!(pReg.parameterValues.ContainsKey(EPriceParameterType.rsi)))
                         {
-                            testSum = false;
+                            hasAllParameters = false;
                         }
                     }
                 }
 
-                if (testSum)
+                if (hasAllParameters)
                     return pReg;
             }
 
@@ -460,7 +460,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
                     // The window is stepLengthMin * movingAverageIntervals minutes of trading time
                     // ending one step after from. With 5-minute steps and 10 intervals that is 50
                     // trading minutes, which can run back into the previous day.
-                    List<PriceInfo> stockPrices = GetStockPrices(stockID, ClampPeriodWithingMarketOpeningHours(from.AddMinutes(stepLengthMin), stepLengthMin * SessionData.movingAverageIntervals), from.AddMinutes(stepLengthMin), stepLengthMin, null);
+                    List<PriceInfo> stockPrices = GetStockPrices(stockID, ClampPeriodWithinMarketOpeningHours(from.AddMinutes(stepLengthMin), stepLengthMin * SessionData.movingAverageIntervals), from.AddMinutes(stepLengthMin), stepLengthMin, null);
                     foreach (PriceInfo item in stockPrices)
                     {
                         if (item.parameterValues.ContainsKey(EPriceParameterType.openingPrice))
@@ -489,7 +489,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
                     float aveDown = 0;
                     float oldPrice = 0;
 
-                    List<PriceInfo> stockPrices = GetStockPrices(stockID, ClampPeriodWithingMarketOpeningHours(from.AddMinutes(stepLengthMin), stepLengthMin * SessionData.rsiIntervals), from.AddMinutes(stepLengthMin), stepLengthMin, null);
+                    List<PriceInfo> stockPrices = GetStockPrices(stockID, ClampPeriodWithinMarketOpeningHours(from.AddMinutes(stepLengthMin), stepLengthMin * SessionData.rsiIntervals), from.AddMinutes(stepLengthMin), stepLengthMin, null);
 
                     if (stockPrices.Count > 0)
                     {
@@ -588,17 +588,17 @@ namespace dk.Taltalio.Welteza.MarketSimulator
         /// </summary>
         private void RegisterPrice(PriceInfo price)
         {
-            if (!lastKnowPrices.ContainsKey(price.stockID))
+            if (!lastKnownPrices.ContainsKey(price.stockID))
             {
-                lastKnowPrices.Add(price.stockID, new Dictionary<DateTime, PriceInfo>());
+                lastKnownPrices.Add(price.stockID, new Dictionary<DateTime, PriceInfo>());
             }
 
-            if (lastKnowPrices[price.stockID].ContainsKey(price.from))
+            if (lastKnownPrices[price.stockID].ContainsKey(price.from))
             {
-                if (price.parameterValues.Count > lastKnowPrices[price.stockID][price.from].parameterValues.Count)
+                if (price.parameterValues.Count > lastKnownPrices[price.stockID][price.from].parameterValues.Count)
                 {
                     // overwrite current for a price with more info
-                    lastKnowPrices[price.stockID][price.from] = price;
+                    lastKnownPrices[price.stockID][price.from] = price;
                 }
             }
             else
@@ -606,22 +606,22 @@ namespace dk.Taltalio.Welteza.MarketSimulator
                 // Eviction happens only once the count exceeds maxLastKnownPrices, so up to
                 // maxLastKnownPrices + 1 entries are held. The key removed is the first one the
                 // dictionary enumerates.
-                if (lastKnowPrices[price.stockID].Count > maxLastKnownPrices)
+                if (lastKnownPrices[price.stockID].Count > maxLastKnownPrices)
                 {
                     // remove the oldest price
-                    DateTime key = new List<DateTime>(lastKnowPrices[price.stockID].Keys)[0];
-                    lastKnowPrices[price.stockID].Remove(key);
+                    DateTime key = new List<DateTime>(lastKnownPrices[price.stockID].Keys)[0];
+                    lastKnownPrices[price.stockID].Remove(key);
                 }
 
-                lastKnowPrices[price.stockID].Add(price.from, price);
+                lastKnownPrices[price.stockID].Add(price.from, price);
             }
         }
 
         private PriceInfo FindPrice(string stockID, DateTime timePoint)
         {
-            if (lastKnowPrices.ContainsKey(stockID) && lastKnowPrices[stockID].ContainsKey(timePoint))
+            if (lastKnownPrices.ContainsKey(stockID) && lastKnownPrices[stockID].ContainsKey(timePoint))
             {
-                return lastKnowPrices[stockID][timePoint];
+                return lastKnownPrices[stockID][timePoint];
             }
 
             return null;
@@ -632,7 +632,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
         /// dayLengthH * 60 minutes counts as one calendar day. With dayLengthH 8 and 600 minutes,
         /// that is 1 day plus 120 minutes.
         /// </summary>
-        private DateTime ClampPeriodWithingMarketOpeningHours(DateTime to, float totalLengthMin)
+        private DateTime ClampPeriodWithinMarketOpeningHours(DateTime to, float totalLengthMin)
         {
             int days = (int)totalLengthMin / (dayLengthH * 60);
             DateTime from = to.AddDays(-days);

@@ -39,7 +39,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
                 return;
             }
 
-            DateTime t2 = DateTime.Now;
+            DateTime start = DateTime.Now;
 
             previousOpenTime = openTime;
             previousStockOpeningPrices = new Dictionary<StockTableData, float>(allStockOpeningPrices);
@@ -69,7 +69,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
 
             isOpen = true;
 
-            if (debug) Debug.Log("Opening market took " + DateTime.Now.Subtract(t2).TotalSeconds + " seconds");
+            if (debug) Debug.Log("Opening market took " + DateTime.Now.Subtract(start).TotalSeconds + " seconds");
         }
 
         private void OpenMarketForPreviousDay(DateTime date, float positiveTrendingProbability, List<StockTableData> stockAffectedByTrending)
