@@ -14,7 +14,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
         static float minPatternLengthH = 1f;
         static float maxPatternLengthH = 3f;
         static int minNPatternInfluence = 1;
-        static int maxNPaternInfluence = 15;
+        static int maxNPatternInfluence = 15;
 
         static float minEPatternLengthH = 0.5f;
         static float maxEPatternLengthH = 1.5f;
@@ -57,7 +57,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator
         public static float MinPatternLengthH { get { return minPatternLengthH; } }
         public static float MaxPatternLengthH { get { return maxPatternLengthH; } }
         public static int MinNPatternInfluence { get { return minNPatternInfluence; } }
-        public static int MaxNPaternInfluence { get { return maxNPaternInfluence; } }
+        public static int MaxNPatternInfluence { get { return maxNPatternInfluence; } }
 
         public static float MinEPatternLengthH { get { return minEPatternLengthH; } }
         public static float MaxEPatternLengthH { get { return maxEPatternLengthH; } }

@@ -89,8 +89,8 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                     // dayLengthH 8 with 2 key points gives a window of 2 to 4 hours.
                     float newPriceHour = pointPerStockRandomGenerator.Random((dayLengthH / (float)keyPoints) * 0.5f, dayLengthH / (float)keyPoints);
                     // Mathf.Lerp clamps t to 0..1. Cheap stocks get influence near
-                    // MaxNPaternInfluence, and stocks priced at the top get MinNPatternInfluence.
-                    float selectedMaxPatternInfluence = Mathf.Lerp(MarketValues.MaxNPaternInfluence, MarketValues.MinNPatternInfluence, (openingPrice - MarketValues.MinStockPrice) / (MarketValues.MaxStockPrice));
+                    // MaxNPatternInfluence, and stocks priced at the top get MinNPatternInfluence.
+                    float selectedMaxPatternInfluence = Mathf.Lerp(MarketValues.MaxNPatternInfluence, MarketValues.MinNPatternInfluence, (openingPrice - MarketValues.MinStockPrice) / (MarketValues.MaxStockPrice));
                     // For cheap stocks the lower bound sits halfway between MinNPatternInfluence
                     // and the selected maximum. It falls to MinNPatternInfluence as the price
                     // rises, so the range never inverts.
@@ -213,10 +213,10 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
             string sqlUpdateQuery = "Update Price ";
             sqlUpdateQuery += "SET OpeningPrice = CASE StockID ";
 
-            foreach (KeyValuePair<string, float> ex in closingPrices)
+            foreach (KeyValuePair<string, float> pair in closingPrices)
             {
-                sqlUpdateQuery = sqlUpdateQuery + "WHEN '" + EscapeSql(ex.Key) + "' THEN " + ex.Value + " ";
-                condition = condition + "'" + EscapeSql(ex.Key) + "',";
+                sqlUpdateQuery = sqlUpdateQuery + "WHEN '" + EscapeSql(pair.Key) + "' THEN " + pair.Value + " ";
+                condition = condition + "'" + EscapeSql(pair.Key) + "',";
             }
             // Removes the trailing comma. The early return guarantees at least one entry.
             condition = condition.Remove(condition.Length - 1);
@@ -556,7 +556,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                                 // The influence after '$' applies to every pattern of this row.
                                 // addMiddlePrice is false, so absolute patterns start from the
                                 // trend value.
-                                result = AddPatternLinerFunction(stockID, result, patternFromTime, patternToTime, trendFunction.GetValueAt(patternFromTime), trendFunction.GetValueAt(patternToTime), PatternTableData.FindWithID(thisPatternID, patternsTable), float.Parse(patternsAndInfluence[1]), openingPrice, false);                                
+                                result = AddPatternLinearFunction(stockID, result, patternFromTime, patternToTime, trendFunction.GetValueAt(patternFromTime), trendFunction.GetValueAt(patternToTime), PatternTableData.FindWithID(thisPatternID, patternsTable), float.Parse(patternsAndInfluence[1]), openingPrice, false);                                
 
                                 //Close the gap to next segment
                                 if ((j == (patterns.Length - 1)) && trendFunction.to > patternToTime)
@@ -636,7 +636,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                 PatternTableData thisPattern;
 
                 //How much can pattern change the price
-                float selectedMaxPatternInfluence = Mathf.Lerp(MarketValues.MaxNPaternInfluence, MarketValues.MinNPatternInfluence, (openingPrice - MarketValues.MinStockPrice) / (MarketValues.MaxStockPrice));
+                float selectedMaxPatternInfluence = Mathf.Lerp(MarketValues.MaxNPatternInfluence, MarketValues.MinNPatternInfluence, (openingPrice - MarketValues.MinStockPrice) / (MarketValues.MaxStockPrice));
                 float selectedMinPatternInfluence = Mathf.Lerp(MarketValues.MinNPatternInfluence + (selectedMaxPatternInfluence - MarketValues.MinNPatternInfluence) / 2, MarketValues.MinNPatternInfluence, (openingPrice - MarketValues.MinStockPrice) / (MarketValues.MaxStockPrice));
                 // Higher volume moves the influence toward the maximum. Mathf.Lerp clamps t at 1.
                 float selectedPatternPriceInfluence = Mathf.Lerp(selectedMinPatternInfluence, selectedMaxPatternInfluence, volume/MarketValues.MaxNewsInfluence);
@@ -647,7 +647,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                 float toPrice = GetFormulaForTimePoint(info, stockID, timePoint.AddHours(lengthH), openingPrice).GetValueAt(timePoint.AddHours(lengthH));
 
                 //Remove functions between new functions
-                info = RemoveFunctionsInPeriond(info, stockID, timePoint, timePoint.AddHours(lengthH));
+                info = RemoveFunctionsInPeriod(info, stockID, timePoint, timePoint.AddHours(lengthH));
 
                 LinearFunction extraordinaryTrending = new LinearFunction();
                 extraordinaryTrending.from = timePoint;
@@ -663,7 +663,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                     toPrice = GetFormulaForTimePoint(info, stockID, timePoint, openingPrice).GetValueAt(timePoint);
 
                     //Remove functions between new functions
-                    info = RemoveFunctionsInPeriond(info, stockID, timePoint.AddHours(-patternLengthH), timePoint);
+                    info = RemoveFunctionsInPeriod(info, stockID, timePoint.AddHours(-patternLengthH), timePoint);
 
                     // The lead-in runs against the news direction.
                     if (type == "Positive")
@@ -675,7 +675,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                         thisPattern = SelectPatternOfType(pointPerStockRandomGenerator, "Positive");
                     }
 
-                    info = AddPatternLinerFunction(
+                    info = AddPatternLinearFunction(
                         stockID,
                         info,
                         timePoint.AddHours(-patternLengthH),
@@ -696,10 +696,10 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                     toPrice = GetFormulaForTimePoint(info, stockID, timePoint.AddHours(lengthH + patternLengthH), openingPrice).GetValueAt(timePoint.AddHours(lengthH + patternLengthH));
 
                     //Remove functions between new functions
-                    info = RemoveFunctionsInPeriond(info, stockID, timePoint.AddHours(lengthH), timePoint.AddHours(lengthH + patternLengthH));
+                    info = RemoveFunctionsInPeriod(info, stockID, timePoint.AddHours(lengthH), timePoint.AddHours(lengthH + patternLengthH));
 
                     thisPattern = SelectPatternOfType(type, info.randomGenerator);
-                    info = AddPatternLinerFunction(
+                    info = AddPatternLinearFunction(
                         stockID, 
                         info, 
                         timePoint.AddHours(lengthH), 
@@ -722,7 +722,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
         }
 
         //Removes functions between two given events to avoid colliding events
-        private DayPriceInfo RemoveFunctionsInPeriond(DayPriceInfo info, string stockID, DateTime from, DateTime to)
+        private DayPriceInfo RemoveFunctionsInPeriod(DayPriceInfo info, string stockID, DateTime from, DateTime to)
         {
             List<AFunction> functionsInPeriod = new List<AFunction>();
             if (info != null)
@@ -746,9 +746,9 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                         if (f.to > to)
                         {
                             info.priceFunctions.Add(f.Copy());
-                            AFunction dispossible = info.priceFunctions[info.priceFunctions.Count - 1];
-                            dispossible.CalculateParameters(f.GetValueAt(to), f.GetValueAt(dispossible.to), GetSimulationTimeInMin(info.marketOpen, to, dispossible.to));
-                            dispossible.from = to;
+                            AFunction copy = info.priceFunctions[info.priceFunctions.Count - 1];
+                            copy.CalculateParameters(f.GetValueAt(to), f.GetValueAt(copy.to), GetSimulationTimeInMin(info.marketOpen, to, copy.to));
+                            copy.from = to;
                         }
 
                         // The original keeps only the part before the window.
@@ -761,9 +761,9 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                         if (f.from < from)
                         {
                             info.priceFunctions.Add(f.Copy());
-                            AFunction dispossible = info.priceFunctions[info.priceFunctions.Count - 1];
-                            dispossible.CalculateParameters(f.GetValueAt(dispossible.from), f.GetValueAt(from), GetSimulationTimeInMin(info.marketOpen, to, dispossible.to));
-                            dispossible.to = from;
+                            AFunction copy = info.priceFunctions[info.priceFunctions.Count - 1];
+                            copy.CalculateParameters(f.GetValueAt(copy.from), f.GetValueAt(from), GetSimulationTimeInMin(info.marketOpen, to, copy.to));
+                            copy.to = from;
                         }
 
                         f.CalculateParameters(f.GetValueAt(to), f.GetValueAt(f.to), GetSimulationTimeInMin(info.marketOpen, to, f.to));
@@ -782,7 +782,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
         }
 
         //Adds patters to the daily function list
-        private DayPriceInfo AddPatternLinerFunction(string stockID, DayPriceInfo thisDayPriceInfo, DateTime fromTime, DateTime toTime, float fromPrice, float toPrice, PatternTableData pattern, float thisPatternInfluence, float openingPrice, bool addMiddlePrice)
+        private DayPriceInfo AddPatternLinearFunction(string stockID, DayPriceInfo thisDayPriceInfo, DateTime fromTime, DateTime toTime, float fromPrice, float toPrice, PatternTableData pattern, float thisPatternInfluence, float openingPrice, bool addMiddlePrice)
         {
             if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Adding pattern of type " + pattern.type + " " + pattern.name);
             if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] From date " + fromTime + " To date " + toTime);
@@ -807,7 +807,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                 float difference = (toPrice - fromPrice) / (keypoints.Length - 1);
                 for (int i = 1; i < keypoints.Length; i++)
                 {
-                    LinearFunction pattenrFunction = new LinearFunction();
+                    LinearFunction patternFunction = new LinearFunction();
                     float startKeyPoint = float.Parse(keypoints[i - 1]);
                     float endKeyPoint = float.Parse(keypoints[i]);
                     // For example, fromPrice 10, toPrice 12, 3 key points, opening 10 and
@@ -815,22 +815,22 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                     // 13.
                     float startPrice =  fromPrice + (difference + openingPrice * thisPatternInfluence / 100) * startKeyPoint;
                     float endPrice = fromPrice + (difference + openingPrice * thisPatternInfluence / 100) * endKeyPoint;
-                    pattenrFunction.CalculateParameters(startPrice, endPrice, durationMin);
-                    pattenrFunction.from = fromTime.AddMinutes(durationMin * (i - 1));
+                    patternFunction.CalculateParameters(startPrice, endPrice, durationMin);
+                    patternFunction.from = fromTime.AddMinutes(durationMin * (i - 1));
                     // The last segment ends exactly at toTime, so rounding in the minute steps
                     // leaves no gap.
                     if (i == keypoints.Length - 1)
                     {
-                        pattenrFunction.to = toTime;
+                        patternFunction.to = toTime;
                     }
                     else
                     {
-                        pattenrFunction.to = fromTime.AddMinutes(durationMin * i);
+                        patternFunction.to = fromTime.AddMinutes(durationMin * i);
                     }
-                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Key point starting: " + startKeyPoint + " Key point ending: " + endKeyPoint + " Start price real:" + startPrice + " End price real: " + endPrice + " Start price calculated: " + pattenrFunction.GetValueAt(0) + " End price calculated: " + pattenrFunction.GetValueAt(durationMin));
-                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Set function f(x) = " + pattenrFunction.a + " * x + " + pattenrFunction.b);
-                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Set function from " + pattenrFunction.from + " to " + pattenrFunction.to);
-                    thisDayPriceInfo.priceFunctions.Add(pattenrFunction);
+                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Key point starting: " + startKeyPoint + " Key point ending: " + endKeyPoint + " Start price real:" + startPrice + " End price real: " + endPrice + " Start price calculated: " + patternFunction.GetValueAt(0) + " End price calculated: " + patternFunction.GetValueAt(durationMin));
+                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Set function f(x) = " + patternFunction.a + " * x + " + patternFunction.b);
+                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Set function from " + patternFunction.from + " to " + patternFunction.to);
+                    thisDayPriceInfo.priceFunctions.Add(patternFunction);
                 }
             }
             else
@@ -857,7 +857,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                 }
                 for (int i = 1; i < keypoints.Length; i++)
                 {
-                    LinearFunction pattenrFunction = new LinearFunction();
+                    LinearFunction patternFunction = new LinearFunction();
                     float startKeyPoint = float.Parse(keypoints[i - 1]);
                     float endKeyPoint = float.Parse(keypoints[i]);
                     float startPrice =  difference + openingPrice * thisPatternInfluence / 100 * startKeyPoint;
@@ -866,20 +866,20 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
                     // pattern joins the curve at both ends.
                     if (i == 1) startPrice = fromPrice;
                     else if (i == keypoints.Length - 1) endPrice = toPrice;
-                    pattenrFunction.CalculateParameters(startPrice, endPrice, durationMin);
-                    pattenrFunction.from = fromTime.AddMinutes(durationMin * (i - 1));
+                    patternFunction.CalculateParameters(startPrice, endPrice, durationMin);
+                    patternFunction.from = fromTime.AddMinutes(durationMin * (i - 1));
                     if (i == keypoints.Length - 1)
                     {
-                        pattenrFunction.to = toTime;
+                        patternFunction.to = toTime;
                     }
                     else
                     {
-                        pattenrFunction.to = fromTime.AddMinutes(durationMin * i);
+                        patternFunction.to = fromTime.AddMinutes(durationMin * i);
                     }
-                    if(debug)UnityEngine.Debug.Log("[BASIC INFLUENCER] Key point starting: " + startKeyPoint + " Key point ending: " + endKeyPoint + " Start price real:" + startPrice + " End price real: " + endPrice + " Start price calculated: " + pattenrFunction.GetValueAt(0) + " End price calculated: " + pattenrFunction.GetValueAt(durationMin));
-                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Set function f(x) = " + pattenrFunction.a + " * x + " + pattenrFunction.b);
-                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Set function from " + pattenrFunction.from + " to " + pattenrFunction.to);
-                    thisDayPriceInfo.priceFunctions.Add(pattenrFunction);
+                    if(debug)UnityEngine.Debug.Log("[BASIC INFLUENCER] Key point starting: " + startKeyPoint + " Key point ending: " + endKeyPoint + " Start price real:" + startPrice + " End price real: " + endPrice + " Start price calculated: " + patternFunction.GetValueAt(0) + " End price calculated: " + patternFunction.GetValueAt(durationMin));
+                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Set function f(x) = " + patternFunction.a + " * x + " + patternFunction.b);
+                    if (debug) UnityEngine.Debug.Log("[BASIC INFLUENCER] Set function from " + patternFunction.from + " to " + patternFunction.to);
+                    thisDayPriceInfo.priceFunctions.Add(patternFunction);
                 }
             }
             // Keeps the day's functions in time order after the new segments are appended.
