@@ -83,8 +83,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
         {
             // Takes only the date from timePoint; e.g. opening 09:30 and timePoint 14 March 16:00
             // give 14 March 09:30. Milliseconds of the opening are dropped.
-            var dayStart = new DateTime(timePoint.Year, timePoint.Month, timePoint.Day, currentOpeningTime.Hour, currentOpeningTime.Minute, currentOpeningTime.Second);
-            return dayStart;
+            return new DateTime(timePoint.Year, timePoint.Month, timePoint.Day, currentOpeningTime.Hour, currentOpeningTime.Minute, currentOpeningTime.Second);
         }
 
         protected DateTime GetDayEnd(DateTime currentOpeningTime)

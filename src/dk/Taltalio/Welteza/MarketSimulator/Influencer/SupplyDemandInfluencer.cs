@@ -406,9 +406,7 @@ namespace dk.Taltalio.Welteza.MarketSimulator.Influencer
 
             if (debug) Debug.Log(query);
 
-            List<SupplyDemandTableData> listSupplyDemandDBData = SupplyDemandTableData.StringDictionaryToTableData(dbConnectorMarket.SendQuery(query), true);
-
-            return listSupplyDemandDBData;
+            return SupplyDemandTableData.StringDictionaryToTableData(dbConnectorMarket.SendQuery(query), true);
         }
         #endregion
     }
