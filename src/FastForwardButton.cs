@@ -6,25 +6,25 @@ public class FastForwardButton : MonoBehaviour, IPointerDownHandler, IPointerUpH
 {
 		void Start ()
 		{
-				Button butt = GetComponent<Button> ();
-				Image towel = GetComponent<Image> ();
+				Button button = GetComponent<Button> ();
+				Image image = GetComponent<Image> ();
 		
 				// Without cheat mode the Button and Image are disabled, so the control is not
 				// shown.
 				if (CheatModeController.Instance.CheatMode) {
-						if (butt != null) {
-								butt.enabled = true;
+						if (button != null) {
+								button.enabled = true;
 						}
-						if (towel != null) {
-								towel.enabled = true;
+						if (image != null) {
+								image.enabled = true;
 						}
 				} else {
-						if (butt != null) {
-								butt.enabled = false;
+						if (button != null) {
+								button.enabled = false;
 						}
 
-						if (towel != null) {
-								towel.enabled = false;
+						if (image != null) {
+								image.enabled = false;
 						}
 				}
 		}
