@@ -36,7 +36,7 @@ public class StockTypeButtonDictionary : MonoBehaviour
 
     StockTypeButton InstatiateStockTypeButton(Stock stock)
     {
-        GameObject go = Instantiate(stockTypeButtonPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(stockTypeButtonPrefab, Vector3.zero, Quaternion.identity);
         StockTypeButton stockTypeButton = go.GetComponent<StockTypeButton>();
         
         // Passing false keeps local layout values instead of preserving the world position under

@@ -25,7 +25,7 @@ namespace StockButton
 
         public void Create(Stock stock)
         {
-            GameObject go = Instantiate(selectionButtonPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(selectionButtonPrefab, Vector3.zero, Quaternion.identity);
             SelectionButton selectionButton = go.GetComponent<SelectionButton>();
 
             selectionButton.Initialize(buttonParent, selectionController, tradingSessionUI);
