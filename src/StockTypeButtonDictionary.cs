@@ -30,11 +30,11 @@ public class StockTypeButtonDictionary : MonoBehaviour
         }
         else
         {
-            return InstatiateStockTypeButton(stock);
+            return InstantiateStockTypeButton(stock);
         }
     }
 
-    StockTypeButton InstatiateStockTypeButton(Stock stock)
+    StockTypeButton InstantiateStockTypeButton(Stock stock)
     {
         GameObject go = Instantiate(stockTypeButtonPrefab, Vector3.zero, Quaternion.identity);
         StockTypeButton stockTypeButton = go.GetComponent<StockTypeButton>();
