@@ -19,7 +19,7 @@ namespace TradeGameMissionSelection
         [SerializeField]
         RectTransform rectTransform;
 
-        IEnumerator talkShoutUpCycle;
+        IEnumerator talkShutUpCycle;
 
         /// <summary>
         /// Detaches from the prefab parent on wake; Show later places the head under a pivot.
@@ -46,21 +46,21 @@ namespace TradeGameMissionSelection
             rectTransform.anchoredPosition = new Vector2(0, 0);
 
             // Stops any earlier cycle so repeated Show calls never run two talk loops at once.
-            if (talkShoutUpCycle != null)
+            if (talkShutUpCycle != null)
             {
-                StopCoroutine(talkShoutUpCycle);
+                StopCoroutine(talkShutUpCycle);
             }
-            talkShoutUpCycle = TalkShoutUpCycle();
+            talkShutUpCycle = TalkShutUpCycle();
             // Coroutines cannot start on an object inactive in the hierarchy, so the loop is only
             // started when the parent chain is active.
             if (gameObject.activeInHierarchy)
-                StartCoroutine(talkShoutUpCycle);
+                StartCoroutine(talkShutUpCycle);
         }
 
         /// <summary>
         /// Loops forever: silent for 2 to 12 seconds, then talking for 2 to 4 seconds.
         /// </summary>
-        IEnumerator TalkShoutUpCycle()
+        IEnumerator TalkShutUpCycle()
         {
             while(true)
             {
