@@ -120,7 +120,7 @@ namespace TradingSessionChart
                 {
                     // Whole days elapsed at this column, used to make the time label restart at
                     // each day's open.
-                    int dayAlligned = (int)(i * xStep / marketDayLength);
+                    int dayAligned = (int)(i * xStep / marketDayLength);
                     if (labelsX.Count <= i)
                     {
                         GameObject go = Instantiate(numberPrefab, transform.position, transform.rotation);
@@ -131,7 +131,7 @@ namespace TradingSessionChart
                     labelsX[i].GetComponent<RectTransform>().position = new Vector3(edge.x, edge.y - labelsX[i].GetComponent<RectTransform>().sizeDelta.y / 2, 0);
                     // Labels start at minute 480, so each day's first column reads 08:00 and later
                     // columns add the elapsed intervals in minutes.
-                    System.TimeSpan ts = System.TimeSpan.FromMinutes(480 + (i * xStep - dayAlligned * marketDayLength) * (float)TimeController.Instance.UpdateInterval.TotalMinutes);
+                    System.TimeSpan ts = System.TimeSpan.FromMinutes(480 + (i * xStep - dayAligned * marketDayLength) * (float)TimeController.Instance.UpdateInterval.TotalMinutes);
                     labelsX[i].transform.GetChild(0).GetComponent<Text>().text = ts.Hours.ToString("00") + ":" + ts.Minutes.ToString("00");
                 }
             }
