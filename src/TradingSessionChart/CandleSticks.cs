@@ -131,12 +131,12 @@ namespace TradingSessionChart
             }
         }
 
-        private void DecideCandleValues(out float min, out float max, out float openingPrice, out float closingPrice, int lastID, int coutPrev)
+        private void DecideCandleValues(out float min, out float max, out float openingPrice, out float closingPrice, int lastID, int countPrev)
         {
             // Values start from the newest price at lastID and walk backward; the opening price is
             // overwritten by the oldest price in the group.
             min = max = openingPrice = closingPrice = 0;
-            for (int i = 0; i < coutPrev; i++)
+            for (int i = 0; i < countPrev; i++)
             {
                 if (i == 0)
                 {
@@ -145,7 +145,7 @@ namespace TradingSessionChart
                     min = tradingSessionChart.CurrentStockPrices[lastID - i].MinPrice;
                     max = tradingSessionChart.CurrentStockPrices[lastID - i].MaxPrice;
                 }
-                else if (i == coutPrev - 1)
+                else if (i == countPrev - 1)
                 {
                     openingPrice = tradingSessionChart.CurrentStockPrices[lastID - i].OpeningPrice;
                 }
