@@ -72,26 +72,26 @@ namespace TradingSessionChart
             float priceDiff = GetPriceDiff();
             // Aims for about five horizontal lines over the price range.
             float p = priceDiff / 5;
-            int zeros = 0;
-            float primaryNums = 0;
-            int intNums = 0;
-            zeros = (int)(Mathf.Round(p));
-            primaryNums = p - zeros;
-            if (zeros != 0)
+            int roundedStep = 0;
+            float fraction = 0;
+            int leadingDigit = 0;
+            roundedStep = (int)(Mathf.Round(p));
+            fraction = p - roundedStep;
+            if (roundedStep != 0)
             {
                 // The leading digit, e.g. 1 for 17.
-                intNums = zeros / (int)Mathf.Pow(10, zeros.ToString().Length - 1);
+                leadingDigit = roundedStep / (int)Mathf.Pow(10, roundedStep.ToString().Length - 1);
             }
             else
             {
-                intNums = (int)(Mathf.Round(primaryNums * 10));
+                leadingDigit = (int)(Mathf.Round(fraction * 10));
             }
             // Power of ten for the step: -1 when the fifth of the range rounds to zero, else one
             // less than its digit count.
-            float os = zeros == 0 ? -1 : zeros.ToString().Length - 1;
-            if (intNums < yStep)
+            float exponent = roundedStep == 0 ? -1 : roundedStep.ToString().Length - 1;
+            if (leadingDigit < yStep)
             {
-                return 1 * Mathf.Pow(10, os);
+                return 1 * Mathf.Pow(10, exponent);
             }
             else
             {
@@ -99,9 +99,9 @@ namespace TradingSessionChart
                 // give a step of 5.
                 for (int i = yStep; i < 10; i += yStep)
                 {
-                    if (intNums >= i && i + yStep > intNums)
+                    if (leadingDigit >= i && i + yStep > leadingDigit)
                     {
-                        return i * Mathf.Pow(10, os);
+                        return i * Mathf.Pow(10, exponent);
                     }
                 }
                 return 1;
