@@ -59,7 +59,7 @@ namespace TradingSessionChart
         {
             // Line spacing is the largest power of ten not above the range; e.g. range 37 gives
             // spacing 10.
-            int scale = (int)(Mathf.FloorToInt(Mathf.Log10(to - from)));
+            int scale = Mathf.FloorToInt(Mathf.Log10(to - from));
             float line = Mathf.Pow(10, scale);
             // First multiple of the spacing above from.
             float start = from + (line - from % line);
