@@ -96,9 +96,9 @@ namespace TradingSessionChart {
                 StopCoroutine("FadeInArea");
                 isFadingIn = false;
             }
-            Color bb = image.color;
-            bb.a = 0;
-            image.color = bb;
+            Color color = image.color;
+            color.a = 0;
+            image.color = color;
         }
 
         IEnumerator FadeInArea() {
@@ -107,15 +107,15 @@ namespace TradingSessionChart {
 
             // Fading in
 
-            float f1 = 0;
+            float alpha = 0;
             // Alpha grows by elapsed seconds, so after the half-second delay the fade takes about
             // targetAlfa seconds, e.g. 0.4 takes about 0.4 s.
-            while (f1 < targetAlfa) {
+            while (alpha < targetAlfa) {
                 yield return null;
-                f1 += Time.deltaTime;
+                alpha += Time.deltaTime;
 
                 Color newColor = image.color;
-                newColor.a = f1;
+                newColor.a = alpha;
 
                 image.color = newColor;
             }
