@@ -290,11 +290,11 @@ namespace TradingSessionChart{
             get { return Mathf.Round(currentMaxStockPriceSoFarThisSession); }
         }
 
-        public float MinVisibleNormalixedX {
+        public float MinVisibleNormalizedX {
             get { return minScreenXBoundsInRectTransform; }
         }
 
-        public float MaxVisibleNormalixedX {
+        public float MaxVisibleNormalizedX {
             get { return maxScreenXBoundsInRectTransform; }
         }
     }
