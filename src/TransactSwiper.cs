@@ -18,7 +18,7 @@ public class TransactSwiper : MonoBehaviour
     private float transactLimit = 20f;
     private float resetLimit = 1f;
 
-    private bool hasTranscatedInThisGesture;
+    private bool hasTransactedInThisGesture;
 
     void Update()
     {
@@ -27,34 +27,34 @@ public class TransactSwiper : MonoBehaviour
 
         // The sell check sets the flag, which blocks the buy check in the same frame, so each
         // gesture fires at most one action.
-        if (!hasTranscatedInThisGesture)
+        if (!hasTransactedInThisGesture)
         {
             if (moveableTransform.position.y < -transactLimit)
             {
                 Debug.Log("SELL");
-                hasTranscatedInThisGesture = true;
+                hasTransactedInThisGesture = true;
                 // The money bag is hidden after an action and shown again on reset, which tells
                 // the user when a new swipe will register.
                 moneyBagGO.color = new Color(1f, 1f, 1f, 0f);
             }
         }
 
-        if (!hasTranscatedInThisGesture)
+        if (!hasTransactedInThisGesture)
         {
             if (moveableTransform.position.y > transactLimit)
             {
                 Debug.Log("BUY");
-                hasTranscatedInThisGesture = true;
+                hasTransactedInThisGesture = true;
                 moneyBagGO.color = new Color(1f, 1f, 1f, 0f);
             }
         }
 
-        if (hasTranscatedInThisGesture)
+        if (hasTransactedInThisGesture)
         {
             if (moveableTransform.position.y > -resetLimit && moveableTransform.position.y < resetLimit)
             {
                 Debug.Log("reset");
-                hasTranscatedInThisGesture = false;
+                hasTransactedInThisGesture = false;
                 moneyBagGO.color = new Color(1f, 1f, 1f, 1f);
             }
         }
