@@ -86,33 +86,33 @@ public class TransactionUI : MonoBehaviour
 
 
 
-    void DrawNewDot(StockTransactionType stockTransactionType, string stock)
+    void DrawNewDot(StockTransactionType stockTransactionType, string stockId)
     {
 
         // The first transaction for a stock creates both the buy line and the sell line together
         // with their point-info lists. Every other method indexes "buy" and "sell" without
         // checking, so all four entries have to exist as a set.
-        if (!transactionPoints.ContainsKey(stock))
+        if (!transactionPoints.ContainsKey(stockId))
         {
 
-            transactionPoints.Add(stock, new Dictionary<string, VectorLine>());
+            transactionPoints.Add(stockId, new Dictionary<string, VectorLine>());
 
-            transactionPoints[stock].Add("buy", new VectorLine("Transactions buy", new List<Vector2>(), dotSize));
-            transactionPoints[stock]["buy"].material = buyIndicator;
-            transactionPoints[stock]["buy"].textureScale = dotTextureSize;
-            transactionPoints[stock]["buy"].maxWeldDistance = priceCurve.MaxWeldDistance;
-            transactionPoints[stock]["buy"].lineType = LineType.Discrete;
+            transactionPoints[stockId].Add("buy", new VectorLine("Transactions buy", new List<Vector2>(), dotSize));
+            transactionPoints[stockId]["buy"].material = buyIndicator;
+            transactionPoints[stockId]["buy"].textureScale = dotTextureSize;
+            transactionPoints[stockId]["buy"].maxWeldDistance = priceCurve.MaxWeldDistance;
+            transactionPoints[stockId]["buy"].lineType = LineType.Discrete;
 
-            transactionPoints[stock].Add("sell", new VectorLine("Transactions sell", new List<Vector2>(), dotSize));
-            transactionPoints[stock]["sell"].material = sellIndicator;
-            transactionPoints[stock]["sell"].textureScale = dotTextureSize;
-            transactionPoints[stock]["sell"].maxWeldDistance = priceCurve.MaxWeldDistance;
-            transactionPoints[stock]["sell"].lineType = LineType.Discrete;
+            transactionPoints[stockId].Add("sell", new VectorLine("Transactions sell", new List<Vector2>(), dotSize));
+            transactionPoints[stockId]["sell"].material = sellIndicator;
+            transactionPoints[stockId]["sell"].textureScale = dotTextureSize;
+            transactionPoints[stockId]["sell"].maxWeldDistance = priceCurve.MaxWeldDistance;
+            transactionPoints[stockId]["sell"].lineType = LineType.Discrete;
 
-            transactionPointIds.Add(stock, new Dictionary<string, List<PointInfo>>());
+            transactionPointIds.Add(stockId, new Dictionary<string, List<PointInfo>>());
 
-            transactionPointIds[stock].Add("buy", new List<PointInfo>());
-            transactionPointIds[stock].Add("sell", new List<PointInfo>());
+            transactionPointIds[stockId].Add("buy", new List<PointInfo>());
+            transactionPointIds[stockId].Add("sell", new List<PointInfo>());
         }
 
         // The same priceId is written by both calls, so the value left in it comes from
@@ -126,18 +126,18 @@ public class TransactionUI : MonoBehaviour
 
         if (stockTransactionType == StockTransactionType.LongBuy || stockTransactionType == StockTransactionType.ShortBuy)
         {
-            transactionPoints[stock]["buy"].points2.Add(buyPos);
+            transactionPoints[stockId]["buy"].points2.Add(buyPos);
             // Every point in points2 has a matching PointInfo at the same index. Redraw rescales
             // from the PointInfo list and CloseTransactions removes from both lists, so the two
             // must stay the same length and in the same order.
-            transactionPointIds[stock]["buy"].Add(new PointInfo(priceId, buyPrice));
-            transactionPoints[stock]["buy"].Draw();
+            transactionPointIds[stockId]["buy"].Add(new PointInfo(priceId, buyPrice));
+            transactionPoints[stockId]["buy"].Draw();
         }
         else
         {
-            transactionPoints[stock]["sell"].points2.Add(sellPos);
-            transactionPointIds[stock]["sell"].Add(new PointInfo(priceId, sellPrice));
-            transactionPoints[stock]["sell"].Draw();
+            transactionPoints[stockId]["sell"].points2.Add(sellPos);
+            transactionPointIds[stockId]["sell"].Add(new PointInfo(priceId, sellPrice));
+            transactionPoints[stockId]["sell"].Draw();
         }
     }
 
