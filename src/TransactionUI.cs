@@ -356,8 +356,8 @@ public class TransactionUI : MonoBehaviour
         if (lastTransaction.StockTransactionType == StockTransactionType.LongSell || lastTransaction.StockTransactionType == StockTransactionType.ShortBuy)
         {
 
-            List<int> stockTransactions = new List<int>();
-            List<int> points = new List<int>();
+            List<int> transactionIndices = new List<int>();
+            List<int> pointIndices = new List<int>();
 
             // These counters start at -1, so after each increment they hold the index of this
             // stock's latest buy or sell dot. That index is the one removed when the matching
@@ -388,14 +388,14 @@ public class TransactionUI : MonoBehaviour
 
                             if (actualStockTransactions[i].StockTransactionType == StockTransactionType.LongBuy || actualStockTransactions[i].StockTransactionType == StockTransactionType.ShortBuy)
                             {
-                                points.Add(buyPoints);
+                                pointIndices.Add(buyPoints);
                             }
                             else
                             {
-                                points.Add(sellPoints);
+                                pointIndices.Add(sellPoints);
                             }
 
-                            stockTransactions.Add(i);
+                            transactionIndices.Add(i);
 
                             // Whatever the closed position could not absorb is carried into the
                             // next matching position. For example, closing 15 against buys of 10
@@ -410,14 +410,14 @@ public class TransactionUI : MonoBehaviour
                         {
                             if (lastTransaction.StockTransactionType == StockTransactionType.LongBuy || lastTransaction.StockTransactionType == StockTransactionType.ShortBuy)
                             {
-                                points.Add(transactionPointIds[stock.StockData.id]["buy"].Count - 1);
+                                pointIndices.Add(transactionPointIds[stock.StockData.id]["buy"].Count - 1);
                             }
                             else
                             {
-                                points.Add(transactionPointIds[stock.StockData.id]["sell"].Count - 1);
+                                pointIndices.Add(transactionPointIds[stock.StockData.id]["sell"].Count - 1);
                             }
 
-                            stockTransactions.Add(actualStockTransactions.Count - 1);
+                            transactionIndices.Add(actualStockTransactions.Count - 1);
                             break;
                         }
                     }
@@ -426,27 +426,27 @@ public class TransactionUI : MonoBehaviour
 
             // The indices are collected in ascending order and removed from the highest down, so
             // earlier removals do not shift the indices still waiting to be removed.
-            points.Reverse();
-            stockTransactions.Reverse();
+            pointIndices.Reverse();
+            transactionIndices.Reverse();
 
 
             int count = 0;
-            foreach (var stockTransaction in stockTransactions)
+            foreach (var transactionIndex in transactionIndices)
             {
-                if (actualStockTransactions[stockTransaction].StockTransactionType == StockTransactionType.LongBuy || actualStockTransactions[stockTransaction].StockTransactionType == StockTransactionType.ShortBuy)
+                if (actualStockTransactions[transactionIndex].StockTransactionType == StockTransactionType.LongBuy || actualStockTransactions[transactionIndex].StockTransactionType == StockTransactionType.ShortBuy)
                 {
-                    transactionPointIds[stock.StockData.id]["buy"].RemoveAt(points[count]);
-                    transactionPoints[stock.StockData.id]["buy"].points2.RemoveAt(points[count]);
+                    transactionPointIds[stock.StockData.id]["buy"].RemoveAt(pointIndices[count]);
+                    transactionPoints[stock.StockData.id]["buy"].points2.RemoveAt(pointIndices[count]);
                     transactionPoints[stock.StockData.id]["buy"].Draw();
                 }
                 else
                 {
-                    transactionPointIds[stock.StockData.id]["sell"].RemoveAt(points[count]);
-                    transactionPoints[stock.StockData.id]["sell"].points2.RemoveAt(points[count]);
+                    transactionPointIds[stock.StockData.id]["sell"].RemoveAt(pointIndices[count]);
+                    transactionPoints[stock.StockData.id]["sell"].points2.RemoveAt(pointIndices[count]);
                     transactionPoints[stock.StockData.id]["sell"].Draw();
                 }
 
-                actualStockTransactions.RemoveAt(stockTransaction);
+                actualStockTransactions.RemoveAt(transactionIndex);
 
 
                 count++;
