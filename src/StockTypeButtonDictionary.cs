@@ -30,13 +30,13 @@ public class StockTypeButtonDictionary : MonoBehaviour
         }
         else
         {
-            return InstatiateStockTypeButton(stock);
+            return InstantiateStockTypeButton(stock);
         }
     }
 
-    StockTypeButton InstatiateStockTypeButton(Stock stock)
+    StockTypeButton InstantiateStockTypeButton(Stock stock)
     {
-        GameObject go = Instantiate(stockTypeButtonPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(stockTypeButtonPrefab, Vector3.zero, Quaternion.identity);
         StockTypeButton stockTypeButton = go.GetComponent<StockTypeButton>();
         
         // Passing false keeps local layout values instead of preserving the world position under

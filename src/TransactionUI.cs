@@ -86,33 +86,33 @@ public class TransactionUI : MonoBehaviour
 
 
 
-    void DrawNewDot(StockTransactionType stockTransactionType, string stock)
+    void DrawNewDot(StockTransactionType stockTransactionType, string stockId)
     {
 
         // The first transaction for a stock creates both the buy line and the sell line together
         // with their point-info lists. Every other method indexes "buy" and "sell" without
         // checking, so all four entries have to exist as a set.
-        if (!transactionPoints.ContainsKey(stock))
+        if (!transactionPoints.ContainsKey(stockId))
         {
 
-            transactionPoints.Add(stock, new Dictionary<string, VectorLine>());
+            transactionPoints.Add(stockId, new Dictionary<string, VectorLine>());
 
-            transactionPoints[stock].Add("buy", new VectorLine("Transactions buy", new List<Vector2>(), dotSize));
-            transactionPoints[stock]["buy"].material = buyIndicator;
-            transactionPoints[stock]["buy"].textureScale = dotTextureSize;
-            transactionPoints[stock]["buy"].maxWeldDistance = priceCurve.MaxWeldDistance;
-            transactionPoints[stock]["buy"].lineType = LineType.Discrete;
+            transactionPoints[stockId].Add("buy", new VectorLine("Transactions buy", new List<Vector2>(), dotSize));
+            transactionPoints[stockId]["buy"].material = buyIndicator;
+            transactionPoints[stockId]["buy"].textureScale = dotTextureSize;
+            transactionPoints[stockId]["buy"].maxWeldDistance = priceCurve.MaxWeldDistance;
+            transactionPoints[stockId]["buy"].lineType = LineType.Discrete;
 
-            transactionPoints[stock].Add("sell", new VectorLine("Transactions sell", new List<Vector2>(), dotSize));
-            transactionPoints[stock]["sell"].material = sellIndicator;
-            transactionPoints[stock]["sell"].textureScale = dotTextureSize;
-            transactionPoints[stock]["sell"].maxWeldDistance = priceCurve.MaxWeldDistance;
-            transactionPoints[stock]["sell"].lineType = LineType.Discrete;
+            transactionPoints[stockId].Add("sell", new VectorLine("Transactions sell", new List<Vector2>(), dotSize));
+            transactionPoints[stockId]["sell"].material = sellIndicator;
+            transactionPoints[stockId]["sell"].textureScale = dotTextureSize;
+            transactionPoints[stockId]["sell"].maxWeldDistance = priceCurve.MaxWeldDistance;
+            transactionPoints[stockId]["sell"].lineType = LineType.Discrete;
 
-            transactionPointIds.Add(stock, new Dictionary<string, List<PointInfo>>());
+            transactionPointIds.Add(stockId, new Dictionary<string, List<PointInfo>>());
 
-            transactionPointIds[stock].Add("buy", new List<PointInfo>());
-            transactionPointIds[stock].Add("sell", new List<PointInfo>());
+            transactionPointIds[stockId].Add("buy", new List<PointInfo>());
+            transactionPointIds[stockId].Add("sell", new List<PointInfo>());
         }
 
         // The same priceId is written by both calls, so the value left in it comes from
@@ -126,18 +126,18 @@ public class TransactionUI : MonoBehaviour
 
         if (stockTransactionType == StockTransactionType.LongBuy || stockTransactionType == StockTransactionType.ShortBuy)
         {
-            transactionPoints[stock]["buy"].points2.Add(buyPos);
+            transactionPoints[stockId]["buy"].points2.Add(buyPos);
             // Every point in points2 has a matching PointInfo at the same index. Redraw rescales
             // from the PointInfo list and CloseTransactions removes from both lists, so the two
             // must stay the same length and in the same order.
-            transactionPointIds[stock]["buy"].Add(new PointInfo(priceId, buyPrice));
-            transactionPoints[stock]["buy"].Draw();
+            transactionPointIds[stockId]["buy"].Add(new PointInfo(priceId, buyPrice));
+            transactionPoints[stockId]["buy"].Draw();
         }
         else
         {
-            transactionPoints[stock]["sell"].points2.Add(sellPos);
-            transactionPointIds[stock]["sell"].Add(new PointInfo(priceId, sellPrice));
-            transactionPoints[stock]["sell"].Draw();
+            transactionPoints[stockId]["sell"].points2.Add(sellPos);
+            transactionPointIds[stockId]["sell"].Add(new PointInfo(priceId, sellPrice));
+            transactionPoints[stockId]["sell"].Draw();
         }
     }
 
@@ -356,8 +356,8 @@ public class TransactionUI : MonoBehaviour
         if (lastTransaction.StockTransactionType == StockTransactionType.LongSell || lastTransaction.StockTransactionType == StockTransactionType.ShortBuy)
         {
 
-            List<int> stockTransactions = new List<int>();
-            List<int> points = new List<int>();
+            List<int> transactionIndices = new List<int>();
+            List<int> pointIndices = new List<int>();
 
             // These counters start at -1, so after each increment they hold the index of this
             // stock's latest buy or sell dot. That index is the one removed when the matching
@@ -388,14 +388,14 @@ public class TransactionUI : MonoBehaviour
 
                             if (actualStockTransactions[i].StockTransactionType == StockTransactionType.LongBuy || actualStockTransactions[i].StockTransactionType == StockTransactionType.ShortBuy)
                             {
-                                points.Add(buyPoints);
+                                pointIndices.Add(buyPoints);
                             }
                             else
                             {
-                                points.Add(sellPoints);
+                                pointIndices.Add(sellPoints);
                             }
 
-                            stockTransactions.Add(i);
+                            transactionIndices.Add(i);
 
                             // Whatever the closed position could not absorb is carried into the
                             // next matching position. For example, closing 15 against buys of 10
@@ -410,14 +410,14 @@ public class TransactionUI : MonoBehaviour
                         {
                             if (lastTransaction.StockTransactionType == StockTransactionType.LongBuy || lastTransaction.StockTransactionType == StockTransactionType.ShortBuy)
                             {
-                                points.Add(transactionPointIds[stock.StockData.id]["buy"].Count - 1);
+                                pointIndices.Add(transactionPointIds[stock.StockData.id]["buy"].Count - 1);
                             }
                             else
                             {
-                                points.Add(transactionPointIds[stock.StockData.id]["sell"].Count - 1);
+                                pointIndices.Add(transactionPointIds[stock.StockData.id]["sell"].Count - 1);
                             }
 
-                            stockTransactions.Add(actualStockTransactions.Count - 1);
+                            transactionIndices.Add(actualStockTransactions.Count - 1);
                             break;
                         }
                     }
@@ -426,27 +426,27 @@ public class TransactionUI : MonoBehaviour
 
             // The indices are collected in ascending order and removed from the highest down, so
             // earlier removals do not shift the indices still waiting to be removed.
-            points.Reverse();
-            stockTransactions.Reverse();
+            pointIndices.Reverse();
+            transactionIndices.Reverse();
 
 
             int count = 0;
-            foreach (var stockTransaction in stockTransactions)
+            foreach (var transactionIndex in transactionIndices)
             {
-                if (actualStockTransactions[stockTransaction].StockTransactionType == StockTransactionType.LongBuy || actualStockTransactions[stockTransaction].StockTransactionType == StockTransactionType.ShortBuy)
+                if (actualStockTransactions[transactionIndex].StockTransactionType == StockTransactionType.LongBuy || actualStockTransactions[transactionIndex].StockTransactionType == StockTransactionType.ShortBuy)
                 {
-                    transactionPointIds[stock.StockData.id]["buy"].RemoveAt(points[count]);
-                    transactionPoints[stock.StockData.id]["buy"].points2.RemoveAt(points[count]);
+                    transactionPointIds[stock.StockData.id]["buy"].RemoveAt(pointIndices[count]);
+                    transactionPoints[stock.StockData.id]["buy"].points2.RemoveAt(pointIndices[count]);
                     transactionPoints[stock.StockData.id]["buy"].Draw();
                 }
                 else
                 {
-                    transactionPointIds[stock.StockData.id]["sell"].RemoveAt(points[count]);
-                    transactionPoints[stock.StockData.id]["sell"].points2.RemoveAt(points[count]);
+                    transactionPointIds[stock.StockData.id]["sell"].RemoveAt(pointIndices[count]);
+                    transactionPoints[stock.StockData.id]["sell"].points2.RemoveAt(pointIndices[count]);
                     transactionPoints[stock.StockData.id]["sell"].Draw();
                 }
 
-                actualStockTransactions.RemoveAt(stockTransaction);
+                actualStockTransactions.RemoveAt(transactionIndex);
 
 
                 count++;
