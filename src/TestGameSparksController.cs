@@ -70,10 +70,9 @@ public class TestGameSparksController : MonoBehaviour
             {
                 if (!response.HasErrors)
                 {
-                    var id = response.UserId;
                     // The model's PlayerID must be updated before RegisterEmail runs, because
                     // RegisterEmail copies it into its own profile data.
-                    model.PlayerID = id;
+                    model.PlayerID = response.UserId;
                     // Email registration only starts after a successful registration; on error it
                     // is never attempted.
                     RegisterEmail();
@@ -133,8 +132,7 @@ public class TestGameSparksController : MonoBehaviour
             {
                 if (!response.HasErrors)
                 {
-                    var id = response.UserId;
-                    model.PlayerID = id;
+                    model.PlayerID = response.UserId;
 
                     view.OnLoginSuccess();
 
