@@ -470,13 +470,13 @@ public class TestGameSparksController : MonoBehaviour
     /// </summary>
     public void SaveMarketData()
     {
-        var profileData = new GSRequestData();
-        profileData.Add("gameSparksID", model.PlayerID); //General profile data
-        profileData.Add("lastTimeSaved", new List<int>() { 2016, 1, 1, 1, 1, 1, 1 });
+        var marketData = new GSRequestData();
+        marketData.Add("gameSparksID", model.PlayerID); //General profile data
+        marketData.Add("lastTimeSaved", new List<int>() { 2016, 1, 1, 1, 1, 1, 1 });
 
         new LogEventRequest()
             .SetEventKey(EGameSparksLogEvent.SaveMarketData.ToString())
-            .SetEventAttribute("marketData", profileData.JSON)
+            .SetEventAttribute("marketData", marketData.JSON)
             .Send((response) =>
             {
                 if (!response.HasErrors)
