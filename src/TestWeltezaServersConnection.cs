@@ -39,7 +39,7 @@ public class TestWeltezaServersConnection : MonoBehaviour
 		}
 	}
 	
-	public void RegisterOrAuthenticate(string capthcha)
+	public void RegisterOrAuthenticate(string captcha)
 	{
 		// Either flag sends a register request; both must be false to use authentication.
 		if(shouldRegister || update)
@@ -48,7 +48,7 @@ public class TestWeltezaServersConnection : MonoBehaviour
 				Debug.Log("Sending register request");
 
 			// secretKey is still null on the first run, since it is only set from a response.
-			ARequest request = new RegisterRequest(playerID, "test@studio.example", true, "DK", capthcha, secretKey, update);
+			ARequest request = new RegisterRequest(playerID, "test@studio.example", true, "DK", captcha, secretKey, update);
 			conn.WeltezaServersRequest(request, ERequestDataType.register, ERequestType.POST, OnResponseReceived, OnResponseFail);
 		}
 		else
@@ -56,7 +56,7 @@ public class TestWeltezaServersConnection : MonoBehaviour
 			if(debug)
 				Debug.Log("Sending authentification request");
 
-			ARequest request = new AuthRequest(playerID, capthcha);
+			ARequest request = new AuthRequest(playerID, captcha);
 			conn.WeltezaServersRequest(request, ERequestDataType.auth, ERequestType.POST, OnResponseReceived, OnResponseFail);
 		}
 	}
