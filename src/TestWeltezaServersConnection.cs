@@ -75,8 +75,7 @@ public class TestWeltezaServersConnection : MonoBehaviour
 			if(debug)
 				Debug.Log("Sending score request");
 
-				ARequest register = new ScoreRequest(playerID, score, 20f, 2f, secretKey);
-				conn.WeltezaServersRequest(register, ERequestDataType.score, ERequestType.POST, OnResponseReceived, OnResponseFail);
+				conn.WeltezaServersRequest(new ScoreRequest(playerID, score, 20f, 2f, secretKey), ERequestDataType.score, ERequestType.POST, OnResponseReceived, OnResponseFail);
 
 				break;
 
@@ -90,8 +89,7 @@ public class TestWeltezaServersConnection : MonoBehaviour
 				if(debug)
 					Debug.Log("Sending score request");
 
-				ARequest auth = new ScoreRequest(playerID, score, 20f, 2f, secretKey);
-				conn.WeltezaServersRequest(auth, ERequestDataType.score, ERequestType.POST, OnResponseReceived, OnResponseFail);
+				conn.WeltezaServersRequest(new ScoreRequest(playerID, score, 20f, 2f, secretKey), ERequestDataType.score, ERequestType.POST, OnResponseReceived, OnResponseFail);
 
 				break;	
 			
