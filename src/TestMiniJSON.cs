@@ -71,8 +71,7 @@ public class TestMiniJSON  : MonoBehaviour
 			}
 			else if( JsonHelper.IsObject( pair.Value ) )
 			{
-				var obj = pair.Value as Dictionary<string, object>;;
-				DebugTest(obj);
+				DebugTest(pair.Value as Dictionary<string, object>);
 			}
 		}
 	}
