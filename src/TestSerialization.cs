@@ -166,9 +166,9 @@ public class Serialize2
 
         Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
     }
-    public Serialize2(SerializableData2 serializableData1)
+    public Serialize2(SerializableData2 serializableData2)
     {
-        serializableData2 = serializableData1;
+        this.serializableData2 = serializableData2;
 
         filePath = Application.persistentDataPath + "/test2.dat";
 
