@@ -75,8 +75,8 @@ public class TestConnectionDB : MonoBehaviour
   public void AddInfo()
   {
     
-    string queryInsertInto = "SELECT * FROM Stock WHERE ID == 'el';";
-    var infoAdd = sqliteDatabase.ExecuteQuery(queryInsertInto);
+    string query = "SELECT * FROM Stock WHERE ID == 'el';";
+    sqliteDatabase.ExecuteQuery(query);
 
     // Queries go through sqliteDatabase (the scenario database), so it is that database that gets
     // closed.
@@ -87,14 +87,14 @@ public class TestConnectionDB : MonoBehaviour
   {
 
     string query = "Select * From OfficeFloor;";
-    var infoAdd = sqliteDatabase.ExecuteQuery(query);
+    sqliteDatabase.ExecuteQuery(query);
     sqliteDatabase.Close();
   }
 
   public void DeleteTable()
   {
-    string delete = "Select * From Stock;";
-    var infoAddDelete = sqliteDatabase.ExecuteQuery(delete);
+    string query = "Select * From Stock;";
+    sqliteDatabase.ExecuteQuery(query);
     sqliteDatabase.Close();
   }
 
