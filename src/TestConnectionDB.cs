@@ -65,11 +65,7 @@ public class TestConnectionDB : MonoBehaviour
     // Single quotes in the session ID are doubled so the value stays inside the SQL string
     // literal.
     string queryString = "SELECT * FROM Price WHERE SessionID == '" + (sessionID ?? string.Empty).Replace("'", "''") + "' AND Time == '" + dateToday.ToString(SessionData.dateFormat) + "'";
-    List<PriceTableData> priceTableDataKeyPoints = new List<PriceTableData>();
-
-    priceTableDataKeyPoints = PriceTableData.StringDictionaryToTableData(dbConnector.SendQuery(queryString), false);
-
-    return priceTableDataKeyPoints;
+    return PriceTableData.StringDictionaryToTableData(dbConnector.SendQuery(queryString), false);
   }
 
   public void AddInfo()
