@@ -67,7 +67,7 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
 
                 // Captures day one's prices before the market closes so they can be compared with
                 // the later read.
-                firstDay = market.GetStockPrices("bo", openingDate, openingDate.AddHours(8), 5, null);
+                firstDay = market.GetStockPrices("bo", openingDate, openingDate.AddHours(8), stepSizeMin, null);
             }
             market.CloseMarket();
             // A short pause between days; the loop would otherwise run all days within a single
@@ -98,11 +98,11 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
 
         // Timed request across all the simulated days with every indicator enabled; only its
         // duration is logged.
-        market.GetStockPrices("bo", openingDate.AddDays(1), currentDate, 5, unlocks);
+        market.GetStockPrices("bo", openingDate.AddDays(1), currentDate, stepSizeMin, unlocks);
 
         Debug.Log(Math.Abs((startTime - DateTime.Now).TotalSeconds));
 
-        List<PriceInfo> prices = market.GetStockPrices("bo", openingDate, openingDate.AddHours(8), 5, null);
+        List<PriceInfo> prices = market.GetStockPrices("bo", openingDate, openingDate.AddHours(8), stepSizeMin, null);
 
         // Assumes firstDay has at least as many samples as prices, because both are indexed by the
         // same i.
