@@ -87,9 +87,7 @@ public class TestMultipleDayPriceRequest : MonoBehaviour {
 
         DateTime startTime = DateTime.Now;
 
-        List<TechUnlockType> unlocks = null;
-
-        unlocks = new List<TechUnlockType>();
+        List<TechUnlockType> unlocks = new List<TechUnlockType>();
 
         unlocks.Add(TechUnlockType.movingAverageIndicator);
         unlocks.Add(TechUnlockType.candleStick);
