@@ -272,27 +272,27 @@ public class TestMarketSimulator : MonoBehaviour {
 
         oLObject = new GameObject();
         oLObject.name = name + " rsi 30";
-        LineRenderer thirt = oLObject.AddComponent<LineRenderer>();
-        thirt.material = yellowMaterial;
-        thirt.SetColors(Color.yellow, Color.yellow);
-        thirt.SetWidth(0.01f, 0.01f);
-        thirt.SetVertexCount((int)(480 / stepSizeMin));
+        LineRenderer thirty = oLObject.AddComponent<LineRenderer>();
+        thirty.material = yellowMaterial;
+        thirty.SetColors(Color.yellow, Color.yellow);
+        thirty.SetWidth(0.01f, 0.01f);
+        thirty.SetVertexCount((int)(480 / stepSizeMin));
 
         for (int i = 0; i < 480 / stepSizeMin; i++) {
             // 30 * 4 / 100 = 1.2, which matches the scaling used in AddPointToOLRSIGraph.
-            thirt.SetPosition(i, new Vector3(i / scaleX, offset + 1.2f, 0));
+            thirty.SetPosition(i, new Vector3(i / scaleX, offset + 1.2f, 0));
         }
 
         oLObject = new GameObject();
         oLObject.name = name + " rsi 70";
-        LineRenderer seven = oLObject.AddComponent<LineRenderer>();
-        seven.material = yellowMaterial;
-        seven.SetColors(Color.yellow, Color.yellow);
-        seven.SetWidth(0.01f, 0.01f);
-        seven.SetVertexCount((int)(480 / stepSizeMin));
+        LineRenderer seventy = oLObject.AddComponent<LineRenderer>();
+        seventy.material = yellowMaterial;
+        seventy.SetColors(Color.yellow, Color.yellow);
+        seventy.SetWidth(0.01f, 0.01f);
+        seventy.SetVertexCount((int)(480 / stepSizeMin));
 
         for (int i = 0; i < 480 / stepSizeMin; i++) {
-            seven.SetPosition(i, new Vector3(i / scaleX, offset + 2.8f, 0));
+            seventy.SetPosition(i, new Vector3(i / scaleX, offset + 2.8f, 0));
         }
     }
 
@@ -347,8 +347,8 @@ public class TestMarketSimulator : MonoBehaviour {
         green.normal.textColor = Color.green;
         GUI.Label(new Rect(10, 30, 300, 100), "Green line - FI closing prices", green);
 
-        GUIStyle yello = new GUIStyle();
-        yello.normal.textColor = Color.yellow;
-        GUI.Label(new Rect(10, 50, 300, 100), "Yellow line - moving average", yello);
+        GUIStyle yellow = new GUIStyle();
+        yellow.normal.textColor = Color.yellow;
+        GUI.Label(new Rect(10, 50, 300, 100), "Yellow line - moving average", yellow);
     }
 }
