@@ -246,9 +246,9 @@ public class TestMarketSimulator : MonoBehaviour {
     /// + 1.2 and offset + 2.8.
     /// </summary>
     void SetUpRSILines(float offset, string name) {
-        GameObject oLObject = new GameObject();
-        oLObject.name = name + " rsi bottom";
-        LineRenderer bottom = oLObject.AddComponent<LineRenderer>();
+        GameObject lineObject = new GameObject();
+        lineObject.name = name + " rsi bottom";
+        LineRenderer bottom = lineObject.AddComponent<LineRenderer>();
         bottom.material = yellowMaterial;
         bottom.SetColors(Color.yellow, Color.yellow);
         bottom.SetWidth(0.05f, 0.05f);
@@ -258,9 +258,9 @@ public class TestMarketSimulator : MonoBehaviour {
             bottom.SetPosition(i, new Vector3(i / scaleX, offset, 0));
         }
 
-        oLObject = new GameObject();
-        oLObject.name = name + " rsi top";
-        LineRenderer top = oLObject.AddComponent<LineRenderer>();
+        lineObject = new GameObject();
+        lineObject.name = name + " rsi top";
+        LineRenderer top = lineObject.AddComponent<LineRenderer>();
         top.material = yellowMaterial;
         top.SetColors(Color.yellow, Color.yellow);
         top.SetWidth(0.05f, 0.05f);
@@ -270,9 +270,9 @@ public class TestMarketSimulator : MonoBehaviour {
             top.SetPosition(i, new Vector3(i / scaleX, offset + 4, 0));
         }
 
-        oLObject = new GameObject();
-        oLObject.name = name + " rsi 30";
-        LineRenderer thirty = oLObject.AddComponent<LineRenderer>();
+        lineObject = new GameObject();
+        lineObject.name = name + " rsi 30";
+        LineRenderer thirty = lineObject.AddComponent<LineRenderer>();
         thirty.material = yellowMaterial;
         thirty.SetColors(Color.yellow, Color.yellow);
         thirty.SetWidth(0.01f, 0.01f);
@@ -283,9 +283,9 @@ public class TestMarketSimulator : MonoBehaviour {
             thirty.SetPosition(i, new Vector3(i / scaleX, offset + 1.2f, 0));
         }
 
-        oLObject = new GameObject();
-        oLObject.name = name + " rsi 70";
-        LineRenderer seventy = oLObject.AddComponent<LineRenderer>();
+        lineObject = new GameObject();
+        lineObject.name = name + " rsi 70";
+        LineRenderer seventy = lineObject.AddComponent<LineRenderer>();
         seventy.material = yellowMaterial;
         seventy.SetColors(Color.yellow, Color.yellow);
         seventy.SetWidth(0.01f, 0.01f);
