@@ -65,18 +65,14 @@ public class TestConnectionDB : MonoBehaviour
     // Single quotes in the session ID are doubled so the value stays inside the SQL string
     // literal.
     string queryString = "SELECT * FROM Price WHERE SessionID == '" + (sessionID ?? string.Empty).Replace("'", "''") + "' AND Time == '" + dateToday.ToString(SessionData.dateFormat) + "'";
-    List<PriceTableData> priceTableDataKeyPoints = new List<PriceTableData>();
-
-    priceTableDataKeyPoints = PriceTableData.StringDictionaryToTableData(dbConnector.SendQuery(queryString), false);
-
-    return priceTableDataKeyPoints;
+    return PriceTableData.StringDictionaryToTableData(dbConnector.SendQuery(queryString), false);
   }
 
   public void AddInfo()
   {
     
-    string queryInsertInto = "SELECT * FROM Stock WHERE ID == 'el';";
-    var infoAdd = sqliteDatabase.ExecuteQuery(queryInsertInto);
+    string query = "SELECT * FROM Stock WHERE ID == 'el';";
+    sqliteDatabase.ExecuteQuery(query);
 
     // Queries go through sqliteDatabase (the scenario database), so it is that database that gets
     // closed.
@@ -87,14 +83,14 @@ public class TestConnectionDB : MonoBehaviour
   {
 
     string query = "Select * From OfficeFloor;";
-    var infoAdd = sqliteDatabase.ExecuteQuery(query);
+    sqliteDatabase.ExecuteQuery(query);
     sqliteDatabase.Close();
   }
 
   public void DeleteTable()
   {
-    string delete = "Select * From Stock;";
-    var infoAddDelete = sqliteDatabase.ExecuteQuery(delete);
+    string query = "Select * From Stock;";
+    sqliteDatabase.ExecuteQuery(query);
     sqliteDatabase.Close();
   }
 

@@ -70,10 +70,9 @@ public class TestGameSparksController : MonoBehaviour
             {
                 if (!response.HasErrors)
                 {
-                    var id = response.UserId;
                     // The model's PlayerID must be updated before RegisterEmail runs, because
                     // RegisterEmail copies it into its own profile data.
-                    model.PlayerID = id;
+                    model.PlayerID = response.UserId;
                     // Email registration only starts after a successful registration; on error it
                     // is never attempted.
                     RegisterEmail();
@@ -133,8 +132,7 @@ public class TestGameSparksController : MonoBehaviour
             {
                 if (!response.HasErrors)
                 {
-                    var id = response.UserId;
-                    model.PlayerID = id;
+                    model.PlayerID = response.UserId;
 
                     view.OnLoginSuccess();
 
@@ -472,13 +470,13 @@ public class TestGameSparksController : MonoBehaviour
     /// </summary>
     public void SaveMarketData()
     {
-        var profileData = new GSRequestData();
-        profileData.Add("gameSparksID", model.PlayerID); //General profile data
-        profileData.Add("lastTimeSaved", new List<int>() { 2016, 1, 1, 1, 1, 1, 1 });
+        var marketData = new GSRequestData();
+        marketData.Add("gameSparksID", model.PlayerID); //General profile data
+        marketData.Add("lastTimeSaved", new List<int>() { 2016, 1, 1, 1, 1, 1, 1 });
 
         new LogEventRequest()
             .SetEventKey(EGameSparksLogEvent.SaveMarketData.ToString())
-            .SetEventAttribute("marketData", profileData.JSON)
+            .SetEventAttribute("marketData", marketData.JSON)
             .Send((response) =>
             {
                 if (!response.HasErrors)
