@@ -20,18 +20,18 @@ public class Util {
     }
 
     public static long StringToLongValue(string dateString, string remainderString, int modifier) {
-        long value = 0;
+        long dateValue = 0;
         foreach (char c in dateString.ToCharArray()) {
-            value += c;
+            dateValue += c;
         }
-        long value2 = 0;
+        long remainderValue = 0;
         foreach (char c in remainderString.ToCharArray()) {
-            value2 += c;
+            remainderValue += c;
         }
 
-        // This equals (value + value2) * modifier, so a character moved from one string to the
+        // This equals (dateValue + remainderValue) * modifier, so a character moved from one string to the
         // other leaves the result unchanged.
-        return (value * modifier) + (value2 * modifier);
+        return (dateValue * modifier) + (remainderValue * modifier);
     }
 
     public static long ToLongValue(string sessionID, string stockID, DateTime date) {
