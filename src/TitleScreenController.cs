@@ -51,7 +51,7 @@ public class TitleScreenController : MonoBehaviour
   /// <summary>
   /// Degrees of spin for the exit animation.
   /// </summary>
-  private float multi = 166;
+  private float spinDegrees = 166;
 
   public static TitleScreenController Instance
   {
@@ -136,7 +136,7 @@ public class TitleScreenController : MonoBehaviour
       wrapperCanvasGroup.alpha = t;
     }));
 
-    yield return StartCoroutine(pTween.To(animationDuration, 0, multi, t => {
+    yield return StartCoroutine(pTween.To(animationDuration, 0, spinDegrees, t => {
       wrapperRectTransform.eulerAngles = new Vector3(0, 0, t);
     }));
     Destroy(this.gameObject);
