@@ -22,7 +22,7 @@ public class MusicLoop : MonoBehaviour
         // Maps the position of the current loop onto this loop by tempo ratio, then wraps to the
         // clip length. For example, 44100 samples at tempo 120, moved to a loop at tempo 60, gives
         // 44100 / 60 * 120 = 88200.
-        audioSource.timeSamples = Mathf.RoundToInt((float)(currentlyPlayingMusicLoop.TimeSamples / tempo * currentlyPlayingMusicLoop.Tempo)) % audioSource.clip.samples;
+        audioSource.timeSamples = Mathf.RoundToInt(currentlyPlayingMusicLoop.TimeSamples / tempo * currentlyPlayingMusicLoop.Tempo) % audioSource.clip.samples;
 
         StartCoroutine(FadeIn());
     }

@@ -14,6 +14,6 @@ public class WatchHand : MonoBehaviour
 				image.sprite = degrees30 [hour % 3];
 				image.SetNativeSize ();
 
-				rectTransform.eulerAngles = new Vector3 (0.0f, 0.0f, ((float)((int)(hour / 3) * (-90))));
+				rectTransform.eulerAngles = new Vector3 (0.0f, 0.0f, (hour / 3) * (-90));
 		}
 }
