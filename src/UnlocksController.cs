@@ -69,19 +69,19 @@ public class UnlocksController : MonoBehaviour
                 // recorded.
                 switch (techID)
                 {
-                    case 0:
+                    case (int)TechUnlockType.candleStick:
                         OptionsController.Instance.SetActive(OptionType.Candlesticks, true);
                         OptionsController.Instance.LoadOptionStatus(OptionType.Candlesticks, true);
                         break;
-                    case 1:
+                    case (int)TechUnlockType.movingAverageIndicator:
                         OptionsController.Instance.SetActive(OptionType.MovingAverage, true);
                         OptionsController.Instance.LoadOptionStatus(OptionType.MovingAverage, true);
                         break;
-                    case 2:
+                    case (int)TechUnlockType.rsi:
                         OptionsController.Instance.SetActive(OptionType.RelavtiveStrengthIndex, true);
                         OptionsController.Instance.LoadOptionStatus(OptionType.RelavtiveStrengthIndex, true);
                         break;
-                    case 5:
+                    case (int)TechUnlockType.shorting:
                         OptionsController.Instance.SetActive(OptionType.Shorting, true);
                         OptionsController.Instance.LoadOptionStatus(OptionType.Shorting, true);
                         break;
