@@ -7,9 +7,9 @@ public class BackEndContinuousCommunicationController : MonoBehaviour
 {
    [SerializeField] private bool debug;
 
-   private bool initialResponseHasBeenRecieved;
+   private bool initialResponseHasBeenReceived;
 
-   public bool InitialResponseHasBeenRecieved => initialResponseHasBeenRecieved;
+   public bool InitialResponseHasBeenReceived => initialResponseHasBeenReceived;
 
    public static BackEndContinuousCommunicationController Instance
    {
@@ -30,7 +30,7 @@ public class BackEndContinuousCommunicationController : MonoBehaviour
       if (UserDataController.Instance.IsUserRegistered
           && !UserDataController.Instance.IsUserLoggedIn)
       {
-         if(!initialResponseHasBeenRecieved)
+         if(!initialResponseHasBeenReceived)
          {
             if (debug)
                Debug.Log("CCC asks: AutoLogIn (first time)?");
@@ -111,7 +111,7 @@ public class BackEndContinuousCommunicationController : MonoBehaviour
    
    private void LogInResponse(bool success, List<string> errors)
    {
-      initialResponseHasBeenRecieved = true;
+      initialResponseHasBeenReceived = true;
       
       if (success)
       {

@@ -107,7 +107,7 @@ public class TitleScreenController : MonoBehaviour
 
   private IEnumerator ShowButtonsWhenLoginHasBeenTried()
   {
-    while (!UserDataController.Instance.InitialResponseHasBeenRecieved)
+    while (!UserDataController.Instance.InitialResponseHasBeenReceived)
     {
       yield return null;
     }

@@ -41,7 +41,7 @@ public class UserDataController : MonoBehaviour
         set => isUserLoggedIn = value;
     }
 
-    public bool InitialResponseHasBeenRecieved => BackEndContinuousCommunicationController.Instance.InitialResponseHasBeenRecieved; 
+    public bool InitialResponseHasBeenReceived => BackEndContinuousCommunicationController.Instance.InitialResponseHasBeenReceived; 
     
     public void Initialize()
     {
