@@ -79,7 +79,7 @@ public class AskForEmailAndBirthdayAndCountryAndContact : MonoBehaviour
         else
         {
             GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Conversion:Form:Underage");
-            ConversionCharacter.Instance.ConvesionEnded();
+            ConversionCharacter.Instance.ConversionEnded();
         }
     }
 }

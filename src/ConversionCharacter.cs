@@ -86,7 +86,7 @@ public class ConversionCharacter : MonoBehaviour
             this.stateSwitcher.SetState(this.awakeState);
     }
     
-    public void ConvesionEnded()
+    public void ConversionEnded()
     {
         this.stateSwitcher.SetState(this.exitTouchMeMode);
     }

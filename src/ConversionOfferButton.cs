@@ -98,7 +98,7 @@ public class ConversionOfferButton : MonoBehaviour
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Conversion:MissionSelected:" + GAHelper.SafeArg(missionContainer.ToString()));
 
         // The conversion UI is ended before the mission starts and rewards are checked.
-        ConversionCharacter.Instance.ConvesionEnded();
+        ConversionCharacter.Instance.ConversionEnded();
         JalranoConversionController.Instance.StartMission(missionContainer);
         ConversionRewardsChecker.Instance.CheckForRewards();  
     }
