@@ -84,11 +84,9 @@ public class MissionController : MonoBehaviour
 
         missionsStarted = UserDataController.Instance.Data.GenericMissionsSinceLastStoryMission;
 
-        List<int> _unlocks = new List<int>();
-        _unlocks = UserDataController.Instance.Data.UnlockIDs;
+        List<int> _unlocks = UserDataController.Instance.Data.UnlockIDs;
 
-        List<int> _playedMissions = new List<int>();
-        _playedMissions = UserDataController.Instance.Data.StoryMissionIDs;
+        List<int> _playedMissions = UserDataController.Instance.Data.StoryMissionIDs;
         if (debug)
         {
             foreach (int _missionID in _playedMissions)
